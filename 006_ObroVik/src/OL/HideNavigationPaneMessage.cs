@@ -1,0 +1,11 @@
+using System;
+using ObroVik.Extensions;
+
+namespace ObroVik.OL {
+	internal class HideNavigationPaneMessage : VisibleChangeWindowMessage {
+		public HideNavigationPaneMessage(IntPtr receiverHandle, VisibleChangeWindow_EventHandler handler) : base(receiverHandle, handler) {}
+		protected override string GetMessageName() {
+			return "WM_OBDELIX_NAVIGATION_PANE_HIDE";
+		}
+	}
+}

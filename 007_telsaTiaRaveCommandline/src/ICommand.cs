@@ -1,0 +1,7 @@
+namespace telsaTia.Rave.Commandline
+{
+	public interface ICommand
+    {
+        void Execute();
+    }
+}
