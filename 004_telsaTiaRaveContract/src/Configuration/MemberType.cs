@@ -7,6 +7,7 @@ namespace telsaTia.Rave.Contract.Configuration
     {
         Unknown = 0,
         User = 1,
-        Group = 2
+        Group = 2,
+        Computer = 3
     }
 }

@@ -10,7 +10,6 @@ namespace telsaTia.Rave.Core.Configuration
     using System.Xml.Schema;
     using System.Xml.Serialization;
     using Contract.Configuration;
-    using Contract.Controller;
     using Contract.StorageAdapter;
 
     /// <summary>

@@ -94,8 +94,12 @@ namespace telsaTia.Rave.Core.Manager {
 		protected virtual void PrepareDefaultVelocityContext(VelocityContext velocityContext, Encoding encoding) {
 			var id = WindowsIdentity.GetCurrent();
 			// When there is no Windows identity, both parts of the name become "UNKNOWN", so index
-			// 0 and index 1 below always exist.
-			var currentDomainAndUser = id != null ? id.Name.Split('\\') : new[] { "UNKNOWN", "UNKNOWN" };
+			// 0 and index 1 below always exist. Under Mono the name has no domain part, so the
+			// user domain name (the machine name there) is put in front.
+			var currentDomainAndUser = id != null ? (id.Name.Contains("\\") ? id.Name : Environment.UserDomainName + "\\" + id.Name).Split('\\') : new[] { "UNKNOWN", "UNKNOWN" };
+			string sid;
+			// Mono on Unix has no SID for the user (User throws); the Unix-user SID form S-1-22-1-<uid> stands in.
+			try { sid = id != null && id.User != null ? id.User.Value : "UNKNOWN"; } catch (NotImplementedException) { sid = "S-1-22-1-" + id.Token; }
 
 			var envVars = Environment.GetEnvironmentVariables();
 			// Environment keys are upper-cased with an ENV_ prefix; for example Path becomes
@@ -106,7 +110,7 @@ namespace telsaTia.Rave.Core.Manager {
 			SetValue("Now", DateTime.Now, velocityContext, encoding);
 			SetValue("CurrentUser", currentDomainAndUser[1], velocityContext, encoding);
 			SetValue("CurrentDomain", currentDomainAndUser[0], velocityContext, encoding);
-			SetValue("CurrentUserSID", id != null && id.User != null ? id.User.Value : "UNKNOWN", velocityContext, encoding);
+			SetValue("CurrentUserSID", sid, velocityContext, encoding);
 		}
 
 		public void Apply(Job job, Contract.Configuration.Configuration configuration, bool simulateOnly) {

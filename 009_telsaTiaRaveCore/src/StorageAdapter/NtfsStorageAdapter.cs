@@ -978,14 +978,14 @@ namespace telsaTia.Rave.Core.StorageAdapter
         {
             switch (member.MemberType)
             {
-                case MemberType.Undefined:
+                case MemberType.Unknown:
                     return "(|(objectCategory=group)(objectCategory=user))";
                 case MemberType.User:
                     return "(objectCategory=user)";
                 case MemberType.Group:
                     return "(objectCategory=group)";
                 default:
-                    // Member types outside Undefined, User and Group have no object category and
+                    // Member types outside Unknown, User and Group have no object category and
                     // cannot be searched for.
                     throw new ArgumentOutOfRangeException();
             }

@@ -193,11 +193,11 @@ namespace telsaTia.Rave.Core.Strategy
 				var unTouchedSecurityEntries = existingSecurityEntryContexts.Where(se => se.Touched == false);
 				foreach (var securityEntryContext in unTouchedSecurityEntries)
 				{
-					securityEntryContext.Action = SecurityEntryAction.RemoveEntirely;
+					securityEntryContext.Action = SecurityEntryAction.Remove;
 				}
 			}
 
-			var applicableSecurityEntries = existingSecurityEntryContexts.Where(se => se.Action != SecurityEntryAction.NoProcessing).ToList();
+			var applicableSecurityEntries = existingSecurityEntryContexts.Where(se => se.Action != SecurityEntryAction.Nothing).ToList();
 			foreach (var s in applicableSecurityEntries)
 			{
 				this.TraceEvent(1002, Properties.TraceMessages.ApplyingAclAction, s.StorageMember, s.Action, s.TemplateSecurityEntry);
@@ -275,13 +275,13 @@ namespace telsaTia.Rave.Core.Strategy
 			switch (securityEntryContext.Action)
 			{
 				case SecurityEntryAction.Add:
-				case SecurityEntryAction.OverlapMerge:
+				case SecurityEntryAction.Update:
 					securityEntryContext.CurrentRights = this._context.StorageAdapter.MergeRights(securityEntryContext.CurrentRights, securityEntry.Rights);
 					break;
-				case SecurityEntryAction.NoProcessing:
-				case SecurityEntryAction.RemoveEntirely:
+				case SecurityEntryAction.Nothing:
+				case SecurityEntryAction.Remove:
 					securityEntryContext.CurrentRights = securityEntry.Rights;
-					securityEntryContext.Action = SecurityEntryAction.OverlapMerge;
+					securityEntryContext.Action = SecurityEntryAction.Update;
 					break;
 			}
 		}
