@@ -225,7 +225,7 @@ namespace telsaTia.Outlook.FlexFileAddIn
 
         private void ShowTip(DataGridViewCell currentCell)
         {
-            if (currentCell == null) return;
+            if (currentCell == null || Disposing) return;
             // Placed 5 px from the left and 10 px above the grid's bottom edge, in this control's
             // coordinates, for 5000 ms.
             var pt = new Point(5, FoldersDataGridView.Top + FoldersDataGridView.Height - 10);

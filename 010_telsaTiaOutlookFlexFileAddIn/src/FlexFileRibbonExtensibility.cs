@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Core;
@@ -35,6 +36,14 @@ namespace telsaTia.Outlook.FlexFileAddIn {
             if(selection == null || selection.Count == 0) return false;
 
             return true;
+        }
+
+        /// <summary>
+        /// Passed to the onAction attribute of the ribbon controls: opens the FlexFile screen for the selected items.
+        /// </summary>
+        public void OnShowFlexFile(IRibbonControl control) {
+            Selection selection = control.Context as Selection ?? Application.ActiveExplorer().Selection;
+            new FlexFileForm(Application, MapiFolderManager, selection.OfType<ItemEvents_10_Event>().ToList()).Show();
         }
 
         #endregion
