@@ -46,6 +46,10 @@ namespace telsaTia.Rave.Service
 
         private void CreateCounters(DirectoryInfo dir)
         {
+            // Under Mono a category exists only in the process that created it: create it here so the counters can be written.
+            if (!PerformanceCounterCategory.Exists(ProjectInstaller.CategoryName))
+                PerformanceCounterCategory.Create(ProjectInstaller.CategoryName, Properties.Resources.ServiceDescription, PerformanceCounterCategoryType.MultiInstance, new CounterCreationDataCollection(ProjectInstaller.CreateCounterData()));
+
             _jobStartPerfCounter = new PerformanceCounter();
             _jobEndPerfCounter = new PerformanceCounter();
             _jobErrorPerfCounter = new PerformanceCounter();
@@ -387,7 +391,7 @@ namespace telsaTia.Rave.Service
                 return;
             }
 
-            var mergeVariables = new List<MergeVariable>(job.MergeVariables);
+            var mergeVariables = new List<MergeVariable>(job.MergeVariables ?? new MergeVariable[0]);
 
             // constant defaults that are always included
             foreach (var mv in _globalMergeVariables)
