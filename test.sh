@@ -9,7 +9,7 @@ runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.ex
 total=0; failed=0; rc=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue
-  out=$(xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1); r=$?
+  out=$(timeout 900 xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1); r=$?
   echo "$out" | tail -n 40
   line=$(echo "$out" | grep -E "Total: [0-9]+" | tail -n 1)
   t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/')

@@ -991,7 +991,7 @@ namespace ObroVik.OL
                 SWKey.Close();
                 for (int i = 0; i < KeyNames.Length; i++)
                 {
-                    if (KeyNames[i].IndexOf(AssemblyPrefix) > -1)
+                    if (KeyNames[i].IndexOf(AssemblyPrefix, StringComparison.OrdinalIgnoreCase) > -1)
                     {
                         ExtractVersion(KeyNames[i], out TempMajorVersion, out TempMinorVersion, out TempRevision, out TempBuildNumber);
                         if (TempMajorVersion > MaxVersionMajorVersion || ((TempMajorVersion == MaxVersionMajorVersion) && (TempMinorVersion > MaxVersionMinorVersion)) ||
