@@ -323,8 +323,7 @@ namespace telsaTia.Rave.Core.StorageAdapter
                 StorageMember storageMember;
                 try
                 {
-                    var ntAccount = (NTAccount) entry.IdentityReference.Translate(typeof (NTAccount));
-                    storageMember = CreateStorageMember(ntAccount.Value, entry.IdentityReference.Value);
+                    storageMember = CreateStorageMember(TranslateToAccountName(entry.IdentityReference), entry.IdentityReference.Value);
                 }
                 catch (IdentityNotMappedException ex)
                 {
@@ -346,6 +345,15 @@ namespace telsaTia.Rave.Core.StorageAdapter
                 results.Add(securityEntry);
             }
             return results;
+        }
+
+        /// <summary>
+        ///  Gets the account name (DOMAIN\name) of an ACE's identity.
+        /// </summary>
+        /// <exception cref="IdentityNotMappedException">The identity has no account.</exception>
+        protected virtual string TranslateToAccountName(IdentityReference identity)
+        {
+            return identity.Translate(typeof (NTAccount)).Value;
         }
 
         /// <summary>
@@ -393,18 +401,18 @@ namespace telsaTia.Rave.Core.StorageAdapter
 
             try
             {
-                SearchResultCollection searchResults = QueryActiveDirectory(member, ldapSearchFilter, additionalInformation);
+                var searchResults = QueryActiveDirectory(member, ldapSearchFilter, additionalInformation);
                 // Zero results or more than one result leave the member unresolved (null), so an
                 // ambiguous filter never picks an arbitrary match.
                 if (searchResults.Count == 1)
                 {
-                    SearchResult result = searchResults[0];
-                    resolvedMember = CreateStorageMember(result.Properties);
+                    var result = searchResults[0];
+                    resolvedMember = CreateStorageMember(result);
                     TraceSource.TraceEvent(TraceEventType.Verbose, 
                         StorageAdapterTraceEventIds.TRACE_EVT_RESERVED,
                         NtfsStorageAdapterResources.LdapMemberInformation,
                         member.ID,
-                        result.Properties["cn"][0],
+                        GetLdapProperty<object>("cn", result).First(),
                         resolvedMember.ID);
                 }
             }
@@ -616,7 +624,9 @@ namespace telsaTia.Rave.Core.StorageAdapter
 
         protected virtual void AddRights(SecurityEntryContext securityEntryContext, DirectorySecurity acl)
         {
-            FileSystemRights? nullableRights = GetFileSystemRights(securityEntryContext.TemplateSecurityEntry.Rights);
+            // An update carries the rights merged by the applicator in CurrentRights; a new entry
+            // carries them in its template.
+            FileSystemRights? nullableRights = GetFileSystemRights(string.IsNullOrWhiteSpace(securityEntryContext.CurrentRights) ? securityEntryContext.TemplateSecurityEntry.Rights : securityEntryContext.CurrentRights);
             // Empty or whitespace rights produce null, so nothing is added. For an Update this
             // leaves the identity with no explicit ACE.
             if (nullableRights.HasValue)
@@ -690,8 +700,9 @@ namespace telsaTia.Rave.Core.StorageAdapter
         /// Merges the given Active Directory Group with the Members declared in the GroupMember[] (validates that stored members exist).
         /// </summary>
         /// <param name="groupConfig">Group Configuration declared in the RAVE configuration.</param>
-        /// <param name="group">DirectoryEntry object of active directory containing the information about the target group.</param>
-        protected virtual void MergeGroupMembers(GroupCreationConfiguration groupConfig, DirectoryEntry group)
+        /// <param name="group">Properties of the target group.</param>
+        /// <param name="groupName">Name of the target group.</param>
+        protected virtual void MergeGroupMembers(GroupCreationConfiguration groupConfig, IDictionary group, string groupName)
         {
             // Duplicates are detected by StorageMember equality, so two configuration names that
             // resolve to the same principal are added only once.
@@ -718,10 +729,10 @@ namespace telsaTia.Rave.Core.StorageAdapter
 
                 }
                 processedMembers.Add(knownMember);
-                // Members are staged on the uncommitted group entry and written together with the
-                // group in CommitChanges.
-                group.Properties["member"].Add(knownMember.LdapInfo().DistinguishedName);
-                TraceEvent(1004, NtfsStorageAdapterResources.AddingGroupMember, memberName, knownMember.LdapInfo().Sid, group.Name);
+                // Members are staged on the uncommitted group properties and written together with
+                // the group in CommitGroupEntry.
+                group["member"] = ((string[])group["member"] ?? new string[0]).Concat(new[] { knownMember.LdapInfo().DistinguishedName }).ToArray();
+                TraceEvent(1004, NtfsStorageAdapterResources.AddingGroupMember, memberName, knownMember.LdapInfo().Sid, groupName);
 
 
             }
@@ -868,7 +879,7 @@ namespace telsaTia.Rave.Core.StorageAdapter
             return escaped.ToString();
         }
 
-        protected internal virtual SearchResultCollection QueryActiveDirectory(Member member, string filter, MemberAdditionalInformation additionalInformation)
+        protected internal virtual IList<IDictionary> QueryActiveDirectory(Member member, string filter, MemberAdditionalInformation additionalInformation)
         {
             var ldapPath = additionalInformation != null ? additionalInformation.LdapConnectionString : "[default]";
             using (var connection = GetADConnection(additionalInformation))
@@ -886,9 +897,9 @@ namespace telsaTia.Rave.Core.StorageAdapter
                         TraceSource.TraceEvent(TraceEventType.Verbose, StorageAdapterTraceEventIds.TRACE_EVT_RESERVED,
                                            NtfsStorageAdapterResources.LdapSearchResults, member.ID, filter,
                                            searchResult.Count);
-                        // The result collection is returned after the searcher and connection are
-                        // disposed. It is read right away by TryResolveMember.
-                        return searchResult;
+                        // The properties of each result are returned after the searcher and
+                        // connection are disposed. They are read right away by TryResolveMember.
+                        return searchResult.Cast<SearchResult>().Select(r => (IDictionary) r.Properties).ToList();
                     }
                     catch (DirectoryServicesCOMException ex)
                     {
@@ -1017,16 +1028,15 @@ namespace telsaTia.Rave.Core.StorageAdapter
             var groupConfig = DeserializeConfiguration<GroupCreationConfiguration>(member.CreationConfiguration.Data);
             TraceEvent(StorageAdapterTraceEventIds.CreatingMemberInLdap, NtfsStorageAdapterResources.CreatingMemberInLdap, member.ID,
                                        groupConfig.CreationOU, member.GetType().Name);
-            var group = GetCreationDirectoryEntry(groupConfig, member);
             // The display name is used as the CN, the sAMAccountName and the default name.
             // Example: with no DisplayName, Identifier "Sales-RW" creates "CN=Sales-RW".
             var displayName = string.IsNullOrWhiteSpace(groupConfig.DisplayName) ? member.Identifier : groupConfig.DisplayName;
-            var newGroup = group.Children.Add("CN=" + displayName, "group");
+            var newGroup = new Hashtable(StringComparer.OrdinalIgnoreCase);
             // set default attributes
-            newGroup.Properties["sAMAccountName"].Value = displayName;
+            newGroup["sAMAccountName"] = displayName;
             if (!string.IsNullOrWhiteSpace(groupConfig.Description))
             {
-                newGroup.Properties["Description"].Value = groupConfig.Description;
+                newGroup["Description"] = groupConfig.Description;
             }
             // apply attributes
             ProcessAttributes(groupConfig.Attributes,newGroup);
@@ -1055,17 +1065,15 @@ namespace telsaTia.Rave.Core.StorageAdapter
             }
             // groupType must be set before the first commit, because it fixes the scope and type
             // at creation time.
-            newGroup.Properties["groupType"].Add((int)groupType);
+            newGroup["groupType"] = (int)groupType;
             // apply group members
-            MergeGroupMembers(groupConfig, newGroup);
+            MergeGroupMembers(groupConfig, newGroup, "CN=" + displayName);
             // Creation fails softly. A directory error is traced and null is returned, so the
             // member stays unresolved.
+            IDictionary createdProperties;
             try
             {
-                newGroup.CommitChanges();
-                // The cache is refreshed so that server-generated values such as objectSid and
-                // distinguishedName are available to CreateStorageMember.
-                newGroup.RefreshCache();
+                createdProperties = CommitGroupEntry(groupConfig, member, "CN=" + displayName, newGroup);
             }
             catch (DirectoryServicesCOMException ex)
             {
@@ -1076,11 +1084,29 @@ namespace telsaTia.Rave.Core.StorageAdapter
                     ex);
                 return null;
             }
-            var createdMember = CreateStorageMember(newGroup.Properties);
+            var createdMember = CreateStorageMember(createdProperties);
             TraceEvent(StorageAdapterTraceEventIds.CreatingMemberInLdap, NtfsStorageAdapterResources.NewMemberLdapID, member.ID,
                                        createdMember.LdapInfo().DistinguishedName,
                                        member.GetType().Name);
             return createdMember;
+        }
+
+        /// <summary>
+        ///  Adds the group entry with the given properties (single values or arrays) below the creation OU
+        ///  and returns its properties as the directory stored them.
+        /// </summary>
+        protected virtual IDictionary CommitGroupEntry(GroupCreationConfiguration groupConfig, Member member, string name, IDictionary properties)
+        {
+            var newGroup = GetCreationDirectoryEntry(groupConfig, member).Children.Add(name, "group");
+            foreach (DictionaryEntry property in properties)
+            {
+                newGroup.Properties[(string)property.Key].AddRange(property.Value as object[] ?? new[] { property.Value });
+            }
+            newGroup.CommitChanges();
+            // The cache is refreshed so that server-generated values such as objectSid and
+            // distinguishedName are available to CreateStorageMember.
+            newGroup.RefreshCache();
+            return newGroup.Properties;
         }
 
         /// <summary>
@@ -1110,7 +1136,7 @@ namespace telsaTia.Rave.Core.StorageAdapter
             return ouDirectoryEntry;
         }
 
-        private void ProcessAttributes(ActiveDirectoryAttribute[] attributes, DirectoryEntry directoryEntry)
+        private void ProcessAttributes(ActiveDirectoryAttribute[] attributes, IDictionary properties)
         {
             if (attributes == null || attributes.Length == 0)
             {
@@ -1118,7 +1144,6 @@ namespace telsaTia.Rave.Core.StorageAdapter
             }
             foreach (var attribute in attributes)
             {
-                var directoryAttribute = directoryEntry.Properties[attribute.Name];
                 var attributeValue = GetAttributeValue(attribute);
                 // Values that are empty or cannot be parsed are traced and skipped, so the
                 // attribute is left unset rather than cleared.
@@ -1129,7 +1154,7 @@ namespace telsaTia.Rave.Core.StorageAdapter
                 else
                 {
                     // actually set the value
-                    directoryAttribute.Value = attributeValue;
+                    properties[attribute.Name] = attributeValue;
                 }
             }
         }
@@ -1224,7 +1249,7 @@ namespace telsaTia.Rave.Core.StorageAdapter
                 // A directory that does not exist yet gets an empty DirectorySecurity. Rules can
                 // then be staged before the directory is created, and SetAccessControl in
                 // CommitChangesToAcls writes them once it exists.
-                acl = dirInfo.Exists ? dirInfo.GetAccessControl(AccessControlSections.Access) : new DirectorySecurity();
+                acl = dirInfo.Exists ? GetAccessControl(dirInfo) : new DirectorySecurity();
             }
             catch (DirectoryNotFoundException ex)
             {
@@ -1232,6 +1257,14 @@ namespace telsaTia.Rave.Core.StorageAdapter
             }
             AddAclsToCache(directoryContext, acl);
             return acl;
+        }
+
+        /// <summary>
+        /// Reads the ACLs of an existing directory.
+        /// </summary>
+        protected virtual DirectorySecurity GetAccessControl(DirectoryInfo dirInfo)
+        {
+            return dirInfo.GetAccessControl(AccessControlSections.Access);
         }
 
         /// <summary>

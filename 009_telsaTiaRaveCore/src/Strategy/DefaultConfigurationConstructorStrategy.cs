@@ -185,8 +185,10 @@ namespace telsaTia.Rave.Core.Strategy
 				return;
 			}
 			//add new entry
-			Member newMember = new Member(id, TryRemoveDomain(id), 
-				"samAccountName", entry.TemplateSecurityEntry.MemberType);
+			// A well-known SID such as Everyone has no directory object; it is identified by the SID itself.
+			var sid = new System.Security.Principal.SecurityIdentifier(entry.StorageMember.ID);
+			Member newMember = sid.IsAccountSid() ? new Member(id, TryRemoveDomain(id),
+				"samAccountName", entry.TemplateSecurityEntry.MemberType) : new Member(id, sid.Value, "objectSid", entry.TemplateSecurityEntry.MemberType);
 			// The account name is the ID after the first backslash, e.g. "DOM\\jdoe" gives "jdoe".
 			members.Add(newMember);
 		}
