@@ -105,7 +105,7 @@ namespace ObroVik
         /// </summary>
         public IntPtr Handle
         {
-            get { return new IntPtr(application.MainWindow.HWnd); }
+            get { return application.MainWindow.HWnd; }
         }
         /// <summary>
         /// Depth-first search by name, compared case-insensitively. A project matches itself first.
@@ -199,7 +199,7 @@ namespace ObroVik
         /// other value reports failure. Every exception is caught at the end, shown through
         /// OBDELIXExceptionManager and turned into wizardResultFailure.
         /// </summary>
-        public void Execute(Object Application, int hwndOwner, ref Object[] ContextParams, ref Object[] CustomParams, ref wizardResult retval)
+        public void Execute(Object Application, IntPtr hwndOwner, ref Object[] ContextParams, ref Object[] CustomParams, ref wizardResult retval)
         {
             try
             {
@@ -264,7 +264,7 @@ namespace ObroVik
                                         // A physical file cannot serve as the container for new
                                         // items, so the selection is dropped and the files go to
                                         // the collection passed by the IDE.
-                                        if (CompareOBDELIXStrings(_selectedProjItem.Kind, ProjectItemKinds.PhysicalFile))
+                                        if (CompareOBDELIXStrings(_selectedProjItem.Kind, Constants.vsProjectItemKindPhysicalFile))
                                         {
                                             _selectedProjItem = null;
                                         }
@@ -700,9 +700,7 @@ namespace ObroVik
         }
 
         /// <summary>
-        /// Same flow as the C# method. The differences are that the manager file is rendered
-        /// locally as "FormsManager.vb" through RenderFormsManagerClassTemplate, and that the VB
-        /// template numbers and separator are used.
+        /// Same flow as the C# method, with the VB template numbers and separator.
         /// </summary>
         private wizardResult AddItemToVBProject(string projectName, ProjectItems projectItems, string newItemDir, string newItemName, string newItemNameDesigner, Object[] customParams)
         {
@@ -736,7 +734,8 @@ namespace ObroVik
                                 {
                                     // The manager class is rendered into the same destination
                                     // directory as the new item and added to the same collection.
-                                    regionItem = AddProjectItem(RenderFormsManagerClassTemplate(_lang, "FormsManager.vb", newItemDir, projectName, projectItems, true), projectItems, false);
+                                    regionItem = FormsManagerClass.AddProjectItem(
+                                        FormsManagerClass.RenderFormsManagerClassTemplate(_lang, newItemDir, projectName, projectItems, true), projectItems, false);
                                     regionItem.Open(EnvDTE.Constants.vsViewKindCode).Activate();
                                     bOK = wizardResult.wizardResultSuccess;
                                 }
@@ -850,7 +849,7 @@ namespace ObroVik
         private bool ProjectItemIsFolder(ProjectItem projectItem)
         {
             // A folder is recognised only by the physical-folder kind GUID of the item.
-            return CompareOBDELIXStrings(projectItem.Kind, ProjectItemKinds.PhysicalFolder);
+            return CompareOBDELIXStrings(projectItem.Kind, Constants.vsProjectItemKindPhysicalFolder);
         }
 
         // Ermittlung aller Subnamespaces von VisualStudio PRoject bis zum Project
