@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using ObroVik.MSO;
 
 namespace ObroVik.Extensions
 {
@@ -780,7 +779,7 @@ namespace ObroVik.Extensions
 				WindowsAPI.POINT p = WindowsAPI.GetApiPoint(pt);
 				IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(p));
 				Marshal.StructureToPtr(p, ptr, false);
-				int ret = (int)SubclassMessages.msgObdelixCommand.SendMessage(owner.AppHandle, new IntPtr((int)SubcassCommands.CTPSplitterResized), ptr);
+				int ret = (int)SubclassMessages.msgObdelixCommand.SendMessage(owner.AppHandle, new IntPtr((int)ObdelixCommand.obdelixSetSplitterSize), ptr);
 				if (ret != 77) 
 					result = false;
 				Marshal.FreeHGlobal(ptr);

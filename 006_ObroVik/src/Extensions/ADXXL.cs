@@ -25,7 +25,7 @@ namespace ObroVik.Extensions
 			{
 				case WM_IME_CHAR:
 					if (Utils.IsObdelixFormControl(msg.hWnd, out f))
-						WindowsAPI.PreProcessMessages(msg.hWnd, (int) SubclassMessages.WM_CHAR, (int) SubclassMessages.WM_DEADCHAR);
+						WindowsAPI.PreProcessMessages(msg.hWnd, (int) WindowsAPI.WM_CHAR, (int) WindowsAPI.WM_DEADCHAR);
 					break;
 				default:
 					break;
@@ -86,18 +86,18 @@ namespace ObroVik.Extensions
 						cn = WindowsAPI.GetClassName(msg.hWnd);
 						if (cn == "XLMAIN") 
 						{
-							bool bVisible = ((pos.flags & (int) WindowsAPI.WindowPositionFlags.SWP_SHOWWINDOW) > 0)
+							bool bVisible = ((pos.flags & (int) WindowsAPI.SWP_SHOWWINDOW) > 0)
 								&& ((pos.flags & SWP_FRAMECHANGED) == 0);
 							if (bVisible)
 								Utils.SendMessageFindWindows(WindowsAPI.GetDesktopWindow(), IntPtr.Zero, Utils.OBDELIXXlReceiverWindowCaption, 
 									String.Empty, (int) SubclassMessages.msgHostVisibleChanging, (IntPtr) 1, msg.hWnd, true);
-							if ((pos.flags & (int) WindowsAPI.WindowPositionFlags.SWP_HIDEWINDOW) > 0)
+							if ((pos.flags & (int) WindowsAPI.SWP_HIDEWINDOW) > 0)
 								Utils.SendMessageFindWindows(WindowsAPI.GetDesktopWindow(), IntPtr.Zero, Utils.OBDELIXXlReceiverWindowCaption, 
 									String.Empty, (int) SubclassMessages.msgHostVisibleChanging, IntPtr.Zero, msg.hWnd, false);
 						}
 						else if ((fParent.RefreshingWindow == IntPtr.Zero) && (cn == "MsoCommandBar")) 
 						{
-							if ((pos.flags & (int) WindowsAPI.WindowPositionFlags.SWP_NOSIZE) == 0) 
+							if ((pos.flags & (int) WindowsAPI.SWP_NOSIZE) == 0) 
 							{
 								IntPtr parent = WindowsAPI.GetParent(msg.hWnd);
 								if (WindowsAPI.GetClassName(parent) == "EXCEL2") 

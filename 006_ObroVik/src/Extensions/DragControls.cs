@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using ObroVik.MR;
 
 namespace ObroVik.Extensions
 {

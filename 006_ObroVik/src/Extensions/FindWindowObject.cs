@@ -31,7 +31,7 @@ namespace ObroVik.Extensions {
 			string CurWindowClass = string.Empty;
 			string CurText = string.Empty;
 
-			for (nint hWndChild = WindowsAPI.GetWindow(HWNDParent, WindowsAPI.GW_CHILD); hWndChild != IntPtr.Zero; hWndChild = WindowsAPI.GetWindow(hWndChild, WindowsAPI.GW_HWNDNEXT)) {
+			for (nint hWndChild = WindowsAPI.GetWindow(HWNDParent, (uint)WindowsAPI.GWC.GW_CHILD); hWndChild != IntPtr.Zero; hWndChild = WindowsAPI.GetWindow(hWndChild, (uint)WindowsAPI.GWC.GW_HWNDNEXT)) {
 				// A child that fails the visibility condition is skipped together with its whole
 				// subtree. Only the three listed condition values let a child through; any other
 				// value skips every child, and the method returns zero.
@@ -123,7 +123,7 @@ namespace ObroVik.Extensions {
 			string CurWindowClass = string.Empty;
 			string CurText = string.Empty;
 
-			for (nint hWndChild = WindowsAPI.GetWindow(HWNDParent, WindowsAPI.GW_CHILD); hWndChild != IntPtr.Zero; hWndChild = WindowsAPI.GetWindow(hWndChild, WindowsAPI.GW_HWNDNEXT)) {
+			for (nint hWndChild = WindowsAPI.GetWindow(HWNDParent, (uint)WindowsAPI.GWC.GW_CHILD); hWndChild != IntPtr.Zero; hWndChild = WindowsAPI.GetWindow(hWndChild, (uint)WindowsAPI.GWC.GW_HWNDNEXT)) {
 				if (WindowName != string.Empty) {
 					CurText = WindowsAPI.GetWindowText(hWndChild);
 				};

@@ -14,7 +14,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
-using ObroVik.Common;
 
 namespace ObroVik.Extensions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using ObroVik.Regions;
 
 namespace ObroVik.Extensions
 {
@@ -182,7 +181,7 @@ namespace ObroVik.Extensions
 			int lResult = (int)OBDELIXAppStates.astateFAIL;
       using (new LogIndent("SelveRenHook.AddCTP"))
       {
-        if (hostVersion >= OBDELIXHostVersion.v12)
+        if (hostVersion >= OBDELIXHostVersion.v2007)
         {
           if (intResource == null)
             InitializeIntResource();
@@ -208,7 +207,7 @@ namespace ObroVik.Extensions
 			int lResult = (int)OBDELIXAppStates.astateFAIL;
       using (new LogIndent("SelveRenHook.UpdateCTP"))
       {
-        if (hostVersion >= OBDELIXHostVersion.v12)
+        if (hostVersion >= OBDELIXHostVersion.v2007)
         {
           if (intResource != null)
             lResult = intResource.DoUpdateCTP(CTPParentWindow, pCTPParam);
@@ -228,7 +227,7 @@ namespace ObroVik.Extensions
 		/// <returns>an integer which value defines the status of the method</returns>
 		public int DeleteCTP(int position, object CTPParentWindow)
 		{
-			if (hostVersion >= OBDELIXHostVersion.v12)
+			if (hostVersion >= OBDELIXHostVersion.v2007)
 			{
 				if (intResource == null)
 					InitializeIntResource();

@@ -172,8 +172,8 @@ namespace ObroVik.Extensions {
 
         internal void BorderChanged() {
             WindowsAPI.SetWindowPosAndRestoreStyle(this.ObdelixHandle, IntPtr.Zero, 0, 0, 0, 0, 
-                (int) (SetWindowPosFlags.SWP_NOMOVE | SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOZORDER |
-                SetWindowPosFlags.SWP_NOACTIVATE | SetWindowPosFlags.SWP_FRAMECHANGED));
+                (int) (WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOSIZE | WindowsAPI.SWP_NOZORDER |
+                WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED));
         }
 
         internal virtual int BorderSize {
@@ -676,8 +676,8 @@ namespace ObroVik.Extensions {
 
         internal virtual bool IsInspector() {
             return ((ItemType >= (int)ObdelixItemType.OlMailInspector) &&
-                (ItemType <= (int)ObdelixItemType.ExplorerInspector)) ||
-                (ItemType == (int)ObdelixItemType.Expl2003_Contact_Inspectors_Pages);
+                (ItemType <= (int)ObdelixItemType.OlReportInspector)) ||
+                (ItemType == (int)ObdelixItemType.Ol10651066);
         }
 
         internal virtual bool IsRegionStateAllowed(ObdelixInternalRegionState state) {
@@ -686,9 +686,9 @@ namespace ObroVik.Extensions {
 
         internal virtual bool IsSupportAdjacentWindow() {
             if (((fItemType == (int)ObdelixItemType.OlMail) ||
-                 (fItemType == (int)ObdelixItemType.OtherOlForm) ||
+                 (fItemType == (int)ObdelixItemType.OlDefaultInspector) ||
                  (fItemType == (int)ObdelixItemType.OlContact) || 
-                 (fItemType == (int)ObdelixItemType.OlAppointmentItem)) && fHostVersion >= 11) 
+                 (fItemType == (int)ObdelixItemType.OlAppointment)) && fHostVersion >= 11) 
 
                 return OSCConnected;
             return false;
@@ -922,7 +922,7 @@ namespace ObroVik.Extensions {
             IntPtr param = Marshal.AllocHGlobal(Marshal.SizeOf(_param));
             Marshal.StructureToPtr(_param, param, false);
             if (fAppWindow != null)
-                SubclassMessages.msgObdelixCommand.SendMessage(fAppWindow.Handle, (IntPtr)(int)ObdelixCommand.obdelixBlinkingForm, param);
+                SubclassMessages.msgObdelixCommand.SendMessage(fAppWindow.Handle, (IntPtr)(int)ObdelixCommand.obdelixBlinking, param);
 
             Marshal.FreeHGlobal(param);
         }
@@ -1121,7 +1121,7 @@ namespace ObroVik.Extensions {
         internal void PostRefresh() {
             if (fContainerPane != null)
                 WindowsAPI.PostMessage(fContainerPane.ObdelixHandle,
-                    (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixRefresh, IntPtr.Zero);
+                    (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixPostRefresh, IntPtr.Zero);
         }
 
         #region Show/Hide
@@ -1184,7 +1184,7 @@ namespace ObroVik.Extensions {
         }
 
         internal void ShowInternalAsync() {
-            new System.Threading.Thread(delegate {
+            new System.Threading.Thread(delegate () {
                 System.Threading.Thread.Sleep(100);
                 WindowsAPI.PostMessage(this.ObdelixHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixShowAsync, IntPtr.Zero);
             }).Start();
@@ -1269,17 +1269,17 @@ namespace ObroVik.Extensions {
                 WindowsAPI.OffsetRect(ref appR, -hostR.Left, -hostR.Top);
                 IntPtr r1 = WindowsAPI.CreateRectRgnIndirect(ref appR);
                 if (fHostVersion >= 15) {
-                    if (fItemType == (int)ObdelixItemType.OlExchangeContactForm) {
+                    if (fItemType == (int)ObdelixItemType.Ol1067) {
                         WindowsAPI.RECT spformArea = fContainerPane.GetSuperGridArea(fHostHandle);
                         WindowsAPI.OffsetRect(ref spformArea, -hostR.Left, -hostR.Top);
                         IntPtr r2 = WindowsAPI.CreateRectRgnIndirect(ref spformArea);
-                        WindowsAPI.CombineRgn(region, region, r2, (int)RegionFlags.RGN_OR);
-                        WindowsAPI.CombineRgn(region, region, r1, (int)RegionFlags.RGN_AND);
+                        WindowsAPI.CombineRgn(region, region, r2, (int)WindowsAPI.RegionFlags.RGN_OR);
+                        WindowsAPI.CombineRgn(region, region, r1, (int)WindowsAPI.RegionFlags.RGN_AND);
                         WindowsAPI.DeleteObject(r2);
                     }
                 }
                 else {
-                    WindowsAPI.CombineRgn(region, region, r1, (int)RegionFlags.RGN_AND);
+                    WindowsAPI.CombineRgn(region, region, r1, (int)WindowsAPI.RegionFlags.RGN_AND);
                 }
                 if (r1 != IntPtr.Zero)
                     WindowsAPI.DeleteObject(r1);
@@ -1378,7 +1378,7 @@ namespace ObroVik.Extensions {
             }
             WindowsAPI.SetWindowPosAndRestoreStyle(this.ObdelixHandle, IntPtr.Zero, 
                 FloatingPos.x, FloatingPos.y, curWidth, curHeight, 
-                (int) (SetWindowPosFlags.SWP_NOZORDER | SetWindowPosFlags.SWP_NOACTIVATE));
+                (int) (WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE));
         }
 
         internal virtual bool IsExpandFromMinimizedState() {
@@ -1399,7 +1399,7 @@ namespace ObroVik.Extensions {
 
             IntPtr r1 = WindowsAPI.CreateRectRgnIndirect(ref hostR);
             IntPtr r2 = WindowsAPI.CreateRectRgnIndirect(ref right);
-            WindowsAPI.CombineRgn(r1, r1, r2, (int)RegionFlags.RGN_AND);
+            WindowsAPI.CombineRgn(r1, r1, r2, (int)WindowsAPI.RegionFlags.RGN_AND);
             WindowsAPI.DeleteObject(r2);
             WindowsAPI.SelectClipRgn(WindowsAPI.GetWindowDC(fHostHandle), r1);
         }
@@ -1508,7 +1508,7 @@ namespace ObroVik.Extensions {
 
             WindowsAPI.SetParent(this.ObdelixHandle, parentHandle);
             WindowsAPI.SetWindowPosAndRestoreStyle(this.ObdelixHandle, (IntPtr)0, wPos.x, wPos.y, wPos.cx, wPos.cy,
-                (int) SetWindowPosFlags.SWP_NOACTIVATE);
+                (int) WindowsAPI.SWP_NOACTIVATE);
             BorderChanged();
             AppWindow.SetClippingStyle();
 
@@ -1516,7 +1516,7 @@ namespace ObroVik.Extensions {
                 base.Visible = true;
                 if (this.Width != wPos.cx || this.Height != wPos.cy)
                     WindowsAPI.SetWindowPosAndRestoreStyle(this.ObdelixHandle, (IntPtr)0, wPos.x, wPos.y, wPos.cx, wPos.cy,
-                        (int) SetWindowPosFlags.SWP_NOACTIVATE);
+                        (int) WindowsAPI.SWP_NOACTIVATE);
 
                 WindowsAPI.RECT r;
                 WindowsAPI.GetWindowRect(this.Handle, out r);
@@ -1558,7 +1558,7 @@ namespace ObroVik.Extensions {
         }
 
         internal void TrackingFloating(IntPtr ContainerHandle, IntPtr FormHandle) {
-            fFormHook = new OBDELIXFormHook(ContainerHandle, FormHandle, (ItemType != (int)ObdelixItemType.OlAnyItem));
+            fFormHook = new OBDELIXFormHook(ContainerHandle, FormHandle, (ItemType != (int)ObdelixItemType.OlUnknown));
             fIsFloating = true;
         }
         #endregion
@@ -2002,14 +2002,14 @@ namespace ObroVik.Extensions {
         protected override void WndProc(ref System.Windows.Forms.Message m) {
             if (!DesignMode) {
                 try {
-                    if (m.Msg == (int)WinAPIMessage.WM_WINDOWPOSCHANGING) {
+                    if (m.Msg == (int)WindowsAPI.WM_WINDOWPOSCHANGING) {
                         WindowsAPI.WINDOWPOS wPos = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-                        bool showingWindow = ((wPos.flags & (int)SetWindowPosFlags.SWP_SHOWWINDOW) > 0);
+                        bool showingWindow = ((wPos.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0);
                         if (showingWindow)
                             if (HostVersion == 14 && this.FormRegion != null && 
                                 this.FormRegion.State == ObdelixInternalRegionState.ssMinimized && !IsFloating) {
                                 Log.AddMessage("EXCLUDE SWP_SHOWWINDOW");
-                                wPos.flags = wPos.flags & ~(int)SetWindowPosFlags.SWP_SHOWWINDOW;
+                                wPos.flags = wPos.flags & ~(int)WindowsAPI.SWP_SHOWWINDOW;
                                 Marshal.StructureToPtr(wPos, m.LParam, false);
                             }
 
@@ -2039,7 +2039,7 @@ namespace ObroVik.Extensions {
                         if (fContainerPane != null) fContainerPane.ContainerRefresh(ObdelixRefreshKind.LighReset, !fInjected, ObdelixHandle);
                         return;
                     }
-                    else if (m.Msg == (int)WinAPIMessage.WM_ENDSESSION) {
+                    else if (m.Msg == (int)WindowsAPI.WM_ENDSESSION) {
                         Log.AddMessage("OBDELIXForm.WndProc.WM_ENDSESSION");
                         return;
                     }
@@ -2216,7 +2216,7 @@ namespace ObroVik.Extensions {
                         }
                         return;
                     }
-                    else if (m.Msg == (int)WinAPIMessage.WM_NCPAINT) {
+                    else if (m.Msg == (int)WindowsAPI.WM_NCPAINT) {
                         base.WndProc(ref m);
                         if (FormRegion != null && FormRegion.State == ObdelixInternalRegionState.ssMinimized)
                             DrawBorderFloating();
@@ -2224,7 +2224,7 @@ namespace ObroVik.Extensions {
                             DrawBorder();
                         return;
                     }
-                    else if (m.Msg == (int)WinAPIMessage.WM_NCCALCSIZE) {
+                    else if (m.Msg == (int)WindowsAPI.WM_NCCALCSIZE) {
                         if (m.WParam.ToInt32() > 0) {
                             base.WndProc(ref m);
                             WindowsAPI.NCCalcSizePARAM cp = new WindowsAPI.NCCalcSizePARAM();

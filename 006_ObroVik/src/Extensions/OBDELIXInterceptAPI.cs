@@ -7,7 +7,7 @@ namespace ObroVik.Extensions
 	{
 		private delegate bool BitBltHandler(IntPtr DestDC, int X, int Y, int Width, int Height, IntPtr SrcDC, int XSrc, int YSrc, int Rop);
 		private Delegate ptrIntBitBlt = null;
-		private ObdelixIntercept objBitBlt = null;
+		private OBDELIXInterceptImport objBitBlt = null;
 
 		protected delegate bool PeekMessageHandler(out WindowsAPI.MSG lpMsg, HandleRef hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
 		protected Delegate ptrIntPeekMessageA = null;
@@ -27,7 +27,7 @@ namespace ObroVik.Extensions
 		{
 			ptrIntBitBlt = new BitBltHandler(IntBitBlt);
 
-			objBitBlt = new ObdelixIntercept("Gdi32", "BitBlt", ptrIntBitBlt);
+			objBitBlt = new OBDELIXInterceptImport("Gdi32", "BitBlt", ptrIntBitBlt);
 		}
 
 		internal virtual void Dispose()

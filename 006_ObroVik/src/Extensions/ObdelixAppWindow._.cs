@@ -128,12 +128,12 @@ namespace ObroVik.Extensions
 					return WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
 				}
 
-				if (uMsg == (int)WindowsAPI.WM.DESTROY)
+				if (uMsg == (int)WindowsAPI.WM_DESTROY)
 				{
 					Log.AddMessage("AppWindow.WM_DESTROY: send msgObdelixDestroyEmbededWindow");
 					ObdelixAppWindowBehaviour.Singleton.WM_DESTROY(hwnd, uMsg, wParam, lParam, this);
 				}
-				else if (uMsg == (int)WindowsAPI.WM.SHOWWINDOW)
+				else if (uMsg == (int)WindowsAPI.WM_SHOWWINDOW)
 				{
 					bool hide = ((int)wParam == 0);
 					if (hide)
@@ -146,14 +146,14 @@ namespace ObroVik.Extensions
 					}
 					Log.AddMessage("AppWindow.WM_SHOWWINDOW " + wParam.ToString());
 				}
-				else if (uMsg == (int)WindowsAPI.WM.SETREDRAW)
+				else if (uMsg == (int)WindowsAPI.WM_SETREDRAW)
 				{
 					if (wParam == System.IntPtr.Zero && fOwner.ItemType == 10 && fOwner.HostVersion < 14) return System.IntPtr.Zero;
 				}
-				else if ((int)uMsg == (int)WindowsAPI.WM.PARENTNOTIFY)
+				else if ((int)uMsg == (int)WindowsAPI.WM_PARENTNOTIFY)
 				{
 					int cmd = ((int)wParam << 16 >> 16);
-					if (cmd == (int)WindowsAPI.WM.DESTROY)
+					if (cmd == (int)WindowsAPI.WM_DESTROY)
 					{
 						if (ObdelixAppWindowBehaviour.Singleton != null)
 						{
@@ -184,22 +184,22 @@ namespace ObroVik.Extensions
 					WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
 					return (IntPtr)77;
 				}
-				else if ((int)uMsg == (int)WindowsAPI.WM.WINDOWPOSCHANGING)
+				else if ((int)uMsg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
 				{
 					WindowsAPI.WINDOWPOS Pos = ObdelixMarshal.PtrToWINDOWPOS(lParam);
 						
 					bool world = fOwner != null && fOwner.IsSupportAdjacentWindow();
 
 					bool sized =  Pos.cx + Pos.cy > 0;
-					bool moved = (Pos.flags & (int)WindowsAPI.SWPFlags.SWP_NOSIZE) <= 0
-						|| (Pos.flags & (int)WindowsAPI.SWPFlags.SWP_NOMOVE) <= 0;
+					bool moved = (Pos.flags & (int)WindowsAPI.SWP_NOSIZE) <= 0
+						|| (Pos.flags & (int)WindowsAPI.SWP_NOMOVE) <= 0;
 					if (!sized && moved)
 					{
 						MainPos = Pos;
 					}
 
-					bool pos =  (Pos.flags & (int)WindowsAPI.SWPFlags.SWP_NOREDRAW) <= 0
-						|| (Pos.flags & (int)WindowsAPI.SWPFlags.SWP_FRAMECHANGED) <= 0;
+					bool pos =  (Pos.flags & (int)WindowsAPI.SWP_NOREDRAW) <= 0
+						|| (Pos.flags & (int)WindowsAPI.SWP_FRAMECHANGED) <= 0;
 
 					if (sized && pos || world)
 					{
@@ -232,8 +232,8 @@ namespace ObroVik.Extensions
 					}
 					else
 					{
-						bool show = (Pos.flags & (int)WindowsAPI.SWPFlags.SWP_SHOWWINDOW) > 0;
-						bool hide = (Pos.flags & (int)WindowsAPI.SWPFlags.SWP_HIDEWINDOW) > 0;
+						bool show = (Pos.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0;
+						bool hide = (Pos.flags & (int)WindowsAPI.SWP_HIDEWINDOW) > 0;
 
 						if (ObdelixAppWindowBehaviour.Singleton != null)
 						{
@@ -248,7 +248,7 @@ namespace ObroVik.Extensions
 						}
 					}
 				}
-				else if ((int)uMsg == (int)WindowsAPI.WM.WINDOWPOSCHANGED)
+				else if ((int)uMsg == (int)WindowsAPI.WM_WINDOWPOSCHANGED)
 				{
 					tmpResult = WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
 					if (Pane != null)
@@ -601,7 +601,7 @@ namespace ObroVik.Extensions
 						return (IntPtr)77;
 					}
 				}
-				else if (uMsg == (int)WindowsAPI.WM.UPDATEUISTATE && ((int)wParam & 0xFF) == 2)
+				else if (uMsg == (int)WindowsAPI.WM_UPDATEUISTATE && ((int)wParam & 0xFF) == 2)
 				{
 					if (Pane != null)
 					{
@@ -669,12 +669,12 @@ namespace ObroVik.Extensions
 						{
 							if (Utils.GetRefreshPos(Handle, ref Pos))
 								WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 
-									Pos.x, Pos.y, Pos.cx, Pos.cy, (int)WindowsAPI.SWPFlags.SWP_NOACTIVATE|(int)WindowsAPI.SWPFlags.SWP_NOZORDER);
+									Pos.x, Pos.y, Pos.cx, Pos.cy, (int)WindowsAPI.SWP_NOACTIVATE|(int)WindowsAPI.SWP_NOZORDER);
 							else
 							{
 								WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 
 									MainPos.x, MainPos.y,	MainPos.cx, MainPos.cy, 
-									(int)WindowsAPI.SWPFlags.SWP_NOACTIVATE | (int)WindowsAPI.SWPFlags.SWP_NOZORDER);
+									(int)WindowsAPI.SWP_NOACTIVATE | (int)WindowsAPI.SWP_NOZORDER);
 								if (fOwner.fEmulateWindow != IntPtr.Zero)
 								{
 									IntPtr intPtr = ObdelixMarshal.NewPtr(MainPos);
@@ -712,10 +712,10 @@ namespace ObroVik.Extensions
 				IntPtr firstSibling;
 				for (firstSibling = WindowsAPI.GetWindow(
                         fOwner.HostHandle, 
-                        (int)WindowsAPI.GetWindowCmd.GW_CHILD); 
+                        (int)WindowsAPI.GWC.GW_CHILD); 
                         firstSibling.ToInt32() > 0; 
                         firstSibling = WindowsAPI.GetWindow(firstSibling, 
-                        (int)WindowsAPI.GetWindowCmd.GW_HWNDNEXT))
+                        (int)WindowsAPI.GWC.GW_HWNDNEXT))
 				{
 					if (WindowsAPI.IsWindowVisible(firstSibling))
 					{

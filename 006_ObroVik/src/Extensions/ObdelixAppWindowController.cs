@@ -69,7 +69,7 @@ namespace ObroVik.Extensions
 						return this.DoGetFullClientArea(lParam);
 				}
 			}
-			else if (uMsg == (int)WindowMessages.WM_WINDOWPOSCHANGING)
+			else if (uMsg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
 			{
 				return this.DoWindowPosChanging(lParam);
 			}
@@ -214,7 +214,7 @@ namespace ObroVik.Extensions
 
 				projectSize = this.fRequiredSize;
 				WindowsAPI.WINDOWPOS pos = this.fContainerPane.ScreenPos;
-				pos.flags = (int)(WindowsAPI.WINDOWPOS.FLAGS.SWP_NOZORDER | WindowsAPI.WINDOWPOS.FLAGS.SWP_NOACTIVATE);
+				pos.flags = (int)(WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
 
 				switch (this.fContainerPane.FormLayout)
 				{
@@ -296,10 +296,10 @@ namespace ObroVik.Extensions
 
 			if (this.fPrevHandle == IntPtr.Zero)
 			{
-				if ((appPos.flags & (int)WindowsAPI.WINDOWPOS.FLAGS.SWP_NOSIZE) == 0)
+				if ((appPos.flags & (int)WindowsAPI.SWP_NOSIZE) == 0)
 				{
 					WindowsAPI.RECT tempRect = new WindowsAPI.RECT();
-					if ((appPos.flags & (int)WindowsAPI.WINDOWPOS.FLAGS.SWP_NOMOVE) > 0)
+					if ((appPos.flags & (int)WindowsAPI.SWP_NOMOVE) > 0)
 					{
 						WindowsAPI.GetWindowRect(appPos.hwnd, out tempRect);
 						WindowsAPI.RECT parentRect = new WindowsAPI.RECT();
@@ -398,7 +398,7 @@ namespace ObroVik.Extensions
 						this.fSizing = true;
 						WindowsAPI.SetWindowPosAndRestoreStyle(this.fAppHandle, IntPtr.Zero,
 							tempRect.Left, tempRect.Top, tempRect.Right - tempRect.Left, tempRect.Bottom - tempRect.Top,
-							(int)(WindowsAPI.WINDOWPOS.FLAGS.SWP_NOZORDER | WindowsAPI.WINDOWPOS.FLAGS.SWP_NOACTIVATE));
+							(int)(WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE));
 						IntPtr winParent = WindowsAPI.GetParent(fAppHandle);
 						if (WindowsAPI.IsWindowVisible(winParent))
 						{
@@ -421,7 +421,7 @@ namespace ObroVik.Extensions
 					tempRect = this.fFullClientAreaRect;
 					WindowsAPI.SetWindowPosAndRestoreStyle(this.fAppHandle, IntPtr.Zero,
 						tempRect.Left, tempRect.Top, tempRect.Right - tempRect.Left, tempRect.Bottom - tempRect.Top,
-						(int)(WindowsAPI.WINDOWPOS.FLAGS.SWP_NOZORDER | WindowsAPI.WINDOWPOS.FLAGS.SWP_NOACTIVATE));
+						(int)(WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE));
 					this.fPreviewAreaRect = tempRect;
 					this.fSizing = false;
 				}
@@ -515,7 +515,7 @@ namespace ObroVik.Extensions
 				this.fConnected = true;
 				if (this.fAppHandle != IntPtr.Zero)
 				{
-					for (IntPtr hWnd = WindowsAPI.GetWindow(WindowsAPI.GetParent(this.fAppHandle), WindowsAPI.GW_CHILD); hWnd.ToInt32() > 0; hWnd = WindowsAPI.GetWindow(hWnd, WindowsAPI.GW_HWNDNEXT))
+					for (IntPtr hWnd = WindowsAPI.GetWindow(WindowsAPI.GetParent(this.fAppHandle), (uint)WindowsAPI.GWC.GW_CHILD); hWnd.ToInt32() > 0; hWnd = WindowsAPI.GetWindow(hWnd, (uint)WindowsAPI.GWC.GW_HWNDNEXT))
 					{
 						if (hWnd != this.fPaneHandle)
 						{

@@ -27,7 +27,7 @@ namespace ObroVik.Extensions
 
 		public void Work()
 		{
-			WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY, WindowsAPI.SWP.NOMOVE | WindowsAPI.SWP.NOREDRAW | WindowsAPI.SWP.NOACTIVATE | WindowsAPI.SWP.FRAMECHANGED);
+			WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOREDRAW | WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED);
 		}
 	}
 	private static object lockObject = new object();
@@ -76,7 +76,7 @@ namespace ObroVik.Extensions
 				MainPos.y = 0;
 				MainPos.cx = fRect.Right - fRect.Left;
 				MainPos.cy = fRect.Bottom - fRect.Top;
-				WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, MainPos.x, MainPos.y, MainPos.cx, MainPos.cy, WindowsAPI.SWP.NOZORDER | WindowsAPI.SWP.NOACTIVATE);
+				WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, MainPos.x, MainPos.y, MainPos.cx, MainPos.cy, WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
 
 				// После ShowWindowAsync(Handle, 1) фокус перейдет на Handle и
 				// дальше о ParentControlHandle мы ничего знать не будем. 
@@ -120,7 +120,7 @@ namespace ObroVik.Extensions
 		lock (lockObject)
 		{
 			WindowsAPI.WINDOWPOS WP = (WindowsAPI.WINDOWPOS)data;
-			WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY, WindowsAPI.SWP.NOMOVE | WindowsAPI.SWP.NOREDRAW | WindowsAPI.SWP.NOACTIVATE | WindowsAPI.SWP.FRAMECHANGED);
+			WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOREDRAW | WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED);
 		}
 
 	}
@@ -135,7 +135,7 @@ namespace ObroVik.Extensions
 		{
 			try
 			{
-				if (m.Msg == WindowsAPI.Constant.WM_NULL)
+				if (m.Msg == WindowsAPI.WM_NULL)
 				{
 					Log.AddMessage("ObdelixWMIEmulateWindow.WndProc: Mesaage = NULL");
 					base.WndProc(ref m);
@@ -162,7 +162,7 @@ namespace ObroVik.Extensions
 						fRect = r1;
 						MainPos.cx = MainPos.cx + dx;
 						MainPos.cy = MainPos.cy + dy;
-						WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 0, 0, MainPos.cx, MainPos.cy, WindowsAPI.SWP.NOMOVE | WindowsAPI.SWP.NOZORDER | WindowsAPI.SWP.NOACTIVATE);
+						WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 0, 0, MainPos.cx, MainPos.cy, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
 					}
 					else
 					{
@@ -170,7 +170,7 @@ namespace ObroVik.Extensions
 						if (b_DiffControl)
 						{
 							fControlRect = r;
-							WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 0, 0, MainPos.cx, MainPos.cy, WindowsAPI.SWP.NOMOVE | WindowsAPI.SWP.NOZORDER | WindowsAPI.SWP.NOACTIVATE);
+							WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 0, 0, MainPos.cx, MainPos.cy, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
 						}
 					}
 				}
@@ -182,7 +182,7 @@ namespace ObroVik.Extensions
 					System.Threading.Thread mt = new System.Threading.Thread(PWISP.Work);
 					mt.Start();
 				}
-				if (m.Msg == WindowsAPI.Constant.WM_ERASEBKGND)
+				if (m.Msg == WindowsAPI.WM_ERASEBKGND)
 				{
 					m.Result = (IntPtr)1;
 					return;

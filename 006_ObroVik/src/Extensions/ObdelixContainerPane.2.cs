@@ -465,7 +465,7 @@ namespace ObroVik.Extensions
                 {
                     fTaskCaption = value;
                     CanvasChanged();
-                    WindowsAPI.PostMessage(Handle, (int)WindowsAPI.WindowMessages.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
+                    WindowsAPI.PostMessage(Handle, (int)WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
                 }
             }
         }
@@ -658,7 +658,7 @@ namespace ObroVik.Extensions
             get
             {
                 System.Windows.Forms.CreateParams result = base.CreateParams;
-                result.Style = WindowsAPI.WS_CHILD | WindowsAPI.WS_CLIPSIBLINGS;
+                result.Style = (int)(WindowsAPI.WindowStyles.WS_CHILD | WindowsAPI.WindowStyles.WS_CLIPSIBLINGS);
                 return result;
             }
         }
@@ -865,16 +865,16 @@ namespace ObroVik.Extensions
         {
             try
             {
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_SETCURSOR)
+                if (m.Msg == (int)WindowsAPI.WM_SETCURSOR)
                 {
                     WmSetCursor(ref m);
                 }
                 if (m.Msg == (int)SubclassMessages.msgObdelixCommand)
                 {
-                    if (m.WParam.ToInt32() == (int)SubclassMessages.HE_UPDATE) // wParam = 266 
+                    if (m.WParam.ToInt32() == (int)ObdelixCommand.obdelixPostRefresh) // wParam = 266 
                         PostObdelixRefresh(0, 0, true, m.LParam);
                     else
-                        if (m.WParam.ToInt32() == (int)SubclassMessages.HE_UNLOCK) // wParam = 299 
+                        if (m.WParam.ToInt32() == (int)ObdelixCommand.obdelixUnlockUpdate) // wParam = 299 
                             WindowsAPI.LockWindowUpdate(IntPtr.Zero);
                 }
 
@@ -888,33 +888,33 @@ namespace ObroVik.Extensions
                         }
                 }
 
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_LBUTTONDOWN)
+                if (m.Msg == (int)WindowsAPI.WM_LBUTTONDOWN)
                 {
                     WmLButtonDown(ref m);
                 }
                 
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_LBUTTONDBLCLK)
+                if (m.Msg == (int)WindowsAPI.WM_LBUTTONDBLCLK)
                 {
                     WmLButtonDblClick(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_ERASEBKGND)
+                if (m.Msg == (int)WindowsAPI.WM_ERASEBKGND)
                 {
                     WmEraseBkgnd(ref m);
                     return;
                 }
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_LBUTTONUP)
+                if (m.Msg == (int)WindowsAPI.WM_LBUTTONUP)
                 {
                     WmLButtonUp(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_MOUSELEAVE)
+                if (m.Msg == (int)WindowsAPI.WM_MOUSELEAVE)
                 {
                     WmMouseLeave(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_MOUSEMOVE)
+                if (m.Msg == (int)WindowsAPI.WM_MOUSEMOVE)
                 {
                     WmMouseMove(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WindowMessages.WM_WINDOWPOSCHANGING)
+                if (m.Msg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
                 {
                     WmWindowPosChanging(ref m);
                 }
@@ -923,13 +923,13 @@ namespace ObroVik.Extensions
                 {
                     m.Result = IntPtr.Zero;
                     if (IsRedesignSupport((int)(m.WParam)))
-                            m.Result = (IntPtr)SubclassMessages.SMP_TRUE;
+                            m.Result = (IntPtr)SubclassMessages.msgResultValue;
                     return;
                 }
                 if (m.Msg == (int)SubclassMessages.msgContainerShowFloating)
                 {
                     FloatingFormHandle = m.WParam;
-                    m.Result = (IntPtr)SubclassMessages.SMP_TRUE;
+                    m.Result = (IntPtr)SubclassMessages.msgResultValue;
                     return;
                 }
 
@@ -982,14 +982,14 @@ namespace ObroVik.Extensions
                     WindowsAPI.MSG msgAnsi;
                     WindowsAPI.MSG msgWide;
 
-                    while (WindowsAPI.PeekMessageA(out msgAnsi, new HandleRef(null, IntPtr.Zero), (uint)WindowsAPI.WindowMessages.WM_PAINT, (uint)WindowsAPI.WindowMessages.WM_PAINT, 0))
+                    while (WindowsAPI.PeekMessageA(out msgAnsi, new HandleRef(null, IntPtr.Zero), (uint)WindowsAPI.WM_PAINT, (uint)WindowsAPI.WM_PAINT, 0))
                         if (WindowsAPI.IsWindowUnicode(msgAnsi.hwnd))
                         {
-                            if (WindowsAPI.PeekMessageW(out msgWide, new HandleRef(null, IntPtr.Zero), (uint)WindowsAPI.WindowMessages.WM_PAINT, (uint)WindowsAPI.WindowMessages.WM_PAINT, (int)WindowsAPI.PM_REMOVE))
+                            if (WindowsAPI.PeekMessageW(out msgWide, new HandleRef(null, IntPtr.Zero), (uint)WindowsAPI.WM_PAINT, (uint)WindowsAPI.WM_PAINT, (int)WindowsAPI.PM_REMOVE))
                                 WindowsAPI.DispatchMessageW(ref msgWide);
                         }
                         else
-                            if (WindowsAPI.PeekMessageA(out msgAnsi, new HandleRef(null, IntPtr.Zero), (uint)WindowsAPI.WindowMessages.WM_PAINT, (uint)WindowsAPI.WindowMessages.WM_PAINT, (int)WindowsAPI.PM_REMOVE))
+                            if (WindowsAPI.PeekMessageA(out msgAnsi, new HandleRef(null, IntPtr.Zero), (uint)WindowsAPI.WM_PAINT, (uint)WindowsAPI.WM_PAINT, (int)WindowsAPI.PM_REMOVE))
                                 WindowsAPI.DispatchMessageA(ref msgAnsi);
                 }
                 finally
@@ -1022,7 +1022,7 @@ namespace ObroVik.Extensions
                 vPoint.Y = offsetY;
                 IntPtr vParam = Marshal.AllocHGlobal(Marshal.SizeOf(vPoint));
                 Marshal.StructureToPtr(vPoint, vParam, false);
-                WindowsAPI.PostMessage(ObdelixHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)SubclassMessages.HE_UPDATE, vParam);
+                WindowsAPI.PostMessage(ObdelixHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixPostRefresh, vParam);
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace ObroVik.Extensions
         {
             WindowsAPI.WINDOWPOS vWindowPos = ScreenPos;
             
-            if ((IntPtr)SubclassMessages.SMP_TRUE != SubclassMessages.msgRedesignSupport.SendMessage(formHandle, (IntPtr)SubclassMessages.IRD_EDGEOFFSET, IntPtr.Zero))
+            if ((IntPtr)SubclassMessages.msgResultValue != SubclassMessages.msgRedesignSupport.SendMessage(formHandle, (IntPtr)(int)ObdelixRedesignCommand.obdelixHeaderIndent, IntPtr.Zero))
             {
                 int temp = this.HeaderHeight;
                 switch (FormLayout)
@@ -1072,7 +1072,7 @@ namespace ObroVik.Extensions
 
             IntPtr vParam = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WindowsAPI.WINDOWPOS)));
             Marshal.StructureToPtr(vWindowPos, vParam, false);
-            result = SubclassMessages.msgShowFloating.SendMessage(formHandle, ObdelixHandle, vParam) == (IntPtr)SubclassMessages.SMP_TRUE;
+            result = SubclassMessages.msgShowFloating.SendMessage(formHandle, ObdelixHandle, vParam) == (IntPtr)SubclassMessages.msgResultValue;
             Marshal.FreeHGlobal(vParam);
             return result;
         }
@@ -2095,7 +2095,7 @@ namespace ObroVik.Extensions
             {
                 fUpdating = false;
             }
-            WindowsAPI.PostMessage(ObdelixHandle, (int)WindowsAPI.WindowMessages.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
+            WindowsAPI.PostMessage(ObdelixHandle, (int)WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
         }
         
         private void WmWindowPosChanging(ref System.Windows.Forms.Message m)
@@ -2175,7 +2175,7 @@ namespace ObroVik.Extensions
                     try
                     {
                         Marshal.StructureToPtr(clParam, vParam, false);
-                        if (SubclassMessages.msgDragOverMinimized.SendMessage(tempFormHandle, IntPtr.Zero, vParam) == (IntPtr)SubclassMessages.SMP_TRUE)
+                        if (SubclassMessages.msgDragOverMinimized.SendMessage(tempFormHandle, IntPtr.Zero, vParam) == (IntPtr)SubclassMessages.msgResultValue)
                         {
                             clParam = (ObdelixDragOverMinimizedParams) Marshal.PtrToStructure(vParam, typeof(ObdelixDragOverMinimizedParams));
                             e.Effect = (System.Windows.Forms.DragDropEffects) clParam.Effect;
@@ -2256,7 +2256,7 @@ namespace ObroVik.Extensions
             if (ObdelixControl != null)
             {
                 WindowsAPI.LockWindowUpdate(HostHandle);
-                SubclassMessages.msgObdelixCommand.PostMessage(ObdelixHandle, (IntPtr) SubclassMessages.HE_UNLOCK, IntPtr.Zero);
+                SubclassMessages.msgObdelixCommand.PostMessage(ObdelixHandle, (IntPtr)(int) ObdelixCommand.obdelixUnlockUpdate, IntPtr.Zero);
                 switch (ObdelixControl.FormRegion.State)
                 {
                     case ObdelixInternalRegionState.ssNormal:
@@ -2267,7 +2267,7 @@ namespace ObroVik.Extensions
                         FloatingFormHandle = IntPtr.Zero;
                         if ((floatingHandle != IntPtr.Zero) && (floatingHandle != ObdelixControl.Handle))
                         {
-                            if ((IntPtr)WindowsAPI.SendMessage(floatingHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)SubclassMessages.HE_ACTIVATE, IntPtr.Zero) == (IntPtr)SubclassMessages.SMP_TRUE)
+                            if ((IntPtr)WindowsAPI.SendMessage(floatingHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixFormActivate, IntPtr.Zero) == (IntPtr)SubclassMessages.msgResultValue)
                                 ObdelixControl.ReleaseFloating();
                         }
                         else
@@ -2299,7 +2299,7 @@ namespace ObroVik.Extensions
                 FloatingFormHandle = IntPtr.Zero;
             else
             {
-                if ((IntPtr)WindowsAPI.SendMessage(formHandle, (int)SubclassMessages.msgSupportMinimize, IntPtr.Zero, IntPtr.Zero) == (IntPtr)SubclassMessages.SMP_TRUE)
+                if ((IntPtr)WindowsAPI.SendMessage(formHandle, (int)SubclassMessages.msgSupportMinimize, IntPtr.Zero, IntPtr.Zero) == (IntPtr)SubclassMessages.msgResultValue)
                     FloatingFormHandle = formHandle;
                 else
                 {
@@ -3826,7 +3826,7 @@ namespace ObroVik.Extensions
 
         internal bool IsDockLayout()
         {
-            return ItemType == (int)ObdelixRegionItemTypes.ritDock;
+            return ItemType == (int)ObdelixItemType.Dock;
         }
 
         internal bool IsDockMinimizedState()
@@ -4002,7 +4002,7 @@ namespace ObroVik.Extensions
                 int vResult = (int)WindowsAPI.SendMessage(
                         fAppWindow.Handle,
                         (int)SubclassMessages.msgGetAppWindowPos, IntPtr.Zero, vParam);
-                if (vResult == SubclassMessages.SMP_TRUE)
+                if (vResult == SubclassMessages.msgResultValue)
                 {
                     WindowsAPI.WINDOWPOS vWindowPos = new WindowsAPI.WINDOWPOS();
                     vWindowPos = (WindowsAPI.WINDOWPOS)Marshal.PtrToStructure(vParam, typeof(WindowsAPI.WINDOWPOS));
@@ -4066,7 +4066,7 @@ namespace ObroVik.Extensions
             {
                 fUpdateCount = 0;
                 if (fCanvasChanged)
-                    WindowsAPI.PostMessage(this.Handle, (int)WindowsAPI.WindowMessages.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
+                    WindowsAPI.PostMessage(this.Handle, (int)WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
             }
         }
 

@@ -39,7 +39,7 @@ namespace ObroVik.Extensions
         internal override void Initialize(int AppVersion, int ItemType, IntPtr AHostHandle)
         {
             base.Initialize(AppVersion, ItemType, AHostHandle);
-            Preset = (this.AppVersion == OBDELIXHostVersion.vOEVista) ? ObdelixTaskPanePreset.vistaStyle : ObdelixTaskPanePreset.xpStyle;
+            Preset = (this.AppVersion == OBDELIXHostVersion.vOEVista) ? ObdelixTaskPanePreset.tpsDefault : ObdelixTaskPanePreset.tpsXP;
         }
 
         /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using ObroVik.Common;
-using ObroVik.Common.Theming;
 
 namespace ObroVik.Extensions
 {
@@ -227,11 +225,11 @@ namespace ObroVik.Extensions
             {
                 if (AppVersion == OBDELIXHostVersion.v2010)
                     if (!IsHiddenState())
-                        return new IntPtr((int)SpecialWindowHandles.HWND_BOTTOM);
+                        return new IntPtr((int)WindowsAPI.SpecialWindowHandles.HWND_BOTTOM);
                     else
                         return base.PositionInZOrder;
                 else if (AppVersion == OBDELIXHostVersion.v2007 && FormLayout == OBDELIXWindowLayout.Top && FormItemType != ObdelixItemType.OlReadingPane)
-                    return new IntPtr((int)SpecialWindowHandles.HWND_BOTTOM);
+                    return new IntPtr((int)WindowsAPI.SpecialWindowHandles.HWND_BOTTOM);
                 else
                     return base.PositionInZOrder;
             }
@@ -343,7 +341,7 @@ namespace ObroVik.Extensions
                 else if (layout == OBDELIXWindowLayout.Top || layout == OBDELIXWindowLayout.Bottom ||
                     layout == OBDELIXWindowLayout.Client)
                 {
-                    IntPtr wndProc = WindowsAPI.GetWindowLongCheckUnicode(AppWindow.Handle, (int)WindowsAPI.WindowLongFlags.GWL_WNDPROC);
+                    IntPtr wndProc = WindowsAPI.GetWindowLongCheckUnicode(AppWindow.Handle, (int)WindowsAPI.GWL_WNDPROC);
                     if (WindowsAPI.CallWindowProc(wndProc, AppWindow.Handle, (int)SubclassMessages.msgExistsLayout, new IntPtr(1), IntPtr.Zero) == (IntPtr)77)
                         newRes |= 0x00000001;
                     if (WindowsAPI.CallWindowProc(wndProc, AppWindow.Handle, (int)SubclassMessages.msgExistsLayout, new IntPtr(2), IntPtr.Zero) == (IntPtr)77)
@@ -479,7 +477,7 @@ namespace ObroVik.Extensions
                     Log.AddException(ex.Message, "ObdelixContainerPaneOL.UpdateAppScrollBar");
                     return;
                 }
-                prevWnd = WindowsAPI.GetWindow(AppWindow.Handle, (int)WindowsAPI.GetWindowCommands.GW_CHILD);
+                prevWnd = WindowsAPI.GetWindow(AppWindow.Handle, (int)WindowsAPI.GWC.GW_CHILD);
                 while (prevWnd != IntPtr.Zero)
                 {
                     if (Utils.GetWindowClassName(prevWnd) == "NUIScrollbar")
@@ -496,11 +494,11 @@ namespace ObroVik.Extensions
                                 break;
                         }
                     }
-                    prevWnd = WindowsAPI.GetWindow(prevWnd, (int)WindowsAPI.GetWindowCommands.GW_HWNDNEXT);
+                    prevWnd = WindowsAPI.GetWindow(prevWnd, (int)WindowsAPI.GWC.GW_HWNDNEXT);
                 }
                 delta = 0;
                 bool TestProc = true;
-                if (ItemType == (int)ObdelixItemType.OlFolderView)
+                if (ItemType == (int)ObdelixItemType.OlMail)
                 {
                     delta = (int)Math.Round(DPIratio * 36);
                     string className = Utils.GetWindowClassName(AppWindow.Handle);
@@ -520,7 +518,7 @@ namespace ObroVik.Extensions
                             if (hadHorz)
                                 rc.Height -= ebw;
                             WindowsAPI.SetWindowPosAndRestoreStyle(hwndVert, IntPtr.Zero, rc.Right - scrV.Width - delta, 0,
-                                scrV.Width, rc.Bottom, (uint)(WindowsAPI.SetWindowPosFalgs.NOZORDER | WindowsAPI.SetWindowPosFalgs.NOACTIVATE));
+                                scrV.Width, rc.Bottom, (int)(WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE));
                         }
                     }
                     if (hadHorz)
@@ -533,27 +531,27 @@ namespace ObroVik.Extensions
                         if (hadVert)
                             rc.Width -= ebw;
                         WindowsAPI.SetWindowPosAndRestoreStyle(hwndHorz, IntPtr.Zero, 0, rc.Bottom - scrV.Height,
-                           rc.Right - delta, scrV.Height, (uint)(WindowsAPI.SetWindowPosFalgs.NOZORDER | WindowsAPI.SetWindowPosFalgs.NOACTIVATE));
+                           rc.Right - delta, scrV.Height, (int)(WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE));
                     }
                 }
             }
         }
         internal override bool EnableUpdateUIState()
         {
-            if (fIsInspector && AppVersion == OBDELIXHostVersion.v2003 && ItemType == (int)ObdelixItemType.OlInspector)
+            if (fIsInspector && AppVersion == OBDELIXHostVersion.v2003 && ItemType == (int)ObdelixItemType.OlMailInspector)
                 return false;
             else
                 return true;
         }
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
-            if (m.Msg == Win32WindowMessages.WM_WINDOWPOSCHANGING)
+            if (m.Msg == WindowsAPI.WM_WINDOWPOSCHANGING)
             {
                 WindowsAPI.WINDOWPOS wpos = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-                bool changeMinMaximized = ((wpos.flags & (int)WindowsAPI.SetWindowPosFalgs.SHOWWINDOW) > 0);
+                bool changeMinMaximized = ((wpos.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0);
                 if (changeMinMaximized && ObdelixControl.HostVersion == (int)OBDELIXHostVersion.v2010 && !ObdelixControl.Visible)
                 {
-                    wpos.flags &= ~(int)WindowsAPI.SetWindowPosFalgs.SHOWWINDOW;
+                    wpos.flags &= ~(int)WindowsAPI.SWP_SHOWWINDOW;
                     Marshal.StructureToPtr(wpos, m.LParam, false);
                 }
             }

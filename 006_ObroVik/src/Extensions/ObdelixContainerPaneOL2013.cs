@@ -93,7 +93,7 @@ namespace ObroVik.Extensions
         /// <param name="mode">A drawing mode</param>
         internal override void DrawBackGround(Graphics dc, Rectangle rect, DrawMode mode)
         {
-            if (fIsInspector || IsDockLayout() || ItemType == OlItemType.olMail)
+            if (fIsInspector || IsDockLayout() || ItemType == (int)ObdelixItemType.OlMail)
                 DrawBackGround(dc, rect, fWndColor.Background);
             else
                 DrawBackGround(dc, rect, Color.White);
@@ -623,7 +623,7 @@ namespace ObroVik.Extensions
             bool foundHori = false;
             if (AppWindow != null)
             {
-                if (ItemType == OlItemType.olFolderNotes) // NotesFolder
+                if (ItemType == (int)ObdelixItemType.OlNote) // NotesFolder
                     return;
                 try
                 {
@@ -654,7 +654,7 @@ namespace ObroVik.Extensions
                     childWindow = WindowsAPI.GetWindow(childWindow, GW_HWNDNEXT);
                 }
                 bool doResize = true;
-                if (ItemType == OlItemType.olFolderCalendar)
+                if (ItemType == (int)ObdelixItemType.OlAppointment)
                 {
                     string className = Utils.GetWindowClassName(AppWindow.Handle);
                     dpiOffset = (int)Math.Round(1d * DPIratio);

@@ -87,7 +87,7 @@ namespace ObroVik.Extensions
         {
             base.Initialize(AAppVersion, ItemType, AHostHandle);
 
-            Preset = AppVersion < OBDELIXHostVersion.v2003 ? ObdelixTaskPanePreset.Trident : ObdelixTaskPanePreset.SpreadSheets;
+            Preset = AppVersion < OBDELIXHostVersion.v2003 ? ObdelixTaskPanePreset.tpsDefault : ObdelixTaskPanePreset.tpsXP;
             fNewDesign = AAppVersion >= (int)OBDELIXHostVersion.v2007;
             if (fNewDesign && ObdelixControl != null)
                 fNewDesign = (ObdelixControl.GetVisualStyle() == ObdelixVisualStyle.Office2007Plus);

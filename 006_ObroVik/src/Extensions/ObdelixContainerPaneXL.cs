@@ -188,7 +188,7 @@ namespace ObroVik.Extensions
             if (fNewDesign && ObdelixControl != null)
                 fNewDesign = (ObdelixControl.GetVisualStyle() == ObdelixVisualStyle.Office2007Plus);
 
-            Preset = AppVersion < OBDELIXHostVersion.v2003 ? ObdelixTaskPanePreset.Trident : ObdelixTaskPanePreset.SpreadSheets;
+            Preset = AppVersion < OBDELIXHostVersion.v2003 ? ObdelixTaskPanePreset.tpsDefault : ObdelixTaskPanePreset.tpsXP;
             InitSkinColors();
         }
 	}

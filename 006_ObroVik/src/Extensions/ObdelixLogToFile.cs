@@ -8,7 +8,6 @@
 using System;
 using System.Drawing.Design;
 using System.Reflection;
-using ObroVik.MSO;
 
 namespace ObroVik.Extensions {
     internal class Log {

@@ -32,7 +32,7 @@ namespace ObroVik.Extensions
             get
             {
                 fCreateParams = base.CreateParams;
-                fCreateParams.Style = WindowsAPI.WS_CLIPSIBLINGS | WindowsAPI.WS_CLIPCHILDREN;
+                fCreateParams.Style = (int)(WindowsAPI.WindowStyles.WS_CLIPSIBLINGS | WindowsAPI.WindowStyles.WS_CLIPCHILDREN);
                 return fCreateParams;
             }
         }

@@ -723,8 +723,8 @@ namespace ObroVik.Extensions
             base.WndProc(ref m);
             switch (m.Msg)
             {
-                case (int)WindowsAPI.WM.
-                        THEMECHANGED:
+                case (int)WindowsAPI.
+                        WM_THEMECHANGED:
                     this.DoThemeChanged();
                     break;
             }

@@ -213,6 +213,8 @@ namespace ObroVik.Extensions
         obdelixWebViewRefresh = 366,
         obdelixRefreshHost = 377,
         obdelixRefreshCTP = 388,
+        obdelixExpandWindow = 399,
+        obdelixRestoreClientLayout = 411,
     }
     internal struct ObdelixContainerForm
     {
@@ -251,7 +253,7 @@ namespace ObroVik.Extensions
     internal struct ObdelixDragOverMinimizedParams
     {
         internal int KeyState;
-        internal ObroVik.WindowsAPI.POINT pt;
+        internal ObroVik.Extensions.WindowsAPI.POINT pt;
         internal System.IntPtr DataObject;
         internal int Effect;
         internal bool Expand;
@@ -268,7 +270,7 @@ namespace ObroVik.Extensions
         public int ItemType;
         public System.IntPtr List;
         public int Count;
-        public ObroVik.WindowsAPI.WINDOWPOS MainPos;
+        public ObroVik.Extensions.WindowsAPI.WINDOWPOS MainPos;
     }
     internal enum ObdelixGradientDirection
     {
@@ -341,6 +343,8 @@ namespace ObroVik.Extensions
         PPMain = 50,
         PPDocument = 51,
         OfficeTaskPane = 110,
+        OlExplorer = 101,
+        Dock = 120,
     }
     internal struct ObdelixMessageCluster
     {
@@ -363,7 +367,7 @@ namespace ObroVik.Extensions
         plVertical = 0,
         plHorizontal = 1,
     }
-    internal delegate bool ObdelixPeekMessageHandler(ref ObroVik.WindowsAPI.MSG lpMsg, System.IntPtr hWindow, bool Unicode);
+    internal delegate bool ObdelixPeekMessageHandler(ref ObroVik.Extensions.WindowsAPI.MSG lpMsg, System.IntPtr hWindow, bool Unicode);
     internal enum ObdelixRefreshKind
     {
         None = 0,
@@ -448,8 +452,8 @@ namespace ObroVik.Extensions
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 0x4)]
     internal struct AppWindowControllerParam
     {
-        internal ObroVik.WindowsAPI.RECT FullClientAreaRect;
-        internal ObroVik.WindowsAPI.RECT PreviewAreaRect;
+        internal ObroVik.Extensions.WindowsAPI.RECT FullClientAreaRect;
+        internal ObroVik.Extensions.WindowsAPI.RECT PreviewAreaRect;
         internal System.IntPtr PrevHandle;
         internal System.IntPtr NextHandle;
     }
@@ -654,7 +658,7 @@ namespace ObroVik.Extensions
     [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
     internal delegate int IntUpdateCTPProc(object CTPParentWindow, System.IntPtr PCTPParam);
     [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    internal delegate void IntUpdateOLExplorerParamProc(System.IntPtr ARegionHandle, ObroVik.WindowsAPI.WINDOWPOS AWindowPos);
+    internal delegate void IntUpdateOLExplorerParamProc(System.IntPtr ARegionHandle, ObroVik.Extensions.WindowsAPI.WINDOWPOS AWindowPos);
     internal struct MenuColor
     {
         public System.Drawing.Color Background;

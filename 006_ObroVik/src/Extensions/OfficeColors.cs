@@ -2,8 +2,6 @@ using System.Drawing;
 using Microsoft.Win32;
 using System.CodeDom.Compiler;
 using System.Windows.Forms;
-using ObroVik.MSO;
-using ObroVik.Extensions.CommandBars;
 
 namespace ObroVik.Extensions
 {

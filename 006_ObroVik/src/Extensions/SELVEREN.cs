@@ -174,7 +174,7 @@ namespace ObroVik.Extensions
 		{
 			int i;
 			IProcessHookEvent watchObject;
-			if (message == (int) SubclassMessages.WM_SETREDRAW) 
+			if (message == (int) WindowsAPI.WM_SETREDRAW) 
 			{
 				for (i = 0; i < watchObjects.Count; i++) 
 				{
@@ -259,8 +259,8 @@ namespace ObroVik.Extensions
 						{
 							IntPtr hWndMain = IntPtr.Zero;
 							WindowsAPI.WINDOWPOS pos = (WindowsAPI.WINDOWPOS) Marshal.PtrToStructure(msg.lParam, typeof(WindowsAPI.WINDOWPOS));
-							bool bShow = ((pos.flags & (int) WindowsAPI.WindowPositionFlags.SWP_SHOWWINDOW) > 0);
-							bool bHide = ((pos.flags & (int) WindowsAPI.WindowPositionFlags.SWP_HIDEWINDOW) > 0);
+							bool bShow = ((pos.flags & (int) WindowsAPI.SWP_SHOWWINDOW) > 0);
+							bool bHide = ((pos.flags & (int) WindowsAPI.SWP_HIDEWINDOW) > 0);
 							if (bShow || bHide) 
 							{
 								string className = WindowsAPI.GetClassName(msg.hWnd);

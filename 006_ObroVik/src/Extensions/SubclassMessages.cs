@@ -13,6 +13,12 @@ namespace ObroVik.Extensions {
 	internal class SubclassMessages {
 		public SubclassMessages() {}
 		/// <summary>
+		/// What a window that handled one of these messages returns (msgResultValue), and what an
+		/// unhandled message returns (msgNoneValue).
+		/// </summary>
+		public const int msgResultValue = 77;
+		public const int msgNoneValue = 0;
+		/// <summary>
 		/// The fields are not readonly, so assigning one anywhere changes the message for every
 		/// later user of that field. These four names put underscores between their words, unlike
 		/// most of the others. Keep each string exactly as written when editing.

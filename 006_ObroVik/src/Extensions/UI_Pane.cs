@@ -153,7 +153,7 @@ namespace ObroVik.Extensions
         {
             base.Initialize(AAppVersion, ItemType, AHostHandle);
 
-            Preset = (AppVersion < (OBDELIXHostVersion)11) ? ObdelixTaskPanePreset.tpVBA : ObdelixTaskPanePreset.tpOL2007;
+            Preset = (AppVersion < (OBDELIXHostVersion)11) ? ObdelixTaskPanePreset.tpsDefault : ObdelixTaskPanePreset.tpsXP;
             fNewDesign = AAppVersion >= 12;
             if (fNewDesign && ObdelixControl != null) fNewDesign = ObdelixControl.GetVisualStyle() == ObdelixVisualStyle.Office2007Plus;
             InitSkinColors();
@@ -167,14 +167,14 @@ namespace ObroVik.Extensions
         {
             try
             {
-                if (m.Msg == (int)WindowsMessages.WM_WINDOWPOSCHANGING)
+                if (m.Msg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
                 {
                     WindowsAPI.WINDOWPOS wp = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-                    bool isShowWindow = (wp.flags & (int)WindowsAPI.WindowPos.SWP_SHOWWINDOW) > 0;
+                    bool isShowWindow = (wp.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0;
                     if ((isShowWindow) && (ObdelixControl.HostVersion == 14) && (!ObdelixControl.Visible))
                     {
                         Log.AddMessage("EXCLUDE SWP_SHOWWINDOW");
-                        wp.flags = wp.flags & ~ (int)WindowsAPI.WindowPos.SWP_SHOWWINDOW;
+                        wp.flags = wp.flags & ~ (int)WindowsAPI.SWP_SHOWWINDOW;
                         Marshal.StructureToPtr(wp, m.LParam, false);
                     }
                 }

@@ -194,9 +194,10 @@ internal class Utils
 
     }
 
-    internal static Boolean IsObdelixFormHandle(IntPtr hwnd, ref IntPtr FormHandle)
+    internal static Boolean IsObdelixFormHandle(IntPtr hwnd, out IntPtr FormHandle)
     {
         Boolean result = false;
+        FormHandle = IntPtr.Zero;
 
         IntPtr HandleChild = hwnd;
 
@@ -220,7 +221,7 @@ internal class Utils
         return result;
     }
 
-    internal static Boolean IsObdelixFormControl(IntPtr hwnd, ref Control control)
+    internal static Boolean IsObdelixFormControl(IntPtr hwnd, out Control control)
     {
         Boolean result = false;
         control = Control.FromChildHandle(hwnd);
@@ -883,7 +884,7 @@ internal class Utils
                 TmpName = WindowsAPI.GetWindowText(hwndWindow);
             TmpClassWindow = WindowsAPI.GetClassName(hwndWindow);
             Int32 TmpId = (Int32)WindowsAPI.GetWindowLongCheckUnicode(hwndWindow,
-                                       (int)WindowsAPI.GWL.GWL_ID);
+                                       (int)WindowsAPI.GWL_ID);
             bool CheckClassWindow = (TmpClassWindow.IndexOf(WindowClass) >= 0 || WindowClass == String.Empty);
             bool CheckWindowName = (TmpName.IndexOf(WindowName) >= 0 || WindowName == String.Empty);
             bool CheckControlID = (TmpId == ControlID || ControlID == 0);

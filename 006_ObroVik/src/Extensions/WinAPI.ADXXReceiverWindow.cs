@@ -9,7 +9,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
-using ObroVik.Common;
 
 namespace ObroVik.Extensions 
 {

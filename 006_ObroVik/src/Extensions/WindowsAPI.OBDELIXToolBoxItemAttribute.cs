@@ -16,7 +16,6 @@ using System.Runtime.InteropServices.ComTypes;
 using Microsoft.Win32;
 using System.Globalization;
 
-using ObroVik.Common;
 
 namespace ObroVik.Extensions
 {

@@ -12,7 +12,6 @@ using System.Drawing.Design;
 using System.Collections;
 
 using System.Runtime.InteropServices;
-using ObroVik.MSO;
 using ObroVik.Outlook.MSO;
 
 namespace ObroVik.Extensions {

@@ -30,29 +30,29 @@ namespace ObroVik.OL
 			switch (ItemType)
 			{
 				case ObroVik.Extensions.ObdelixItemType.OlTodoBar:
-					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.Outlook12 ? new ToDoBarFinder(this.HostVersion) : null;
+					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.v2007 ? new ToDoBarFinder(this.HostVersion) : null;
 				case ObroVik.Extensions.ObdelixItemType.OlDefaultInspector:
 					return new DefaultInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlContactInspector:
-					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.Outlook11 ? new ContactInspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new ContactInspectorFinder(this.HostVersion);
+					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.v2003 ? new ContactInspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new ContactInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlDistributionListInspector:
 					return new DistributionListInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlMailInspector:
-					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.Outlook11 ? new MailInspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new MailInspectorFinder(this.HostVersion);
+					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.v2003 ? new MailInspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new MailInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlWordMailInspector:
-					return this.HostVersion <= ObroVik.Extensions.OBDELIXHostVersion.Outlook11 ? new WordMailInspectorFinder(this.HostVersion) : null;
+					return this.HostVersion <= ObroVik.Extensions.OBDELIXHostVersion.v2003 ? new WordMailInspectorFinder(this.HostVersion) : null;
 				case ObroVik.Extensions.ObdelixItemType.OlEnvelopeCommandBarForWordInspectorPreviwControl:
-					return this.HostVersion <= ObroVik.Extensions.OBDELIXHostVersion.Outlook11 ? new EnvelopeCommandBarForWordInspectorPreviwControlFinder(this.HostVersion) : null;
+					return this.HostVersion <= ObroVik.Extensions.OBDELIXHostVersion.v2003 ? new EnvelopeCommandBarForWordInspectorPreviwControlFinder(this.HostVersion) : null;
 				case ObroVik.Extensions.ObdelixItemType.OlTaskInspector:
 					return new TaskInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlAppointmentInspector:
-					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.Outlook11 ? new AppointmentInspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new AppointmentInspectorFinder(this.HostVersion);
+					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.v2003 ? new AppointmentInspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new AppointmentInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlJournalInspector:
 					return new JournalInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlReportInspector:
 					return new ReportInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlMeetingInspector:
-					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.Outlook11 ? new MeetingIspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new MeetingIspectorFinder(this.HostVersion);
+					return this.HostVersion >= ObroVik.Extensions.OBDELIXHostVersion.v2003 ? new MeetingIspectorFinder(this.HostVersion, this.SocialConnectorAddinConnected) : new MeetingIspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlSharingInspector:
 					return new SharingInspectorFinder(this.HostVersion);
 				case ObroVik.Extensions.ObdelixItemType.OlMobileInspector:

@@ -48,7 +48,7 @@ namespace ObroVik.OL {
             WindowsAPI.RECT rectReadingPane = new WindowsAPI.RECT();
             WindowsAPI.GetWindowRect(readingPaneWindowHandle, out rectReadingPane);
 
-            if (HostVersion < OBDELIXHostVersion.v2010) {
+            if (HostVersion < (int)OBDELIXHostVersion.v2010) {
                 if (!WindowsAPI.IsWindow(readingPaneWindowHandle)) {
                     return SelveRenReadingPaneLayout.Off;
                 }
@@ -132,7 +132,7 @@ namespace ObroVik.OL {
 
         public void ProcessHookEvent(IntPtr hWnd, int Message, IntPtr wParam, IntPtr lParam) {
             switch (Message) {
-                case WatchEngineMessages.WM_WINDOWPOSCHANGED:
+                case WindowsAPI.WM_WINDOWPOSCHANGED:
                     if (_readingPaneWindowHandle == hWnd) {
                         DoExecute(Message);
                     }

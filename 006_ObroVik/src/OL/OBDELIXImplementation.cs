@@ -42,7 +42,7 @@ namespace ObroVik.OL {
 			{
 				switch (Message)
 				{
-					case(int)WindowsMessages.WM_DESTROY:
+					case WindowsAPI.WM_DESTROY:
 						Log.AddMessage("ControlHideOutsideInspectorHookWatchObject.WM_DESTROY");
 						_formsManager.OnHideOutsideInspectorWindow(this.HostHandle);
 						this.StopWatch = true;

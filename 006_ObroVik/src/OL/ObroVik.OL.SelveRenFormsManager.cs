@@ -4,9 +4,9 @@ using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Reflection;
 using System.Windows.Forms;
-using ObroVik.CP;
 using ObroVik.Extensions;
 using Microsoft.Win32;
+using OlInspectors = ObroVik.OL;
 using MSO = Microsoft.Office.Core;
 using OL = Microsoft.Office.Interop.Outlook;
 

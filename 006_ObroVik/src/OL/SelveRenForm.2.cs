@@ -1692,7 +1692,7 @@ namespace ObroVik.OL {
                         if (this.AppWindow != null)
                         {
                             IntPtr hWnd = this.AppWindow.Handle;
-                            IntPtr chWnd = WindowsAPI.GetWindow(hWnd, (int)WindowsAPI.GetWindow_Cmd.GW_CHILD);
+                            IntPtr chWnd = WindowsAPI.GetWindow(hWnd, (int)WindowsAPI.GWC.GW_CHILD);
                             bool vert = false;
                             while (chWnd != IntPtr.Zero)
                             {
@@ -1720,7 +1720,7 @@ namespace ObroVik.OL {
                                         WindowsAPI.SetWindowPosAndRestoreStyle(chWnd, IntPtr.Zero, netRect.Left, netRect.Top, netRect.Width, netRect.Height, /*SWP_NOZORDER=0x0004*/ /*SWP_NOACTIVATE=0x0010*/4 + 16);
                                     }
                                 }
-                                chWnd = WindowsAPI.GetWindow(chWnd, (int)WindowsAPI.GetWindow_Cmd.GW_HWNDNEXT);
+                                chWnd = WindowsAPI.GetWindow(chWnd, (int)WindowsAPI.GWC.GW_HWNDNEXT);
                             }
 
                         }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Reflection;
 using Microsoft.Win32;
+using OBDELIXTransactionType = ObroVik.Extensions.Transaction;
 
 
 using ObroVik.Extensions;
@@ -23,25 +24,25 @@ namespace ObroVik.OL{
             }
             try{
                 switch((ObdelixItemType)ItemType){
-                    case ObdelixItemType.FolderList:
-                    case ObdelixItemType.OutlookBar:
-                    case ObdelixItemType.NavigationPane:
-                    case ObdelixItemType.ReadingPane:
-                    case ObdelixItemType.TodoBar:
+                    case ObdelixItemType.OlFolderList:
+                    case ObdelixItemType.OlOutlookBar:
+                    case ObdelixItemType.OlNavigationPane:
+                    case ObdelixItemType.OlReadingPane:
+                    case ObdelixItemType.OlTodoBar:
                         OnCommonExplorerWindowShow(HostHandle, ItemType);
                         break;
-                    case ObdelixItemType.Message:
-                    case ObdelixItemType.AppointmentItem:
-                    case ObdelixItemType.ContactItem:
-                    case ObdelixItemType.TaskItem:
-                    case ObdelixItemType.StickyNoteItem:
-                    case ObdelixItemType.PostItem:
-                    case ObdelixItemType.DistListItem:
-                    case ObdelixItemType.MailOutsideInspector:
-                    case ObdelixItemType.MeetingRequestOutsideInspector:
-                    case ObdelixItemType.SharingItemOutsideInspector:
-                    case ObdelixItemType.ReportOutsideInspector:
-                    case ObdelixItemType.RecallMessageOutsideInspector:
+                    case ObdelixItemType.OlMailInspector:
+                    case ObdelixItemType.OlAppointmentInspector:
+                    case ObdelixItemType.OlContactInspector:
+                    case ObdelixItemType.OlTaskInspector:
+                    case ObdelixItemType.OlJournalInspector:
+                    case ObdelixItemType.OlWordMailInspector:
+                    case ObdelixItemType.OlDistributionListInspector:
+                    case ObdelixItemType.OlDefaultInspector:
+                    case ObdelixItemType.OlMeetingInspector:
+                    case ObdelixItemType.OlSharingInspector:
+                    case ObdelixItemType.OlReportInspector:
+                    case ObdelixItemType.OlMobileInspector:
                         OnCommonInspectorWindowShow(HostHandle, ItemType);
                         break;
                     default:
@@ -132,18 +133,18 @@ namespace ObroVik.OL{
             Log.AddIndent();
             try{
                 switch((ObdelixItemType)ItemType){
-                    case ObdelixItemType.Message:
-                    case ObdelixItemType.AppointmentItem:
-                    case ObdelixItemType.ContactItem:
-                    case ObdelixItemType.TaskItem:
-                    case ObdelixItemType.StickyNoteItem:
-                    case ObdelixItemType.PostItem:
-                    case ObdelixItemType.DistListItem:
-                    case ObdelixItemType.MailOutsideInspector:
-                    case ObdelixItemType.MeetingRequestOutsideInspector:
-                    case ObdelixItemType.SharingItemOutsideInspector:
-                    case ObdelixItemType.ReportOutsideInspector:
-                    case ObdelixItemType.RecallMessageOutsideInspector:
+                    case ObdelixItemType.OlMailInspector:
+                    case ObdelixItemType.OlAppointmentInspector:
+                    case ObdelixItemType.OlContactInspector:
+                    case ObdelixItemType.OlTaskInspector:
+                    case ObdelixItemType.OlJournalInspector:
+                    case ObdelixItemType.OlWordMailInspector:
+                    case ObdelixItemType.OlDistributionListInspector:
+                    case ObdelixItemType.OlDefaultInspector:
+                    case ObdelixItemType.OlMeetingInspector:
+                    case ObdelixItemType.OlSharingInspector:
+                    case ObdelixItemType.OlReportInspector:
+                    case ObdelixItemType.OlMobileInspector:
                         OnCommonInspectorWindowHide(HostHandle, ItemType);
                         break;
                     default:
@@ -262,8 +263,8 @@ namespace ObroVik.OL{
             Log.AddIndent();
             try{
                 switch((ObdelixItemType)ItemType){
-                    case ObdelixItemType.NavigationPane:
-                    case ObdelixItemType.TodoBar:
+                    case ObdelixItemType.OlNavigationPane:
+                    case ObdelixItemType.OlTodoBar:
                         OnCommonExplorerWindowMinimize(HostHandle, ItemType);
                         break;
                     default:
@@ -283,25 +284,25 @@ namespace ObroVik.OL{
                 {
                     switch ((ObdelixItemType)ItemType)
                     {
-                        case ObdelixItemType.FolderList:
-                        case ObdelixItemType.OutlookBar:
-                        case ObdelixItemType.NavigationPane:
-                        case ObdelixItemType.ReadingPane:
-                        case ObdelixItemType.TodoBar:
+                        case ObdelixItemType.OlFolderList:
+                        case ObdelixItemType.OlOutlookBar:
+                        case ObdelixItemType.OlNavigationPane:
+                        case ObdelixItemType.OlReadingPane:
+                        case ObdelixItemType.OlTodoBar:
                             OnCommonExplorerWindowHide(HostHandle, ItemType);
                             break;
-                        case ObdelixItemType.Message:
-                        case ObdelixItemType.AppointmentItem:
-                        case ObdelixItemType.ContactItem:
-                        case ObdelixItemType.TaskItem:
-                        case ObdelixItemType.StickyNoteItem:
-                        case ObdelixItemType.PostItem:
-                        case ObdelixItemType.DistListItem:
-                        case ObdelixItemType.MailOutsideInspector:
-                        case ObdelixItemType.MeetingRequestOutsideInspector:
-                        case ObdelixItemType.SharingItemOutsideInspector:
-                        case ObdelixItemType.ReportOutsideInspector:
-                        case ObdelixItemType.RecallMessageOutsideInspector:
+                        case ObdelixItemType.OlMailInspector:
+                        case ObdelixItemType.OlAppointmentInspector:
+                        case ObdelixItemType.OlContactInspector:
+                        case ObdelixItemType.OlTaskInspector:
+                        case ObdelixItemType.OlJournalInspector:
+                        case ObdelixItemType.OlWordMailInspector:
+                        case ObdelixItemType.OlDistributionListInspector:
+                        case ObdelixItemType.OlDefaultInspector:
+                        case ObdelixItemType.OlMeetingInspector:
+                        case ObdelixItemType.OlSharingInspector:
+                        case ObdelixItemType.OlReportInspector:
+                        case ObdelixItemType.OlMobileInspector:
                             OnCommonInspectorWindowHide(HostHandle, ItemType);
                             break;
                         default:
@@ -329,19 +330,19 @@ namespace ObroVik.OL{
                 {
                     switch (_itemType)
                     {
-                        case ObdelixItemType.OutlookBar:
+                        case ObdelixItemType.OlOutlookBar:
                             DoOutlookBarShow(args);
                             break;
-                        case ObdelixItemType.FolderList:
+                        case ObdelixItemType.OlFolderList:
                             DoFolderListShow(args);
                             break;
-                        case ObdelixItemType.NavigationPane:
+                        case ObdelixItemType.OlNavigationPane:
                             DoNavigationPaneShow(args);
                             break;
-                        case ObdelixItemType.TodoBar:
+                        case ObdelixItemType.OlTodoBar:
                             DoTodoBarShow(args);
                             break;
-                        case ObdelixItemType.ReadingPane:
+                        case ObdelixItemType.OlReadingPane:
                             DoReadingPaneShow(args);
                             break;
                     };
@@ -409,19 +410,19 @@ namespace ObroVik.OL{
                         {
                             switch ((ObdelixItemType)ItemType)
                             {
-                                case ObdelixItemType.OutlookBar:
+                                case ObdelixItemType.OlOutlookBar:
                                     DoOutlookBarHide(args);
                                     break;
-                                case ObdelixItemType.FolderList:
+                                case ObdelixItemType.OlFolderList:
                                     DoFolderListHide(args);
                                     break;
-                                case ObdelixItemType.NavigationPane:
+                                case ObdelixItemType.OlNavigationPane:
                                     DoNavigationPaneHide(args);
                                     break;
-                                case ObdelixItemType.TodoBar:
+                                case ObdelixItemType.OlTodoBar:
                                     DoTodoBarHide(args);
                                     break;
-                                case ObdelixItemType.ReadingPane:
+                                case ObdelixItemType.OlReadingPane:
                                     DoReadingPaneHide(args);
                                     break;
                             };
@@ -452,10 +453,10 @@ namespace ObroVik.OL{
                     {
                         switch ((ObdelixItemType)ItemType)
                         {
-                            case ObdelixItemType.NavigationPane:
+                            case ObdelixItemType.OlNavigationPane:
                                 DoNavigationPaneMinimize(args);
                                 break;
-                            case ObdelixItemType.TodoBar:
+                            case ObdelixItemType.OlTodoBar:
                                 DoTodoBarMinimize(args);
                                 break;
                         };

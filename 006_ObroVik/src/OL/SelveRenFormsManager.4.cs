@@ -127,7 +127,7 @@ namespace ObroVik.OL
 
 				if (this.au != null)
 				{
-					SelveRenFormsCollectionItem newShowedFormItem = SelveRenCompatibilityVersion1.FindItemByFolder(this, ExplorerArgs.FolderObj);
+					SelveRenFormsCollectionItem newShowedFormItem = this.FindItemByFolder(ExplorerArgs.FolderObj);
 					FolderSwitchEventArgs args = new FolderSwitchEventArgs(ExplorerArgs.ExplorerObj, newShowedFormItem, ExplorerArgs.FolderObj);
 
 					try

@@ -95,13 +95,13 @@ namespace ObroVik.OL
 					return OBDELIXWindowLayout.DockRight;	//Office.OfficeTaskPane
 				case SelveRenExplorerLayout.DockLeft:
 					return OBDELIXWindowLayout.DockLeft;	//Office.OfficeTaskPane
-				case SelveRenExplorerLayout.ExplorerRegion1065:
+				case (SelveRenExplorerLayout)1065:
 					return OBDELIXWindowLayout.Right;
-				case SelveRenExplorerLayout.ExplorerRegion1066:
+				case (SelveRenExplorerLayout)1066:
 					if (ItemType == ObdelixItemType.OlReadingPane)
 						return OBDELIXWindowLayout.Left;
 					return OBDELIXWindowLayout.Right;
-				case SelveRenExplorerLayout.ExplorerRegion1067:
+				case (SelveRenExplorerLayout)1067:
 					return OBDELIXWindowLayout.Right;
 				default:
 					throw new Exception("GetExplorerObdelixLayout: The ExplorerLayout is not found.");
@@ -239,16 +239,16 @@ namespace ObroVik.OL
 				case SelveRenExplorerLayout.DockLeft:
 					ResultObdelixItemType = ObdelixItemType.OfficeTaskPane;
 					break;
-				case SelveRenExplorerLayout.ExplorerRegion1065:
+				case (SelveRenExplorerLayout)1065:
 					ResultObdelixItemType = ObdelixItemType.Ol10651066;
 					break;
-				case SelveRenExplorerLayout.ExplorerRegion1066:
+				case (SelveRenExplorerLayout)1066:
 					if (ExplorerArgs.ReadingPaneLayout == SelveRenReadingPaneLayout.Right)
 						ResultObdelixItemType = ObdelixItemType.OlReadingPane;
 					else
 						ResultObdelixItemType = ObdelixItemType.Ol10651066;
 					break;
-				case SelveRenExplorerLayout.ExplorerRegion1067:
+				case (SelveRenExplorerLayout)1067:
 					if (ExplorerArgs.ReadingPaneLayout == SelveRenReadingPaneLayout.Bottom)
 						ResultObdelixItemType = ObdelixItemType.Ol1067;
 					else

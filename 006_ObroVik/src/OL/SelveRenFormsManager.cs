@@ -290,9 +290,9 @@ namespace ObroVik.OL {
         internal void ProcessError(Exception e, object sender, string whereHappened) {
 			Log.AddWarning(String.Format("ProcessError {0}", whereHappened));
 			using (ErrorEventArgs Args = new ErrorEventArgs(e)) {
-				if (OnError != null) {
+				if (bi != null) {
 					using (new OBDELIXEventRaising("OnError", EventOptions.LockRegionState)) {
-						OnError(this, Args);
+						bi(this, Args);
 					}
 				}
 				if (!Args.Handled) {

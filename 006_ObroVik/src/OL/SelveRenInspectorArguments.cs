@@ -232,7 +232,7 @@ namespace ObroVik.OL
                                     throw new Exception("GetInspectorMode: TextDocumentHandle = 0.");
                                 }
 
-                                int windowLong = (int)(IntPtr)WindowsAPI.GetWindowLongCheckUnicode(contentHandle, WindowsAPI.GWL.STYLE);
+                                int windowLong = (int)(IntPtr)WindowsAPI.GetWindowLongCheckUnicode(contentHandle, WindowsAPI.GWL_STYLE);
                                 bool readOnly = (windowLong & 0x800) > 0;
                                 if (readOnly)
                                 {

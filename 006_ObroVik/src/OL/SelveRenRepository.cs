@@ -249,7 +249,7 @@ namespace ObroVik.OL
           NativeWindow nw = new NativeWindow();
           CreateParams cp = new CreateParams();
           cp.Parent = WindowsAPI.GetDesktopWindow();
-          cp.Style = cp.Style & ~WindowsAPI.WS_VISIBLE;
+          cp.Style = cp.Style & ~(int)WindowsAPI.WindowStyles.WS_VISIBLE;
           nw.CreateHandle(cp);
           windowClassName = WindowsAPI.GetClassName(nw.Handle);
           nw.DestroyHandle();

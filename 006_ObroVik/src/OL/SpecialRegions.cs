@@ -174,7 +174,7 @@ namespace ObroVik.OL
         {        
             string DockWindow = string.Empty;
 
-			switch (condition & (~(FindWindowCondition.AnyVisibleState | FindWindowCondition.AnyWindowState)))
+			switch (condition & (~(FindWindowCondition.AnyVisibleState | FindWindowCondition.AnyVisibleState)))
 			{
 				case FindWindowCondition.DockLeft:
 					DockWindow = "MsoDockLeft";
@@ -204,7 +204,7 @@ namespace ObroVik.OL
         {
 			string DockWindow = string.Empty;
 
-			switch (condition & (~(FindWindowCondition.AnyVisibleState | FindWindowCondition.AnyWindowState)))
+			switch (condition & (~(FindWindowCondition.AnyVisibleState | FindWindowCondition.AnyVisibleState)))
 			{
 				case FindWindowCondition.DockLeft:
 					DockWindow = "MsoDockLeft";
@@ -234,7 +234,7 @@ namespace ObroVik.OL
         {
 			string DockWindow = string.Empty;
 
-			switch (condition & (~(FindWindowCondition.AnyVisibleState | FindWindowCondition.AnyWindowState)))
+			switch (condition & (~(FindWindowCondition.AnyVisibleState | FindWindowCondition.AnyVisibleState)))
 			{
 				case FindWindowCondition.DockLeft:
 					DockWindow = "MsoDockLeft";

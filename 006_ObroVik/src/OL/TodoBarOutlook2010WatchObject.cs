@@ -200,8 +200,8 @@ namespace ObroVik.OL {
 
         public void ProcessHookEvent(IntPtr hWnd, int Message, IntPtr wParam, IntPtr lParam) {
             switch (Message) {
-                case WatchEngineMessages.WM_SHOWWINDOW:
-                case WatchEngineMessages.WM_WINDOWPOSCHANGED:
+                case WindowsAPI.WM_SHOWWINDOW:
+                case WindowsAPI.WM_WINDOWPOSCHANGED:
                     DoExecute(Message);
                     return;
             }
