@@ -25,4 +25,12 @@ namespace ObroVik.Extensions.Design
 			int reserved,
 			out System.Runtime.InteropServices.ComTypes.IBindCtx ppbc);
 	}
+
+	internal class MainWindowFinder
+	{
+		public static IntPtr Find(int processId)
+		{
+			return System.Diagnostics.Process.GetProcessById(processId).MainWindowHandle;
+		}
+	}
 }

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using ObroVik.OL;
 using ObroVik.Extensions.Design;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	/// <summary>
 	///  Represents a "Allowed Drop Regions" editor for the Explorer region object supported by Outlook.
@@ -81,22 +81,22 @@ namespace ObroVik.Outlook.Regions.Design
                         this.listBox.SetItemCheckState(15, ((int)val & 65536) == 65536 ? CheckState.Checked : CheckState.Unchecked);
 						this.edSvc.DropDownControl(this.listBox);
                         val = (SelveRenExplorerAllowedDropRegions)0;
-                        if (this.listBox.GetItemCheckState(0) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerTopSubpane;
-                        if (this.listBox.GetItemCheckState(1) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerBottomSubpane;
-                        if (this.listBox.GetItemCheckState(2) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerRightSubpane;
-                        if (this.listBox.GetItemCheckState(3) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerLeftSubpane;
-                        if (this.listBox.GetItemCheckState(4) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerBottomNavigationPane;
-                        if (this.listBox.GetItemCheckState(5) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerBottomTodoBar;
-                        if (this.listBox.GetItemCheckState(6) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerTopReadingPane;
-                        if (this.listBox.GetItemCheckState(7) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerBottomReadingPane;
-                        if (this.listBox.GetItemCheckState(8) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerLeftReadingPane;
-                        if (this.listBox.GetItemCheckState(9) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerRightReadingPane;
-                        if (this.listBox.GetItemCheckState(10) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerReadingPane;
-                        if (this.listBox.GetItemCheckState(11) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerFolderView;
-                        if (this.listBox.GetItemCheckState(12) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerDockTop;
-                        if (this.listBox.GetItemCheckState(13) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerDockBottom;
-                        if (this.listBox.GetItemCheckState(14) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerDockRight;
-                        if (this.listBox.GetItemCheckState(15) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.SelveRenExplorerDockLeft;
+                        if (this.listBox.GetItemCheckState(0) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.TopSubpane;
+                        if (this.listBox.GetItemCheckState(1) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.BottomSubpane;
+                        if (this.listBox.GetItemCheckState(2) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.RightSubpane;
+                        if (this.listBox.GetItemCheckState(3) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.LeftSubpane;
+                        if (this.listBox.GetItemCheckState(4) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.BottomNavigationPane;
+                        if (this.listBox.GetItemCheckState(5) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.BottomTodoBar;
+                        if (this.listBox.GetItemCheckState(6) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.TopReadingPane;
+                        if (this.listBox.GetItemCheckState(7) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.BottomReadingPane;
+                        if (this.listBox.GetItemCheckState(8) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.LeftReadingPane;
+                        if (this.listBox.GetItemCheckState(9) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.RightReadingPane;
+                        if (this.listBox.GetItemCheckState(10) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.ReadingPane;
+                        if (this.listBox.GetItemCheckState(11) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.FolderView;
+                        if (this.listBox.GetItemCheckState(12) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.DockTop;
+                        if (this.listBox.GetItemCheckState(13) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.DockBottom;
+                        if (this.listBox.GetItemCheckState(14) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.DockRight;
+                        if (this.listBox.GetItemCheckState(15) == CheckState.Checked) val |= SelveRenExplorerAllowedDropRegions.DockLeft;
 						value = val;
 					}            
 				}

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using ObroVik.OL;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	/// <summary>
 	///  Converts a SelveRenExplorerItemTypes enumeration value to or from strings.
@@ -70,21 +70,21 @@ namespace ObroVik.Outlook.Regions.Design
                     for (int i = 0; i < sx.Length; i++) 
 					{
                         if (sx[i].Trim() == "MAIL")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerMail;
+                            ret |= SelveRenExplorerItemTypes.olMailItem;
                         else if (sx[i].Trim() == "APPOINTMENT")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerAppointment;
+                            ret |= SelveRenExplorerItemTypes.olAppointmentItem;
                         else if (sx[i].Trim() == "CONTACT")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerContact;
+                            ret |= SelveRenExplorerItemTypes.olContactItem;
                         else if (sx[i].Trim() == "TASK")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerTask;
+                            ret |= SelveRenExplorerItemTypes.olTaskItem;
                         else if (sx[i].Trim() == "JOURNAL")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerJournal;
+                            ret |= SelveRenExplorerItemTypes.olJournalItem;
                         else if (sx[i].Trim() == "NOTE")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerNote;
+                            ret |= SelveRenExplorerItemTypes.olNoteItem;
                         else if (sx[i].Trim() == "POST")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerPost;
+                            ret |= SelveRenExplorerItemTypes.olPostItem;
                         else if (sx[i].Trim() == "DISTRIBUTIONLIST")
-                            ret |= SelveRenExplorerItemTypes.SelveRenExplorerDistributionList;
+                            ret |= SelveRenExplorerItemTypes.olDistributionListItem;
                     }
                 }
                 return ret;

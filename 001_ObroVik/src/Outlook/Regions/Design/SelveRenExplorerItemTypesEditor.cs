@@ -11,7 +11,7 @@ using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
     public class SelveRenExplorerItemTypesEditor : UITypeEditor
 	{

@@ -1,5 +1,6 @@
 using ObroVik.OL;
 using EnvDTE;
+using Process = System.Diagnostics.Process;
 using Microsoft.Win32;
 using System;
 using System.ComponentModel;
@@ -203,7 +204,7 @@ namespace ObroVik.Outlook.Regions.Design
                     ObroVik.Extensions.Design.ADXXFormsItemDesigner.GetDTE(out dte);
                     if (dte != null)
                     {
-                        messageBox.MainWindowHandle = new IntPtr(((_DTE)(dte as DTE)).MainWindow.HWnd);
+                        messageBox.MainWindowHandle = ((_DTE)(dte as DTE)).MainWindow.HWnd;
                     }
                     MessageBoxExButton messageBoxButton = new MessageBoxExButton();
                     messageBoxButton.Text = "Yes";

@@ -11,7 +11,7 @@ using EnvDTE;
 using ObroVik.OL;
 using ObroVik.Extensions.Design;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	/// <summary>
 	/// UI type editor for SelveRenFormsCollection collection

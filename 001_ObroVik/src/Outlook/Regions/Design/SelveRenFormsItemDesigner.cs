@@ -4,7 +4,7 @@ using System.ComponentModel.Design;
 
 using ObroVik.OL;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	public class SelveRenFormsItemDesigner : Extensions.Design.ADXXFormsItemDesigner
 	{

@@ -3,7 +3,7 @@ using System.CodeDom;
 using System.ComponentModel.Design.Serialization;
 using ObroVik.OL;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	public class SelveRenFormsManagerCodeDomSerializer : CodeDomSerializer
 	{

@@ -8,8 +8,9 @@ using ObroVik.Extensions.Design;
 using System.Diagnostics;
 using Microsoft.Win32;
 using EnvDTE;
+using Globals = ObroVik.Extensions.Design.Globals;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	public class SelveRenFormsManagerDesigner : ComponentDesigner
 	{

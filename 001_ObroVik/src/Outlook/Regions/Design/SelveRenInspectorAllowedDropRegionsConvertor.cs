@@ -4,7 +4,7 @@ using System.Globalization;
 using ObroVik.OL;
 using ObroVik.Extensions.Design;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	/// <summary>
 	///  Converts a SelveRenInspectorAllowedDropRegions enumeration value to or from strings.
@@ -28,11 +28,11 @@ namespace ObroVik.Outlook.Regions.Design
 			{
                 long val = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				string ret;
-                ret = (((val & (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorBottomSubpane) == (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorBottomSubpane) ? "BottomSubpane;" : "") + 
-                    (((val & (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorInspectorRegion) == (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorInspectorRegion) ? "InspectorRegion;" : "") +
-                    (((val & (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorLeftSubpane) == (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorLeftSubpane) ? "LeftSubpane;" : "") +
-                    (((val & (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorRightSubpane) == (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorRightSubpane) ? "RightSubpane;" : "") +
-                    (((val & (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorTopSubpane) == (long)SelveRenInspectorAllowedDropRegions.SelveRenInspectorTopSubpane) ? "TopSubpane;" : "");
+                ret = (((val & (long)SelveRenInspectorAllowedDropRegions.BottomSubpane) == (long)SelveRenInspectorAllowedDropRegions.BottomSubpane) ? "BottomSubpane;" : "") + 
+                    (((val & (long)SelveRenInspectorAllowedDropRegions.InspectorRegion) == (long)SelveRenInspectorAllowedDropRegions.InspectorRegion) ? "InspectorRegion;" : "") +
+                    (((val & (long)SelveRenInspectorAllowedDropRegions.LeftSubpane) == (long)SelveRenInspectorAllowedDropRegions.LeftSubpane) ? "LeftSubpane;" : "") +
+                    (((val & (long)SelveRenInspectorAllowedDropRegions.RightSubpane) == (long)SelveRenInspectorAllowedDropRegions.RightSubpane) ? "RightSubpane;" : "") +
+                    (((val & (long)SelveRenInspectorAllowedDropRegions.TopSubpane) == (long)SelveRenInspectorAllowedDropRegions.TopSubpane) ? "TopSubpane;" : "");
 				if (ret.Length > 0) 
 				{
 					if (ret[ret.Length - 1] == ';') 
@@ -67,15 +67,15 @@ namespace ObroVik.Outlook.Regions.Design
                     for (int i = 0; i < sx.Length; i++) 
 					{
 						if (Globals.CompareOBDELIXStrings(sx[i].Trim(), "BottomSubpane".ToUpper(CultureInfo.InvariantCulture)))
-                            ret |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorBottomSubpane;
+                            ret |= SelveRenInspectorAllowedDropRegions.BottomSubpane;
 						else if (Globals.CompareOBDELIXStrings(sx[i].Trim(), "InspectorRegion".ToUpper(CultureInfo.InvariantCulture)))
-                            ret |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorInspectorRegion;
+                            ret |= SelveRenInspectorAllowedDropRegions.InspectorRegion;
 						else if (Globals.CompareOBDELIXStrings(sx[i].Trim(), "LeftSubpane".ToUpper(CultureInfo.InvariantCulture)))
-                            ret |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorLeftSubpane;
+                            ret |= SelveRenInspectorAllowedDropRegions.LeftSubpane;
 						else if (Globals.CompareOBDELIXStrings(sx[i].Trim(), "RightSubpane".ToUpper(CultureInfo.InvariantCulture)))
-                            ret |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorRightSubpane;
+                            ret |= SelveRenInspectorAllowedDropRegions.RightSubpane;
 						else if (Globals.CompareOBDELIXStrings(sx[i].Trim(), "TopSubpane".ToUpper(CultureInfo.InvariantCulture)))
-                            ret |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorTopSubpane;
+                            ret |= SelveRenInspectorAllowedDropRegions.TopSubpane;
 					}
 				}
 				return ret;

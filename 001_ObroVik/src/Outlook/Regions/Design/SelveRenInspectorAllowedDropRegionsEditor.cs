@@ -6,7 +6,7 @@ using System.ComponentModel;
 using ObroVik.OL;
 using ObroVik.Extensions.Design;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	/// <summary>
 	///  Represents a "Allowed Drop Regions" editor for the Inspector region object supported by Outlook.
@@ -59,11 +59,11 @@ namespace ObroVik.Outlook.Regions.Design
                         this.listBox.SetItemCheckState(4, ((int)val & 16) == 16 ? CheckState.Checked : CheckState.Unchecked);
 						this.edSvc.DropDownControl(this.listBox);
                         val = (SelveRenInspectorAllowedDropRegions)0;
-                        if (this.listBox.GetItemCheckState(0) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorBottomSubpane;
-                        if (this.listBox.GetItemCheckState(1) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorLeftSubpane;
-                        if (this.listBox.GetItemCheckState(2) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorRightSubpane;
-                        if (this.listBox.GetItemCheckState(3) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorTopSubpane;
-                        if (this.listBox.GetItemCheckState(4) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.SelveRenInspectorInspectorRegion;
+                        if (this.listBox.GetItemCheckState(0) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.BottomSubpane;
+                        if (this.listBox.GetItemCheckState(1) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.LeftSubpane;
+                        if (this.listBox.GetItemCheckState(2) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.RightSubpane;
+                        if (this.listBox.GetItemCheckState(3) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.TopSubpane;
+                        if (this.listBox.GetItemCheckState(4) == CheckState.Checked) val |= SelveRenInspectorAllowedDropRegions.InspectorRegion;
 						value = val;
 					}            
 				}

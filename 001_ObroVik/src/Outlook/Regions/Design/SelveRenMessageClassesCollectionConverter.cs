@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
     public class SelveRenMessageClassesCollectionConverter : CollectionConverter
     {

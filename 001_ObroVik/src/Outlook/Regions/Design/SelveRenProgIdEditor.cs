@@ -6,7 +6,7 @@ using System.ComponentModel.Design;
 using ObroVik.Extensions.Design;
 using Microsoft.Win32;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	public class SelveRenProgIdEditor : Extensions.Design.OBDELIXProgIdEditor
 	{

@@ -8,7 +8,7 @@ using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.CodeDom;
 
-namespace ObroVik.Outlook.Regions.Design
+namespace ObroVik.OL.Design
 {
 	#region SelveRenExplorerAllowedDropRegionsConvertor
 	public class SelveRenExplorerAllowedDropRegionsConvertor : TypeConverter
@@ -23,22 +23,22 @@ namespace ObroVik.Outlook.Regions.Design
 			{
 				long lvalue = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				string res = 
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomNavigationPane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomNavigationPane) ? "BottomNavigationPane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomReadingPane) ? "BottomReadingPane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomSubpane) ? "BottomSubpane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomTodoBar) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxBottomTodoBar) ? "BottomTodoBar" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxFolderView) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxFolderView) ? "FolderView" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxLeftReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxLeftReadingPane) ? "LeftReadingPane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxLeftSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxLeftSubpane) ? "LeftSubpane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxReadingPane) ? "ReadingPane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxRightReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxRightReadingPane) ? "RightReadingPane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxRightSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxRightSubpane) ? "RightSubpane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxTopReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxTopReadingPane) ? "TopReadingPane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxTopSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxTopSubpane) ? "TopSubpane" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockTop) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockTop) ? "DockTop" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockBottom) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockBottom) ? "DockBottom" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockRight) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockRight) ? "DockRight" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockLeft) == (int)OL.SelveRenExplorerAllowedDropRegions.adxolxDockLeft) ? "DockLeft" + ";" : "");
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.BottomNavigationPane) == (int)OL.SelveRenExplorerAllowedDropRegions.BottomNavigationPane) ? "BottomNavigationPane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.BottomReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.BottomReadingPane) ? "BottomReadingPane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.BottomSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.BottomSubpane) ? "BottomSubpane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.BottomTodoBar) == (int)OL.SelveRenExplorerAllowedDropRegions.BottomTodoBar) ? "BottomTodoBar" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.FolderView) == (int)OL.SelveRenExplorerAllowedDropRegions.FolderView) ? "FolderView" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.LeftReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.LeftReadingPane) ? "LeftReadingPane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.LeftSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.LeftSubpane) ? "LeftSubpane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.ReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.ReadingPane) ? "ReadingPane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.RightReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.RightReadingPane) ? "RightReadingPane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.RightSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.RightSubpane) ? "RightSubpane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.TopReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.TopReadingPane) ? "TopReadingPane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.TopSubpane) == (int)OL.SelveRenExplorerAllowedDropRegions.TopSubpane) ? "TopSubpane" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.DockTop) == (int)OL.SelveRenExplorerAllowedDropRegions.DockTop) ? "DockTop" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.DockBottom) == (int)OL.SelveRenExplorerAllowedDropRegions.DockBottom) ? "DockBottom" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.DockRight) == (int)OL.SelveRenExplorerAllowedDropRegions.DockRight) ? "DockRight" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.DockLeft) == (int)OL.SelveRenExplorerAllowedDropRegions.DockLeft) ? "DockLeft" + ";" : "");
 				if (res.Length > 0)
 				{
 					if (res[res.Length - 1] == ';')
@@ -66,37 +66,37 @@ namespace ObroVik.Outlook.Regions.Design
 					for (int i = 0; i < words.Length; i++)
 					{
 						if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "BottomNavigationPane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxBottomNavigationPane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.BottomNavigationPane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "BottomReadingPane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxBottomReadingPane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.BottomReadingPane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "BottomSubpane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxBottomSubpane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.BottomSubpane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "BottomTodoBar".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxBottomTodoBar;
+							res |= OL.SelveRenExplorerAllowedDropRegions.BottomTodoBar;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "FolderView".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxFolderView;
+							res |= OL.SelveRenExplorerAllowedDropRegions.FolderView;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "LeftReadingPane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxLeftReadingPane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.LeftReadingPane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "LeftSubpane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxLeftSubpane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.LeftSubpane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "ReadingPane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxReadingPane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.ReadingPane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "RightReadingPane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxRightReadingPane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.RightReadingPane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "RightSubpane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxRightSubpane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.RightSubpane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TopReadingPane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxTopReadingPane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.TopReadingPane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TopSubpane".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxTopSubpane;
+							res |= OL.SelveRenExplorerAllowedDropRegions.TopSubpane;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "DockTop".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxDockTop;
+							res |= OL.SelveRenExplorerAllowedDropRegions.DockTop;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "DockBottom".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxDockBottom;
+							res |= OL.SelveRenExplorerAllowedDropRegions.DockBottom;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "DockRight".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxDockRight;
+							res |= OL.SelveRenExplorerAllowedDropRegions.DockRight;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "DockLeft".ToUpper(CultureInfo.InvariantCulture)))
-							res |= OL.SelveRenExplorerAllowedDropRegions.adxolxDockLeft;
+							res |= OL.SelveRenExplorerAllowedDropRegions.DockLeft;
 					}
 				}
 				return res;
@@ -119,26 +119,26 @@ namespace ObroVik.Outlook.Regions.Design
 			{
 				long lvalue = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				string res =
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiRecipient) == (int)OL.SelveRenInspectorItemTypes.oiiRecipient) ? "Recipient" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiAppointment) == (int)OL.SelveRenInspectorItemTypes.oiiAppointment) ? "Appointment" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMeetingRequest) == (int)OL.SelveRenInspectorItemTypes.oiiMeetingRequest) ? "MeetingRequest" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMeetingCancellation) == (int)OL.SelveRenInspectorItemTypes.oiiMeetingCancellation) ? "MeetingCancellation" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMeetingResponseNegative) == (int)OL.SelveRenInspectorItemTypes.oiiMeetingResponseNegative) ? "MeetingResponseNegative" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMeetingResponsePositive) == (int)OL.SelveRenInspectorItemTypes.oiiMeetingResponsePositive) ? "MeetingResponsePositive" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMeetingResponseTentative) == (int)OL.SelveRenInspectorItemTypes.oiiMeetingResponseTentative) ? "MeetingResponseTentative" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiContact) == (int)OL.SelveRenInspectorItemTypes.oiiContact) ? "Contact" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiJournal) == (int)OL.SelveRenInspectorItemTypes.oiiJournal) ? "Journal" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMail) == (int)OL.SelveRenInspectorItemTypes.oiiMail) ? "Mail" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiPost) == (int)OL.SelveRenInspectorItemTypes.oiiPost) ? "Post" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiTask) == (int)OL.SelveRenInspectorItemTypes.oiiTask) ? "Task" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiTaskRequest) == (int)OL.SelveRenInspectorItemTypes.oiiTaskRequest) ? "TaskRequest" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiTaskRequestUpdate) == (int)OL.SelveRenInspectorItemTypes.oiiTaskRequestUpdate) ? "TaskRequestUpdate" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiTaskRequestAccept) == (int)OL.SelveRenInspectorItemTypes.oiiTaskRequestAccept) ? "TaskRequestAccept" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiTaskRequestDecline) == (int)OL.SelveRenInspectorItemTypes.oiiTaskRequestDecline) ? "TaskRequestDecline" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiDistributionList) == (int)OL.SelveRenInspectorItemTypes.oiiDistributionList) ? "DistributionList" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiReport) == (int)OL.SelveRenInspectorItemTypes.oiiReport) ? "Report" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiSharing) == (int)OL.SelveRenInspectorItemTypes.oiiSharing) ? "Sharing" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorItemTypes.oiiMobile) == (int)OL.SelveRenInspectorItemTypes.oiiMobile) ? "Mobile" + ";" : "");
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olRecipient) == (int)OL.SelveRenInspectorItemTypes.olRecipient) ? "Recipient" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olAppointment) == (int)OL.SelveRenInspectorItemTypes.olAppointment) ? "Appointment" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMeetingRequest) == (int)OL.SelveRenInspectorItemTypes.olMeetingRequest) ? "MeetingRequest" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMeetingCancellation) == (int)OL.SelveRenInspectorItemTypes.olMeetingCancellation) ? "MeetingCancellation" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMeetingResponseNegative) == (int)OL.SelveRenInspectorItemTypes.olMeetingResponseNegative) ? "MeetingResponseNegative" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMeetingResponsePositive) == (int)OL.SelveRenInspectorItemTypes.olMeetingResponsePositive) ? "MeetingResponsePositive" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMeetingResponseTentative) == (int)OL.SelveRenInspectorItemTypes.olMeetingResponseTentative) ? "MeetingResponseTentative" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olContact) == (int)OL.SelveRenInspectorItemTypes.olContact) ? "Contact" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olJournal) == (int)OL.SelveRenInspectorItemTypes.olJournal) ? "Journal" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMail) == (int)OL.SelveRenInspectorItemTypes.olMail) ? "Mail" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olPost) == (int)OL.SelveRenInspectorItemTypes.olPost) ? "Post" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olTask) == (int)OL.SelveRenInspectorItemTypes.olTask) ? "Task" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olTaskRequest) == (int)OL.SelveRenInspectorItemTypes.olTaskRequest) ? "TaskRequest" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olTaskRequestUpdate) == (int)OL.SelveRenInspectorItemTypes.olTaskRequestUpdate) ? "TaskRequestUpdate" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olTaskRequestAccept) == (int)OL.SelveRenInspectorItemTypes.olTaskRequestAccept) ? "TaskRequestAccept" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olTaskRequestDecline) == (int)OL.SelveRenInspectorItemTypes.olTaskRequestDecline) ? "TaskRequestDecline" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olDistributionList) == (int)OL.SelveRenInspectorItemTypes.olDistributionList) ? "DistributionList" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olReport) == (int)OL.SelveRenInspectorItemTypes.olReport) ? "Report" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olSharing) == (int)OL.SelveRenInspectorItemTypes.olSharing) ? "Sharing" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olMobile) == (int)OL.SelveRenInspectorItemTypes.olMobile) ? "Mobile" + ";" : "");
 				if (res.Length > 0)
 				{
 					if (res[res.Length - 1] == ';')
@@ -166,45 +166,45 @@ namespace ObroVik.Outlook.Regions.Design
 					for (int i = 0; i < words.Length; i++)
 					{
 						if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "RECIPIENT"))
-							res |= OL.SelveRenInspectorItemTypes.oiiRecipient;
+							res |= OL.SelveRenInspectorItemTypes.olRecipient;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "APPOINTMENT"))
-							res |= OL.SelveRenInspectorItemTypes.oiiAppointment;
+							res |= OL.SelveRenInspectorItemTypes.olAppointment;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MEETINGREQUEST"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMeetingRequest;
+							res |= OL.SelveRenInspectorItemTypes.olMeetingRequest;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MEETINGCANCELLATION"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMeetingCancellation;
+							res |= OL.SelveRenInspectorItemTypes.olMeetingCancellation;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MEETINGRESPONSENEGATIVE"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMeetingResponseNegative;
+							res |= OL.SelveRenInspectorItemTypes.olMeetingResponseNegative;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MEETINGRESPONSEPOSITIVE"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMeetingResponsePositive;
+							res |= OL.SelveRenInspectorItemTypes.olMeetingResponsePositive;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MEETINGRESPONSETENTATIVE"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMeetingResponseTentative;
+							res |= OL.SelveRenInspectorItemTypes.olMeetingResponseTentative;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "CONTACT"))
-							res |= OL.SelveRenInspectorItemTypes.oiiContact;
+							res |= OL.SelveRenInspectorItemTypes.olContact;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "JOURNAL"))
-							res |= OL.SelveRenInspectorItemTypes.oiiJournal;
+							res |= OL.SelveRenInspectorItemTypes.olJournal;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MAIL"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMail;
+							res |= OL.SelveRenInspectorItemTypes.olMail;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "POST"))
-							res |= OL.SelveRenInspectorItemTypes.oiiPost;
+							res |= OL.SelveRenInspectorItemTypes.olPost;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TASK"))
-							res |= OL.SelveRenInspectorItemTypes.oiiTask;
+							res |= OL.SelveRenInspectorItemTypes.olTask;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TASKREQUEST"))
-							res |= OL.SelveRenInspectorItemTypes.oiiTaskRequest;
+							res |= OL.SelveRenInspectorItemTypes.olTaskRequest;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TASKREQUESTUPDATE"))
-							res |= OL.SelveRenInspectorItemTypes.oiiTaskRequestUpdate;
+							res |= OL.SelveRenInspectorItemTypes.olTaskRequestUpdate;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TASKREQUESTACCEPT"))
-							res |= OL.SelveRenInspectorItemTypes.oiiTaskRequestAccept;
+							res |= OL.SelveRenInspectorItemTypes.olTaskRequestAccept;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "TASKREQUESTDECLINE"))
-							res |= OL.SelveRenInspectorItemTypes.oiiTaskRequestDecline;
+							res |= OL.SelveRenInspectorItemTypes.olTaskRequestDecline;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "DISTRIBUTIONLIST"))
-							res |= OL.SelveRenInspectorItemTypes.oiiDistributionList;
+							res |= OL.SelveRenInspectorItemTypes.olDistributionList;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "REPORT"))
-							res |= OL.SelveRenInspectorItemTypes.oiiReport;
+							res |= OL.SelveRenInspectorItemTypes.olReport;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "SHARING"))
-							res |= OL.SelveRenInspectorItemTypes.oiiSharing;
+							res |= OL.SelveRenInspectorItemTypes.olSharing;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "MOBILE"))
-							res |= OL.SelveRenInspectorItemTypes.oiiMobile;
+							res |= OL.SelveRenInspectorItemTypes.olMobile;
 					}
 				}
 				return res;
@@ -227,8 +227,8 @@ namespace ObroVik.Outlook.Regions.Design
 			{
 				long lvalue = (int)context.PropertyDescriptor.GetValue(context.Instance);
 				string res =
-					(((lvalue & (int)OL.SelveRenInspectorMode.oimRead) == (int)OL.SelveRenInspectorMode.oimRead) ? "Read" + ";" : "") +
-					(((lvalue & (int)OL.SelveRenInspectorMode.oimCompose) == (int)OL.SelveRenInspectorMode.oimCompose) ? "Compose" + ";" : "");
+					(((lvalue & (int)OL.SelveRenInspectorMode.Read) == (int)OL.SelveRenInspectorMode.Read) ? "Read" + ";" : "") +
+					(((lvalue & (int)OL.SelveRenInspectorMode.Compose) == (int)OL.SelveRenInspectorMode.Compose) ? "Compose" + ";" : "");
 				if (res.Length > 0)
 				{
 					if (res[res.Length - 1] == ';')
@@ -256,9 +256,9 @@ namespace ObroVik.Outlook.Regions.Design
 					for (int i = 0; i < words.Length; i++)
 					{
 						if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "READ"))
-							res |= OL.SelveRenInspectorMode.oimRead;
+							res |= OL.SelveRenInspectorMode.Read;
 						else if (Extensions.Design.Globals.CompareOBDELIXStrings(words[i].Trim(), "COMPOSE"))
-							res |= OL.SelveRenInspectorMode.oimCompose;
+							res |= OL.SelveRenInspectorMode.Compose;
 					}
 				}
 				return res;
@@ -288,4 +288,14 @@ namespace ObroVik.Outlook.Regions.Design
         }
     }
     #endregion SelveRenFolderNamesCollectionConverter
+
+    #region SelveRenFormsCollectionConverter
+    public class SelveRenFormsCollectionConverter : CollectionConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            return destinationType == typeof(string) && value is ICollection ? "(Forms)" : base.ConvertTo(context, culture, value, destinationType);
+        }
+    }
+    #endregion SelveRenFormsCollectionConverter
 }
