@@ -3,6 +3,8 @@
 // a mailbox in memory (stores, folders, mail, meeting and appointment items, conversations, explorers) and do
 // what Outlook does for the calls the add-ins make. Application also plays the host: it loads a COM add-in
 // (Connect), asks it for its ribbon and calls the ribbon callbacks by name (RibbonCallback), and unloads it (Quit).
+// Application, Explorers, Explorer, Inspectors and Inspector raise Outlook's events (IIDs and DispIds of Outlook's
+// type library) to the sinks advised through IConnectionPointContainer (Events.cs) when the stand-in's state changes.
 // Members the interop does not have are marked "stand-in".
 using System;
 using System.Collections;
@@ -16,9 +18,13 @@ namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlExchangeStoreType { olPrimaryExchangeMailbox = 0, olExchangeMailbox = 1, olExchangePublicFolder = 2, olNotExchange = 3, olAdditionalExchangeMailbox = 4 }
 
-    public enum OlDefaultFolders { olFolderDeletedItems = 3, olFolderOutbox = 4, olFolderSentMail = 5, olFolderInbox = 6, olFolderDrafts = 16, olFolderJunk = 23 }
+    public enum OlDefaultFolders { olFolderDeletedItems = 3, olFolderOutbox = 4, olFolderSentMail = 5, olFolderInbox = 6, olFolderCalendar = 9, olFolderDrafts = 16, olFolderJunk = 23 }
 
     public enum OlItemType { olMailItem = 0, olAppointmentItem = 1 }
+
+    public enum OlObjectClass { olNamespace = 1, olFolder = 2, olAppointment = 26, olExplorer = 34, olInspector = 35, olMail = 43, olMeetingRequest = 53 }
+
+    public enum OlEditorType { olEditorText = 1, olEditorHTML = 2, olEditorRTF = 3, olEditorWord = 4 }
 
     /// <summary>Events of an Outlook item; every item class implements it.</summary>
     public interface ItemEvents_10_Event { }
@@ -35,34 +41,51 @@ namespace Microsoft.Office.Interop.Outlook
         public static string New() { return Guid.NewGuid().ToString("N").ToUpperInvariant(); }
     }
 
-    /// <summary>Base of the stand-in's item lists: enumerable like the interop collections, with a Count.</summary>
-    public class ItemList<T> : IEnumerable
+    /// <summary>Base of the stand-in's item lists: enumerable like the interop collections, with a Count; Explorers and Inspectors raise events.</summary>
+    public class ItemList<T> : EventSource, IEnumerable
     {
         internal readonly List<T> List;
-        internal ItemList(IEnumerable<T> items = null) { List = new List<T>(items ?? new T[0]); }
+        internal ItemList(IEnumerable<T> items = null, params string[] iids) : base(iids) { List = new List<T>(items ?? new T[0]); }
         public int Count { get { return List.Count; } }
         public IEnumerator GetEnumerator() { return List.GetEnumerator(); }
     }
 
-    public class Application
+    /// <summary>Raises ApplicationEvents, ApplicationEvents_10 and ApplicationEvents_11 (Quit).</summary>
+    public class Application : EventSource
     {
         private readonly List<KeyValuePair<IDTExtensibility2, COMAddIn>> _addIns = new List<KeyValuePair<IDTExtensibility2, COMAddIn>>();
 
-        public Application()
+        public Application() : base("0006304E-0000-0000-C000-000000000046", "0006300E-0000-0000-C000-000000000046", "0006302C-0000-0000-C000-000000000046")
         {
+            Version = "16.0.0.4266";
             Session = new NameSpace(this);
             Explorers = new Explorers(this);
+            Inspectors = new Inspectors();
+            COMAddIns = new COMAddIns();
         }
 
+        /// <summary>Settable in the stand-in: the Outlook version it plays.</summary>
+        public string Version { get; set; }
         public NameSpace Session { get; private set; }
         public Explorers Explorers { get; private set; }
+        public Inspectors Inspectors { get; private set; }
+        public COMAddIns COMAddIns { get; private set; }
+
+        /// <summary>The MAPI namespace, the only one Outlook has.</summary>
+        public NameSpace GetNamespace(string Type)
+        {
+            if (Type != "MAPI") throw new System.Runtime.InteropServices.COMException("Unknown namespace " + Type);
+            return Session;
+        }
 
         public Explorer ActiveExplorer() { return Explorers.List.LastOrDefault(); }
+
+        public Inspector ActiveInspector() { return Inspectors.List.LastOrDefault(); }
 
         /// <summary>Stand-in: loads a COM add-in as Outlook does at startup and returns the COMAddIn it was handed.</summary>
         public COMAddIn Connect(IDTExtensibility2 addIn)
         {
-            var comAddIn = new COMAddIn();
+            var comAddIn = COMAddIns.Add(addIn);
             Array custom = new object[0];
             addIn.OnConnection(this, ext_ConnectMode.ext_cm_Startup, comAddIn, ref custom);
             addIn.OnStartupComplete(ref custom);
@@ -86,14 +109,16 @@ namespace Microsoft.Office.Interop.Outlook
             return callback.Invoke(ribbon, new object[] { new RibbonControl { Id = controlId, Context = context, Tag = (string)control.Attribute("tag") } });
         }
 
-        /// <summary>Closes Outlook: every loaded add-in is told it shuts down and is disconnected.</summary>
+        /// <summary>Closes Outlook: raises Quit, then every loaded add-in is told it shuts down and is disconnected.</summary>
         public void Quit()
         {
+            Raise(0xF007);
             foreach (var addIn in _addIns)
             {
                 Array custom = new object[0];
                 addIn.Key.OnBeginShutdown(ref custom);
                 addIn.Key.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                addIn.Value.Connect = false;
             }
             _addIns.Clear();
         }
@@ -116,6 +141,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public Application Application { get; private set; }
         public Stores Stores { get; private set; }
+        public OlObjectClass Class { get { return OlObjectClass.olNamespace; } }
 
         public MAPIFolder GetFolderFromID(string EntryIDFolder, object EntryIDStore = null)
         {
@@ -178,18 +204,28 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class Folder : MAPIFolder
     {
-        internal Folder(Store store, object parent, string name)
+        internal Folder(Store store, object parent, string name, OlItemType defaultItemType = OlItemType.olMailItem)
         {
             Store = store;
             Parent = parent;
             Name = name;
+            DefaultItemType = defaultItemType;
             EntryID = Ids.New();
             Folders = new Folders(this);
             Items = new Items(this);
+            WebViewURL = string.Empty;
         }
 
         public string EntryID { get; private set; }
         public string Name { get; set; }
+        public OlObjectClass Class { get { return OlObjectClass.olFolder; } }
+        /// <summary>The type of the items the folder holds.</summary>
+        public OlItemType DefaultItemType { get; private set; }
+        public string DefaultMessageClass { get { return DefaultItemType == OlItemType.olAppointmentItem ? "IPM.Appointment" : "IPM.Note"; } }
+        /// <summary>The home page shown in place of the folder's items while WebViewOn is true.</summary>
+        public string WebViewURL { get; set; }
+        public bool WebViewOn { get; set; }
+        public string FolderPath { get { return FullFolderPath; } }
         /// <summary>The parent folder; the NameSpace for a store's root folder.</summary>
         public object Parent { get; private set; }
         public Store Store { get; private set; }
@@ -216,9 +252,11 @@ namespace Microsoft.Office.Interop.Outlook
         private readonly Folder _parent;
         internal Folders(Folder parent) { _parent = parent; }
 
+        /// <summary>Adds a subfolder; Type olFolderCalendar makes a calendar, else it holds the items its parent holds.</summary>
         public MAPIFolder Add(string Name, object Type = null)
         {
-            var folder = new Folder(_parent.Store, _parent, Name);
+            var folder = new Folder(_parent.Store, _parent, Name,
+                OlDefaultFolders.olFolderCalendar.Equals(Type) ? OlItemType.olAppointmentItem : _parent.DefaultItemType);
             List.Add(folder);
             return folder;
         }
@@ -252,6 +290,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public string EntryID { get; private set; }
         public string Subject { get; set; }
+        public abstract OlObjectClass Class { get; }
+        public abstract string MessageClass { get; }
         /// <summary>The folder that holds the item; null until it is saved into one.</summary>
         public object Parent { get; private set; }
         public Recipients Recipients { get; private set; }
@@ -277,6 +317,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         /// <summary>Settable in the stand-in, which has no transport to set it.</summary>
         public string SenderEmailAddress { get; set; }
+        public override OlObjectClass Class { get { return OlObjectClass.olMail; } }
+        public override string MessageClass { get { return "IPM.Note"; } }
         public string ConversationID { get; private set; }
         /// <summary>Hex string: a reply's index is its parent's followed by 10 more hex digits.</summary>
         public string ConversationIndex { get; private set; }
@@ -304,11 +346,15 @@ namespace Microsoft.Office.Interop.Outlook
     public class MeetingItem : OutlookItem
     {
         public string SenderEmailAddress { get; set; }
+        public override OlObjectClass Class { get { return OlObjectClass.olMeetingRequest; } }
+        public override string MessageClass { get { return "IPM.Schedule.Meeting.Request"; } }
     }
 
     public class AppointmentItem : OutlookItem
     {
         public string Organizer { get; set; }
+        public override OlObjectClass Class { get { return OlObjectClass.olAppointment; } }
+        public override string MessageClass { get { return "IPM.Appointment"; } }
     }
 
     public class Recipients : ItemList<Recipient>
@@ -358,41 +404,98 @@ namespace Microsoft.Office.Interop.Outlook
         internal SimpleItems(IEnumerable<object> items) : base(items) { }
     }
 
+    /// <summary>Raises ExplorersEvents (NewExplorer).</summary>
     public class Explorers : ItemList<Explorer>
     {
         private readonly Application _application;
-        internal Explorers(Application application) { _application = application; }
+        internal Explorers(Application application) : base(null, "00063078-0000-0000-C000-000000000046") { _application = application; }
+
+        /// <summary>The explorer by its 1-based index.</summary>
+        public Explorer this[object Index] { get { return List[Convert.ToInt32(Index) - 1]; } }
 
         /// <summary>Opens a new explorer on the folder; it becomes the active explorer.</summary>
         public Explorer Add(object Folder)
         {
-            var explorer = new Explorer(_application) { CurrentFolder = (MAPIFolder)Folder };
+            var explorer = new Explorer(_application, (MAPIFolder)Folder);
             List.Add(explorer);
+            Raise(0xF001, explorer);
             return explorer;
         }
     }
 
-    public class Explorer
+    /// <summary>Raises ExplorerEvents and ExplorerEvents_10 (BeforeFolderSwitch, FolderSwitch, SelectionChange).</summary>
+    public class Explorer : EventSource
     {
         private readonly List<object> _selected = new List<object>();
         private MAPIFolder _currentFolder;
 
-        internal Explorer(Application application) { Application = application; }
+        internal Explorer(Application application, MAPIFolder folder)
+            : base("0006304F-0000-0000-C000-000000000046", "0006300F-0000-0000-C000-000000000046")
+        {
+            Application = application;
+            _currentFolder = folder;
+        }
 
         public Application Application { get; private set; }
+        public OlObjectClass Class { get { return OlObjectClass.olExplorer; } }
 
-        /// <summary>The shown folder; showing another one clears the selection.</summary>
+        /// <summary>The shown folder; showing another one (unless a BeforeFolderSwitch sink cancels) clears the selection.</summary>
         public MAPIFolder CurrentFolder
         {
             get { return _currentFolder; }
-            set { _currentFolder = value; _selected.Clear(); }
+            set
+            {
+                if ((bool)Raise(0xF003, value, false)[1]) return;
+                _currentFolder = value;
+                _selected.Clear();
+                Raise(0xF002);
+                Raise(0xF007);
+            }
         }
 
         public Selection Selection { get { return new Selection(_selected); } }
 
-        public void AddToSelection(object Item) { if (!_selected.Contains(Item)) _selected.Add(Item); }
+        public void AddToSelection(object Item)
+        {
+            if (_selected.Contains(Item)) return;
+            _selected.Add(Item);
+            Raise(0xF007);
+        }
 
-        public void ClearSelection() { _selected.Clear(); }
+        public void ClearSelection()
+        {
+            _selected.Clear();
+            Raise(0xF007);
+        }
+    }
+
+    /// <summary>Raises InspectorsEvents (NewInspector).</summary>
+    public class Inspectors : ItemList<Inspector>
+    {
+        internal Inspectors() : base(null, "00063079-0000-0000-C000-000000000046") { }
+
+        /// <summary>The inspector by its 1-based index.</summary>
+        public Inspector Item(object Index) { return List[Convert.ToInt32(Index) - 1]; }
+
+        /// <summary>Opens an inspector on the item; it becomes the active inspector.</summary>
+        public Inspector Add(object Item)
+        {
+            var inspector = new Inspector(Item);
+            List.Add(inspector);
+            Raise(0xF001, inspector);
+            return inspector;
+        }
+    }
+
+    /// <summary>An inspector on an item; sinks can advise on InspectorEvents and InspectorEvents_10.</summary>
+    public class Inspector : EventSource
+    {
+        internal Inspector(object item) : base("0006307D-0000-0000-C000-000000000046", "0006302A-0000-0000-C000-000000000046") { CurrentItem = item; }
+
+        public OlObjectClass Class { get { return OlObjectClass.olInspector; } }
+        public object CurrentItem { get; private set; }
+        /// <summary>The stand-in edits every item in HTML.</summary>
+        public OlEditorType EditorType { get { return OlEditorType.olEditorHTML; } }
     }
 
     public class Selection : ItemList<object>

@@ -124,8 +124,9 @@ namespace ObroVik.Extensions {
             fWindowState = FormWindowState.Normal;
 
 					Log.AddMessage("WindowsAPI.SetParent");
-					WindowsAPI.SetParent(this.ObdelixHandle, IntPtr.Zero);
+					try { WindowsAPI.SetParent(this.ObdelixHandle, IntPtr.Zero); } catch (EntryPointNotFoundException) { } // no Windows API (Mono)
 
+					try { // without the Windows API (Mono) the form's parts stay incomplete and it is not subclassed
 					CreateObdelixObjectInstances();
 
 					if (fContainerPane != null)
@@ -133,6 +134,7 @@ namespace ObroVik.Extensions {
 
 					Log.AddMessage("fAppWindow.SetAddress(this.ObdelixHandle)");
 					fAppWindow.SetAddress(this.ObdelixHandle);
+					} catch (EntryPointNotFoundException e) { Log.AddWarning("OBDELIXForm.Initialize: " + e.Message); }
 
 					fDefaultWidth = this.Width + BorderSize * 2;
 					fDefaultHeight = this.Height + BorderSize * 2;

@@ -122,7 +122,7 @@ namespace ObroVik.Extensions
 
         internal static void Invalidate(IntPtr hWnd)
         {
-            InvalidateRect(hWnd, IntPtr.Zero, true);
+            try { InvalidateRect(hWnd, IntPtr.Zero, true); } catch (EntryPointNotFoundException) { } // no Windows API (Mono)
         }
 
         internal static Rectangle GetWindowRect(IntPtr hWnd)

@@ -20,7 +20,7 @@ namespace ObroVik.OL {
 
 		#endregion
 		private bool disposed = false;
-		internal IOlInspector inspectorObj = null;
+		internal object inspectorObj = null;
 
 		private IntPtr inspectorWindowHandle = IntPtr.Zero;
 		internal IntPtr emulateWindowHandle = IntPtr.Zero;
@@ -60,12 +60,12 @@ namespace ObroVik.OL {
 
 				if (this.inspectorObj != null)
 				{
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(this.inspectorObj);
+					Globals.ReleaseComObject(this.inspectorObj);
 					this.inspectorObj = null;
 				}
 				if (this.m_oConnectionPoint != null)
 				{
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_oConnectionPoint);
+					Globals.ReleaseComObject(this.m_oConnectionPoint);
 					m_oConnectionPoint = null;
 				}
 
@@ -319,7 +319,7 @@ namespace ObroVik.OL {
 			}
 			try
 			{
-				this.inspectorObj = inspector as IOlInspector;
+				this.inspectorObj = inspector;
 				this.inspectorWindowHandle = InspectorWindowHandle;
 				OutlookUtils.IsWordMailInspector(inspector);
 
@@ -337,7 +337,7 @@ namespace ObroVik.OL {
 
 						try
 						{
-							explorerObj = Owner.Owner.OutlookApplication.GetType().InvokeMember("ActiveExplorer", System.Reflection.BindingFlags.GetProperty, null, Owner.Owner.OutlookApplication, null);
+							explorerObj = Owner.Owner.OutlookApplication.GetType().InvokeMember("ActiveExplorer", System.Reflection.BindingFlags.InvokeMethod, null, Owner.Owner.OutlookApplication, null);
 							if (explorerObj != null)
 							{
 								currentFolder = OutlookUtils.GetCurrentFolder(explorerObj);
@@ -346,8 +346,8 @@ namespace ObroVik.OL {
 						}
 						finally
 						{
-							if (explorerObj != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(explorerObj);
-							if (currentFolder != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(currentFolder);
+							if (explorerObj != null) Globals.ReleaseComObject(explorerObj);
+							if (currentFolder != null) Globals.ReleaseComObject(currentFolder);
 						}
 
 
@@ -382,8 +382,8 @@ namespace ObroVik.OL {
 				if (m_Cookie != 0 && m_oConnectionPoint != null)
 				{
 					m_oConnectionPoint.Unadvise(m_Cookie);
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_oConnectionPoint);
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(this.inspectorObj);
+					Globals.ReleaseComObject(this.m_oConnectionPoint);
+					Globals.ReleaseComObject(this.inspectorObj);
 				}
 			}
 			catch (Exception ex)

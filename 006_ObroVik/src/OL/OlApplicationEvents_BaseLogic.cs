@@ -15,11 +15,11 @@ namespace ObroVik.OL {
       if (!disposed) {
         disposed = true;
         if (m_oConnectionPoint != null) {
-          System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+          Globals.ReleaseComObject(m_oConnectionPoint);
           m_oConnectionPoint = null;
         }
         if (application != null) {
-          System.Runtime.InteropServices.Marshal.ReleaseComObject(application);
+          Globals.ReleaseComObject(application);
           application = null;
         }
         formsManager = null;
@@ -82,12 +82,12 @@ namespace ObroVik.OL {
             ObroVik.Extensions.ExceptionManager.ProcessError(exception, this, GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
           }
           if (m_oConnectionPoint != null) {
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+            Globals.ReleaseComObject(m_oConnectionPoint);
             m_oConnectionPoint = null;
             m_Cookie = 0;
           }
           if (application != null) {
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(application);
+            Globals.ReleaseComObject(application);
             application = null;
           }
         }

@@ -44,11 +44,11 @@ namespace ObroVik.OL {
                 this.disposed = true;
 
             if (this.m_oConnectionPoint != null) {
-                Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                Globals.ReleaseComObject(this.m_oConnectionPoint);
                 this.m_oConnectionPoint = null;
             }
             if(this._explorer != null) {
-                Marshal.ReleaseComObject(this._explorer);
+                Globals.ReleaseComObject(this._explorer);
                 this._explorer = null;
             }
             if (this.ReadingPaneServiceForm != null) {
@@ -166,12 +166,12 @@ namespace ObroVik.OL {
                         ExceptionManager.ProcessError(exceptionObj, this, this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
                     }
                     if (this.m_oConnectionPoint != null) {
-                        Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                        Globals.ReleaseComObject(this.m_oConnectionPoint);
                         this.m_oConnectionPoint = null;
                         this.m_Cookie = 0;
                     }
                     if (this._explorer != null) {
-                        Marshal.ReleaseComObject(this._explorer);
+                        Globals.ReleaseComObject(this._explorer);
                         this._explorer = null;
                     }
                 }

@@ -60,11 +60,11 @@ namespace ObroVik.OL {
                 this.owner = null;
 
                 if (this.m_oConnectionPoint != null) {
-                    Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                    Globals.ReleaseComObject(this.m_oConnectionPoint);
                     this.m_oConnectionPoint = null;
                 }
                 if (this._explorers != null) {
-                    Marshal.ReleaseComObject(this._explorers);
+                    Globals.ReleaseComObject(this._explorers);
                     this._explorers = null;
                 }
             } catch (Exception exceptionObj) {
@@ -116,7 +116,7 @@ namespace ObroVik.OL {
                     this.m_oConnectionPoint.Unadvise(this.m_Cookie);
                     this.explorerList.Clear();
                     if (this.m_oConnectionPoint != null) {
-                        Marshal.ReleaseComObject(this.m_oConnectionPoint);
+                        Globals.ReleaseComObject(this.m_oConnectionPoint);
                         this.m_oConnectionPoint = null;
                         this.m_Cookie = 0;
                     }

@@ -15,8 +15,8 @@ namespace ObroVik.OL {
       try {
         if (!disposed) {
           disposed = true;
-          if (inspectorsObj != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(inspectorsObj);
-          if (m_oConnectionPoint != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+          if (inspectorsObj != null) Globals.ReleaseComObject(inspectorsObj);
+          if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
         }
       }
       catch (System.Exception exception) {
@@ -86,8 +86,8 @@ namespace ObroVik.OL {
             logic.Dispose();
           }
           m_oConnectionPoint.Unadvise(m_Cookie);
-          System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
-          System.Runtime.InteropServices.Marshal.ReleaseComObject(inspectorsObj);
+          Globals.ReleaseComObject(m_oConnectionPoint);
+          Globals.ReleaseComObject(inspectorsObj);
         }
       }
       catch (System.Exception ex) { Log.AddWarning(ex.Message); } finally {
@@ -134,7 +134,7 @@ namespace ObroVik.OL {
           Log.AddWarning(ex.Message);
         } finally {
           if (currentItem != null) {
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(currentItem);
+            Globals.ReleaseComObject(currentItem);
             currentItem = null;
           }
         }
@@ -151,7 +151,7 @@ namespace ObroVik.OL {
           }
           catch { }
           if (cmdBars != null) {
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(cmdBars);
+            Globals.ReleaseComObject(cmdBars);
           }
 
           if (Owner.OutlookVersion == OBDELIXOutlookVersion.v2007)

@@ -1160,7 +1160,7 @@ namespace ObroVik.OL
                 {
                     if (explorers != null)
                     {
-                        Marshal.ReleaseComObject(explorers);
+                        Globals.ReleaseComObject(explorers);
                         explorers = null;
                     }
                 }
@@ -1195,7 +1195,7 @@ namespace ObroVik.OL
                 {
                     if (inspectors != null)
                     {
-                        Marshal.ReleaseComObject(inspectors);
+                        Globals.ReleaseComObject(inspectors);
                         inspectors = null;
                     }
                 }

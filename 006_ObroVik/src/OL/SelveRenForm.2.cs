@@ -16,7 +16,7 @@ namespace ObroVik.OL {
     CLSCompliant(true),
     ToolboxItem(false),
     DesignTimeVisible(false),
-    Designer("ObroVik.Outlook.Regions.Design.SelveRenFormDesigner, ObroVik.Outlook.Regions.Design", typeof(IRootDesigner))
+    Designer("ObroVik.Outlook.Regions.Design.SelveRenFormDesigner, ObroVik.OL.VSTO.2005.Design", typeof(IRootDesigner))
     ]
     public partial class SelveRenForm : ObroVik.Extensions.OBDELIXForm {
         #region Private fields
@@ -888,7 +888,7 @@ namespace ObroVik.OL {
                     try
                     {
                         Log.AddMessage("Release folderItemsObj");
-                        Marshal.ReleaseComObject(this.folderItemsObj);
+                        Globals.ReleaseComObject(this.folderItemsObj);
                         this.folderItemsObj = null;
                     }
                     catch (Exception ex2)
@@ -901,7 +901,7 @@ namespace ObroVik.OL {
                     try
                     {
                         Log.AddMessage("Release folderObj");
-                        Marshal.ReleaseComObject(this.folderObj);
+                        Globals.ReleaseComObject(this.folderObj);
                         this.folderObj = null;
                     }
                     catch (Exception ex2)
@@ -914,7 +914,7 @@ namespace ObroVik.OL {
                     try
                     {
                         Log.AddMessage("Release explorerObj");
-                        Marshal.ReleaseComObject(this.explorerObj);
+                        Globals.ReleaseComObject(this.explorerObj);
                         this.explorerObj = null;
                     }
                     catch (Exception ex2)
@@ -927,7 +927,7 @@ namespace ObroVik.OL {
                     try
                     {
                         Log.AddMessage("Release inspectorObj");
-                        Marshal.ReleaseComObject(this.inspectorObj);
+                        Globals.ReleaseComObject(this.inspectorObj);
                         this.inspectorObj = null;
                     }
                     catch (Exception ex2)
@@ -1766,7 +1766,7 @@ namespace ObroVik.OL {
                         }
                         finally
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(explorerObj); explorerObj = null;
+                            Globals.ReleaseComObject(explorerObj); explorerObj = null;
                         }
                 }
             }

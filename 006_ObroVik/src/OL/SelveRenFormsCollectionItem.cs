@@ -2321,11 +2321,11 @@ namespace ObroVik.OL
 				{
 					case olExplorerClass:
 						parentHandle = WindowsAPI.GetExplorerWindowHandle(ExplorerOrInspectorObj);
-						currentFolder = ExplorerOrInspectorObj.GetType().InvokeMember("CurrentFolder", BindingFlags.GetProperty | BindingFlags.Instance, null, ExplorerOrInspectorObj, null);
+						currentFolder = ExplorerOrInspectorObj.GetType().InvokeMember("CurrentFolder", BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public, null, ExplorerOrInspectorObj, null);
 						if (currentFolder != null)
 						{
-							entryID = (string)currentFolder.GetType().InvokeMember("EntryID", BindingFlags.GetProperty | BindingFlags.Instance, null, currentFolder, null);
-							Marshal.ReleaseComObject(currentFolder);
+							entryID = (string)currentFolder.GetType().InvokeMember("EntryID", BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public, null, currentFolder, null);
+							Globals.ReleaseComObject(currentFolder);
 						}
 						break;
 					case olInspectorClass:

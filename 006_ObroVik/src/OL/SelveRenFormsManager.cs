@@ -97,6 +97,14 @@ namespace ObroVik.OL {
 		#region VSTO
 		private System.Reflection.Assembly callingAssembly = null;
 		private object owner = null;
+
+		/// <summary>
+		/// Sets the add-in object that owns the manager; the designer's serializer writes this call.
+		/// </summary>
+		public void SetOwner(object owner) {
+			this.owner = owner;
+		}
+
 		private object vstoAddin = null;
 		private object vstoOutlookApplicationObject = null;
 		private bool isLockUpdates = false;
@@ -295,7 +303,8 @@ namespace ObroVik.OL {
 						bi(this, Args);
 					}
 				}
-				if (!Args.Handled) {
+				// Without the Windows API (Mono) the error is only logged: a message box would block the host.
+				if (!Args.Handled && !(e.GetBaseException() is EntryPointNotFoundException || e.GetBaseException() is DllNotFoundException)) {
 					OBDELIXExceptionManager.DoError(e, this, whereHappened);
 				}
 			}
@@ -404,8 +413,8 @@ namespace ObroVik.OL {
 		}
 
 		internal void AddExplorerWindowsForSearching(SelveRenExplorerArguments ExplorerArgs) {
-			WindowsAPI.PostMessage(
-				ReceiverWindowHandle, (int)WatchEngineMessages.msgAddSearchEngine, ExplorerArgs.ExplorerWindowHandle, IntPtr.Zero);
+			try { WindowsAPI.PostMessage(
+				ReceiverWindowHandle, (int)WatchEngineMessages.msgAddSearchEngine, ExplorerArgs.ExplorerWindowHandle, IntPtr.Zero); } catch (EntryPointNotFoundException) { } // no Windows API (Mono)
 		}
 
 		internal void DeleteExplorerWindowsForSearching(SelveRenExplorerArguments ExplorerArgs) {
@@ -601,7 +610,7 @@ namespace ObroVik.OL {
 		}
 
 		private void AddInspectorWindowForSearching(SelveRenInspectorArguments InspectorArgs) {
-			if (_watchEngine != null) {
+			if (_watchEngine != null && _receiverWindow != null) {
 				ShowChildWindowMessage shm;
 				if (InspectorArgs.IsMailPost) {
 					shm = new ShowChildWindowMessage(ReceiverWindowHandle, InspectorArgs.InspectorWindowHandle, OnCommonReceiverWindowShow);

@@ -404,17 +404,17 @@ namespace ObroVik.OL
         {
             if (this.inspectorObj != null)
             {
-                Marshal.ReleaseComObject(this.inspectorObj);
+                Globals.ReleaseComObject(this.inspectorObj);
                 this.inspectorObj = null;
             }
             if (this.itemObj != null)
             {
-                Marshal.ReleaseComObject(this.itemObj);
+                Globals.ReleaseComObject(this.itemObj);
                 this.itemObj = null;
             }
             if (this.parentFolderObj != null)
             {
-                Marshal.ReleaseComObject(this.parentFolderObj);
+                Globals.ReleaseComObject(this.parentFolderObj);
                 this.parentFolderObj = null;
             }
             this.InspectorRegionServiceForm = null;
