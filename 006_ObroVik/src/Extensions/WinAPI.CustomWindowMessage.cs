@@ -47,7 +47,7 @@ namespace ObroVik.Extensions
             _messageName = messageName;
             // The same name yields the same ID in every process of the session, which lets sender
             // and receiver agree without sharing a constant.
-            try { _messageID = (int)WindowsAPI.RegisterWindowMessage(_messageName); } catch (EntryPointNotFoundException) { } // no Windows API (Mono): the message stays unregistered
+            _messageID = WindowsAPI.RegisterMessage(_messageName);
             Log.AddSystemInfo(string.Format("Registered message {0}={1} ", _messageName, _messageID));
         }
 

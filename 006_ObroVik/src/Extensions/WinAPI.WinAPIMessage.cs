@@ -16,7 +16,7 @@ namespace ObroVik.Extensions
         public WinAPIMessage(string MessageName)
         {
             _messageName = MessageName;
-            try { _messageID = (int)WindowsAPI.RegisterWindowMessage(_messageName); } catch (EntryPointNotFoundException) { } // no Windows API (Mono): the message stays unregistered
+            _messageID = WindowsAPI.RegisterMessage(_messageName);
             Log.AddSystemInfo(string.Format("Registered message {0}={1} ", _messageName, _messageID));
         }
 

@@ -125,6 +125,14 @@ namespace ObroVik.Extensions
             try { InvalidateRect(hWnd, IntPtr.Zero, true); } catch (EntryPointNotFoundException) { } // no Windows API (Mono)
         }
 
+        /// <summary>
+        /// Registers a window message by name; without the Windows API (Mono) it stays unregistered (0).
+        /// </summary>
+        internal static int RegisterMessage(string messageName)
+        {
+            try { return (int)RegisterWindowMessage(messageName); } catch (EntryPointNotFoundException) { return 0; }
+        }
+
         internal static Rectangle GetWindowRect(IntPtr hWnd)
         {
             RECT r;

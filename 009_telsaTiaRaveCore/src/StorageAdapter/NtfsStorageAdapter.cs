@@ -586,8 +586,8 @@ namespace telsaTia.Rave.Core.StorageAdapter
                     case SecurityEntryAction.Add:
                         AddRights(securityEntryContext, unsavedAcls);
                         break;
-                    // An update is a removal of the old ACE followed by an addition from the
-                    // template. The order matters: adding first and then calling
+                    // An update is a removal of the old ACE followed by an addition of the merged
+                    // rights. The order matters: adding first and then calling
                     // RemoveAccessRuleAll with the old rule could also remove the new rule for the
                     // same identity.
                     case SecurityEntryAction.Update:
@@ -626,7 +626,7 @@ namespace telsaTia.Rave.Core.StorageAdapter
         {
             // An update carries the rights merged by the applicator in CurrentRights; a new entry
             // carries them in its template.
-            FileSystemRights? nullableRights = GetFileSystemRights(string.IsNullOrWhiteSpace(securityEntryContext.CurrentRights) ? securityEntryContext.TemplateSecurityEntry.Rights : securityEntryContext.CurrentRights);
+            FileSystemRights? nullableRights = GetFileSystemRights(securityEntryContext.Action == SecurityEntryAction.Update ? securityEntryContext.CurrentRights : securityEntryContext.TemplateSecurityEntry.Rights);
             // Empty or whitespace rights produce null, so nothing is added. For an Update this
             // leaves the identity with no explicit ACE.
             if (nullableRights.HasValue)
