@@ -15,13 +15,15 @@ namespace ObroVik
 
         /// <summary>
         /// Reports an error that happened in whereHappened; sender (may be null) names the type
-        /// in the caption. Execution continues after the call.
+        /// in the caption. Execution continues after the call. Without an interactive user (a
+        /// service, Mono) only the trace line is written, as no one could close the box.
         /// </summary>
         public static void DoError(Exception e, object sender, string whereHappened)
         {
             string msg = "Error occured in " + whereHappened + " . See 'Details' section to get more detailed information about the error.";
             Trace.WriteLine(e.Message, msg);
-            ShowDialog(string.Format("{0} error: ", sender == null ? whereHappened : sender.GetType().FullName), msg, e, MessageBoxButtons.OK, MessageBoxIcon.Hand, UserErrorDefaultButton.Button1);
+            if (Environment.UserInteractive)
+                ShowDialog(string.Format("{0} error: ", sender == null ? whereHappened : sender.GetType().FullName), msg, e, MessageBoxButtons.OK, MessageBoxIcon.Hand, UserErrorDefaultButton.Button1);
         }
 
         /// <summary>Shows message with the details of e under it and returns the button chosen.</summary>

@@ -3,8 +3,12 @@
  * (with or without a code base), with an exported type library, and in the product's own
  * InstalledProducts key, whose subkeys are named by the assembly's full name and hold its
  * version and folder. InstallerUtils.OBDELIX_LastInstalledVersionFull reads those names back.
+ * COM classes are written to HKEY_CLASSES_ROOT by this class itself, with the keys regasm writes
+ * (as InstallerUtils.RegisterOBDELIXUtils does for the utilities), so Mono's registry carries them
+ * too; the GAC and the type library need Windows' own tools and come last.
  */
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -16,10 +20,10 @@ namespace ObroVik.OL
     internal class AssemblyInstaller
     {
         /// <summary>
-        /// Runs the registrations the flags ask for, in this order: GAC, COM (regCOM or regMSCORE,
-        /// both through mscoree; regCodeBase adds the code base), type library, product key
-        /// (regOBDELIXSet), and its InstallDir value (regOBDELIXInstallDir). Returns false with the
-        /// error text in message at the first failure.
+        /// Runs the registrations the flags ask for, in this order: COM (regCOM or regMSCORE, both
+        /// through mscoree; regCodeBase adds the code base), product key (regOBDELIXSet) and its
+        /// InstallDir value (regOBDELIXInstallDir), GAC, type library. Returns false with the error
+        /// text in message at the first failure.
         /// </summary>
         internal static bool RegisterComponent(string index, string assembly, bool regGAC, bool regCOM, bool regMSCORE,
             bool regTypeLib, bool regCodeBase, bool regOBDELIXSet, bool regOBDELIXInstallDir, out string message)
@@ -30,12 +34,8 @@ namespace ObroVik.OL
                 if (!File.Exists(assembly))
                     throw new FileNotFoundException("File not found: " + assembly, assembly);
                 Assembly asm = Assembly.LoadFrom(assembly);
-                if (regGAC)
-                    new System.EnterpriseServices.Internal.Publish().GacInstall(assembly);
                 if (regCOM || regMSCORE)
-                    new RegistrationServices().RegisterAssembly(asm, regCodeBase ? AssemblyRegistrationFlags.SetCodeBase : AssemblyRegistrationFlags.None);
-                if (regTypeLib)
-                    FileInstaller.ProcessFile(Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), "RegAsm.exe"), "\"" + assembly + "\" /tlb", false);
+                    RegisterClasses(asm, regCodeBase);
                 if (regOBDELIXSet || regOBDELIXInstallDir)
                 {
                     using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductKeyPath(asm.FullName)))
@@ -45,6 +45,10 @@ namespace ObroVik.OL
                             key.SetValue(Consts.InstallDirValue, Path.GetDirectoryName(assembly) + "\\");
                     }
                 }
+                if (regGAC)
+                    new System.EnterpriseServices.Internal.Publish().GacInstall(assembly);
+                if (regTypeLib)
+                    FileInstaller.ProcessFile(Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), "RegAsm.exe"), "\"" + assembly + "\" /tlb", false);
                 return true;
             }
             catch (Exception ex)
@@ -60,13 +64,13 @@ namespace ObroVik.OL
         /// </summary>
         internal static void RegisterAssembly(string index, string assembly)
         {
-            new RegistrationServices().RegisterAssembly(Assembly.LoadFrom(assembly), AssemblyRegistrationFlags.SetCodeBase);
+            RegisterClasses(Assembly.LoadFrom(assembly), true);
         }
 
         internal static void UnRegisterAssembly(string index, string assembly)
         {
             if (File.Exists(assembly))
-                new RegistrationServices().UnregisterAssembly(Assembly.LoadFrom(assembly));
+                UnregisterClasses(Assembly.LoadFrom(assembly));
         }
 
         /// <summary>
@@ -79,8 +83,71 @@ namespace ObroVik.OL
                 return;
             Assembly asm = Assembly.LoadFrom(assembly);
             Registry.LocalMachine.DeleteSubKey(ProductKeyPath(asm.FullName), false);
-            new RegistrationServices().UnregisterAssembly(asm);
+            UnregisterClasses(asm);
             new System.EnterpriseServices.Internal.Publish().GacRemove(assembly);
+        }
+
+        /// <summary>
+        /// For each class COM can create: HKCR\&lt;ProgID&gt; naming its CLSID, and
+        /// HKCR\CLSID\{guid} with InprocServer32 (mscoree.dll, the class, the assembly, the runtime
+        /// and, with codeBase, the file's URL) and ProgId.
+        /// </summary>
+        private static void RegisterClasses(Assembly asm, bool codeBase)
+        {
+            foreach (Type type in ComClasses(asm))
+            {
+                string clsid = type.GUID.ToString("B").ToUpper();
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(ProgId(type)))
+                using (RegistryKey id = key.CreateSubKey("CLSID"))
+                {
+                    key.SetValue("", type.FullName);
+                    id.SetValue("", clsid);
+                }
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey("CLSID\\" + clsid))
+                using (RegistryKey server = key.CreateSubKey("InprocServer32"))
+                using (RegistryKey id = key.CreateSubKey("ProgId"))
+                {
+                    key.SetValue("", type.FullName);
+                    server.SetValue("", "mscoree.dll");
+                    server.SetValue("ThreadingModel", "Both");
+                    server.SetValue("Class", type.FullName);
+                    server.SetValue("Assembly", asm.FullName);
+                    server.SetValue("RuntimeVersion", asm.ImageRuntimeVersion);
+                    if (codeBase)
+                        server.SetValue("CodeBase", asm.CodeBase);
+                    id.SetValue("", ProgId(type));
+                }
+            }
+        }
+
+        private static void UnregisterClasses(Assembly asm)
+        {
+            foreach (Type type in ComClasses(asm))
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(ProgId(type), false);
+                Registry.ClassesRoot.DeleteSubKeyTree("CLSID\\" + type.GUID.ToString("B").ToUpper(), false);
+            }
+        }
+
+        /// <summary>
+        /// Public classes with a public parameterless constructor that are visible to COM: by their
+        /// own ComVisible attribute, else the assembly's, else visible.
+        /// </summary>
+        private static IEnumerable<Type> ComClasses(Assembly asm)
+        {
+            ComVisibleAttribute asmVisible = (ComVisibleAttribute)Attribute.GetCustomAttribute(asm, typeof(ComVisibleAttribute));
+            foreach (Type type in asm.GetExportedTypes())
+            {
+                ComVisibleAttribute visible = (ComVisibleAttribute)Attribute.GetCustomAttribute(type, typeof(ComVisibleAttribute), false) ?? asmVisible;
+                if (type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null && (visible == null || visible.Value))
+                    yield return type;
+            }
+        }
+
+        private static string ProgId(Type type)
+        {
+            ProgIdAttribute progId = (ProgIdAttribute)Attribute.GetCustomAttribute(type, typeof(ProgIdAttribute));
+            return progId != null ? progId.Value : type.FullName;
         }
 
         /// <summary>

@@ -9,6 +9,7 @@
  */
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -60,19 +61,20 @@ namespace ObroVik.OL
 
     private static void VSTOPRE_Uninstall()
     {
-      MessageBox.Show("VSTOPRE_Uninstall");
+      if (Environment.UserInteractive) MessageBox.Show("VSTOPRE_Uninstall");
     }
 
     /// <summary>
     /// Finds the install root from this executable's folder: it cuts at the first case-insensitive
     /// "\Bin" and ends the result with exactly one backslash. Example: C:\Tools\Kit\Bin\x86 has
     /// "\Bin" at index 12, so the result is C:\Tools\Kit\. A match at index 0 is not cut because
-    /// nPos must be above 0, and with no match the whole folder is kept.
+    /// nPos must be above 0, and with no match the whole folder is kept. The folder is searched with
+    /// the system's separator (Mono gives /opt/Kit/Bin, and the result is then /opt/Kit\).
     /// </summary>
     public static string GetTargetDir()
     {
       string targetDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-      int nPos = targetDir.IndexOf(@"\Bin", StringComparison.InvariantCultureIgnoreCase);
+      int nPos = targetDir.IndexOf(Path.DirectorySeparatorChar + "Bin", StringComparison.InvariantCultureIgnoreCase);
       if (nPos > 0)
         targetDir = targetDir.Substring(0, nPos);
       return targetDir.TrimStart('"').TrimEnd('"').TrimEnd('\\') + @"\";
@@ -116,6 +118,8 @@ namespace ObroVik.OL
         VisualStudioVersion |= VisualStudioVersion.v11;
         VisualStudioVersion |= VisualStudioVersion.v12;
         VisualStudioVersion |= VisualStudioVersion.v14;
+        // UninstallVSTO's registry and template clean-up reads the uninstall set.
+        VisualStudioUninstallVersions |= VisualStudioVersion;
    }
     
     /// <summary>
@@ -147,8 +151,8 @@ namespace ObroVik.OL
             SetInstallVisualStudioVersion(args);
             Macroses.InstallVSTO(targetDir);
             // The success box needs more than five arguments with args[5] equal to "message",
-            // ignoring case; it shows args[1] in upper case.
-            if (args.Length > 5 && args[5].ToUpper() == "message".ToUpper())
+            // ignoring case, and an interactive user; it shows args[1] in upper case.
+            if (Environment.UserInteractive && args.Length > 5 && args[5].ToUpper() == "message".ToUpper())
               System.Windows.Forms.MessageBox.Show(args[1].ToUpper() + " has been executed successfully.");
           }
 
@@ -161,7 +165,7 @@ namespace ObroVik.OL
             Macroses.UninstallVSTO(targetDir);
             // For uninstall the optional "message" word is read from args[2], because this command
             // takes no version flags.
-            if (args.Length > 2 && args[2].ToUpper() == "message".ToUpper())
+            if (Environment.UserInteractive && args.Length > 2 && args[2].ToUpper() == "message".ToUpper())
               System.Windows.Forms.MessageBox.Show(args[1].ToUpper() + " has been executed successfully.");
           }
         }
@@ -205,7 +209,9 @@ namespace ObroVik.OL
             }
           }
 
-          // Update Macroses: Display Message
+          // Update Macroses: Display Message (only to an interactive user; a box no one can
+          // close would stop the run)
+          if (Environment.UserInteractive)
           if (breturned)
           {
             MessageBox.Show(message, Consts.ADXXProductName);
@@ -607,6 +613,8 @@ namespace ObroVik.OL
        // Only failures flagged by the checks above get a plain error box and exit code 1.
        if(msoObroVikIncompatible)
        {
+         Trace.WriteLine(ex.Message, Consts.productFullName);
+         if (Environment.UserInteractive)
          MessageBox.Show(ex.Message,
                          Consts.productFullName,
                          MessageBoxButtons.OK,

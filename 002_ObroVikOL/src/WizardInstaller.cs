@@ -3,7 +3,10 @@
  * that starts the NewItem wizard by its ProgID, and the two listings (.vsdir) that show the item in
  * the add-item dialog, one in the Outlook items folder and one in the folder above it. Folders come
  * from VSADXPaths for C# and VB, texts from SELVERENWizardGenerator; a language with no registered
- * items folder for the version is skipped.
+ * items folder for the version is skipped. The VSTO wizards also write an item template
+ * (.vstemplate with its two source files) in the user item-template folder of each language, in
+ * the template group (Consts.TemplateGroupID) that Macroses.InstallVSTO adds to the VSTO project
+ * types; its wizard extension is the region wizard of ObroVik.Outlook.Regions.Wizards.
  */
 using System.IO;
 
@@ -32,6 +35,19 @@ namespace ObroVik.OL
         internal static void CreateVSTOWizards(string index)
         {
             WriteWizards(index, PackageGuid, "0");
+            for (int lang = 1; lang <= 2; lang++)
+            {
+                string folder = TemplateFolder(index, lang);
+                if (folder == string.Empty)
+                    continue;
+                string ext = (lang == 1) ? ".cs" : ".vb";
+                System.Type wizard = (lang == 1) ? typeof(ObroVik.SelveRenFormVSTOCSWizard) : typeof(ObroVik.SelveRenFormVSTOVBWizard);
+                File.WriteAllText(Path.Combine(folder, TemplateFileName), string.Format(VSTemplate, SelveRenFolderFormWizards.ItemName,
+                    SelveRenFolderFormWizards.ItemDesc, PackageGuid, (lang == 1) ? "CSharp" : "VisualBasic", ext, Consts.TemplateGroupID,
+                    wizard.Assembly.FullName, wizard.FullName));
+                File.WriteAllText(Path.Combine(folder, "SelveRenForm" + ext), (lang == 1) ? FormCS : FormVB);
+                File.WriteAllText(Path.Combine(folder, "SelveRenForm.Designer" + ext), (lang == 1) ? DesignerCS : DesignerVB);
+            }
         }
 
         internal static void DeleteOLWizards(string index)
@@ -42,7 +58,78 @@ namespace ObroVik.OL
         internal static void DeleteVSTOWizards(string index)
         {
             DeleteWizards(index);
+            for (int lang = 1; lang <= 2; lang++)
+            {
+                string folder = TemplateFolder(index, lang);
+                if (folder == string.Empty)
+                    continue;
+                string ext = (lang == 1) ? ".cs" : ".vb";
+                FileInstaller.DeleteWizard(Path.Combine(folder, TemplateFileName));
+                FileInstaller.DeleteWizard(Path.Combine(folder, "SelveRenForm" + ext));
+                FileInstaller.DeleteWizard(Path.Combine(folder, "SelveRenForm.Designer" + ext));
+                // The locale folder, then the ObroVik folder above it, if left empty.
+                FileInstaller.DeleteDir(folder);
+                FileInstaller.DeleteDir(VSADXPaths.VSTOItemObroVikFolder(VSVersion(index), LanguageFolder(lang)));
+            }
         }
+
+        internal static string TemplateFileName = Path.ChangeExtension(Consts.selveRenNewFolderForm_vsz_FileName, ".vstemplate");
+
+        /// <summary>
+        /// Language folders of Visual Studio's user item templates: 1 (C#) "Visual C#", 2 (VB)
+        /// "Visual Basic".
+        /// </summary>
+        private static string LanguageFolder(int lang)
+        {
+            return (lang == 1) ? "Visual C#" : "Visual Basic";
+        }
+
+        /// <summary>
+        /// The ObroVik locale folder under the language's user item-template folder, created when
+        /// Visual Studio has that language folder; empty otherwise.
+        /// </summary>
+        private static string TemplateFolder(string index, int lang)
+        {
+            return VSADXPaths.VSTOItemObroVikLocaleFolder(VSVersion(index), LanguageFolder(lang));
+        }
+
+        /// <summary>
+        /// {0} name, {1} description, {2} icon package, {3} project type, {4} file extension,
+        /// {5} template group, {6} wizard assembly, {7} wizard class. $formtemplate$ is filled in by
+        /// the wizard (Wizard.CreateTemplate).
+        /// </summary>
+        private const string VSTemplate =
+            "<VSTemplate Version=\"3.0.0\" Type=\"Item\" xmlns=\"http://schemas.microsoft.com/developer/vstemplate/2005\">\r\n" +
+            "  <TemplateData>\r\n" +
+            "    <Name>{0}</Name>\r\n" +
+            "    <Description>{1}</Description>\r\n" +
+            "    <Icon Package=\"{2}\" ID=\"0\" />\r\n" +
+            "    <ProjectType>{3}</ProjectType>\r\n" +
+            "    <DefaultName>SelveRenForm{4}</DefaultName>\r\n" +
+            "    <TemplateGroupID>{5}</TemplateGroupID>\r\n" +
+            "  </TemplateData>\r\n" +
+            "  <TemplateContent>\r\n" +
+            "    <ProjectItem ReplaceParameters=\"true\" TargetFileName=\"$fileinputname${4}\">SelveRenForm{4}</ProjectItem>\r\n" +
+            "    <ProjectItem ReplaceParameters=\"true\" TargetFileName=\"$fileinputname$.Designer{4}\">SelveRenForm.Designer{4}</ProjectItem>\r\n" +
+            "  </TemplateContent>\r\n" +
+            "  <WizardExtension>\r\n" +
+            "    <Assembly>{6}</Assembly>\r\n" +
+            "    <FullClassName>{7}</FullClassName>\r\n" +
+            "  </WizardExtension>\r\n" +
+            "</VSTemplate>\r\n";
+
+        private const string FormCS =
+            "namespace $rootnamespace$\r\n{\r\n    public partial class $safeitemname$ : ObroVik.OL.SelveRenForm\r\n    {\r\n" +
+            "        public $safeitemname$()\r\n        {\r\n            InitializeComponent();\r\n        }\r\n$formtemplate$    }\r\n}\r\n";
+        private const string DesignerCS =
+            "namespace $rootnamespace$\r\n{\r\n    partial class $safeitemname$\r\n    {\r\n        private void InitializeComponent()\r\n" +
+            "        {\r\n            this.Name = \"$safeitemname$\";\r\n        }\r\n    }\r\n}\r\n";
+        private const string FormVB =
+            "Public Class $safeitemname$\r\n    Inherits ObroVik.OL.SelveRenForm\r\n\r\n    Public Sub New()\r\n" +
+            "        InitializeComponent()\r\n    End Sub\r\n$formtemplate$End Class\r\n";
+        private const string DesignerVB =
+            "Partial Class $safeitemname$\r\n    Private Sub InitializeComponent()\r\n        Me.Name = \"$safeitemname$\"\r\n" +
+            "    End Sub\r\nEnd Class\r\n";
 
         /// <summary>
         /// Maps an install index to the IDE's registry version: "2003" is 7.1, "2005" 8.0, "2008"
