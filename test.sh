@@ -6,6 +6,8 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build Solution.slnx -nologo -v q || { echo "0 passed, 1 failed"; echo "build failed"; exit 1; }
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+# Tests write the Mono registry (HKLM under MONO_REGISTRY_PATH, HKCU under $HOME/.mono): keep it in a temporary folder.
+reg=$(mktemp -d); export MONO_REGISTRY_PATH=$reg/machine HOME=$reg/home
 total=0; failed=0; rc=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue

@@ -129,6 +129,8 @@ namespace VisualStudio
         internal CodeClass(FileCodeModel model, CodeElement parent, SourceNode node, int ordinal) : base(model, parent, node, ordinal) { }
 
         public EnvDTE.CodeElements Members { get { return Children; } }
+        /// <summary>The base class and interfaces named in the declaration, by their names as written there.</summary>
+        public EnvDTE.CodeElements Bases { get { return new CodeElements(Model, null, Node.Bases.Select(b => new SourceNode { Kind = vsCMElement.vsCMElementClass, Name = b }).ToList()); } }
 
         /// <summary>
         /// Declares a field after the member given as Position (a code element, or 0 for the top of the class,

@@ -27,6 +27,14 @@ namespace VisualStudio
         public EnvDTE.Window ActiveWindow { get; internal set; }
         public EnvDTE.Commands Commands { get; }
         public bool SuppressUI { get; set; }
+        /// <summary>The registry root a Visual Studio of this version keeps its settings under.</summary>
+        public string RegistryRoot { get { return @"Software\Microsoft\VisualStudio\" + Version; } }
+
+        /// <summary>The document of the active window (the file open in the designer), if any.</summary>
+        public EnvDTE.Document ActiveDocument
+        {
+            get { return ActiveWindow == null || ActiveWindow.ProjectItem == null ? null : new Document((Window)ActiveWindow); }
+        }
 
         /// <summary>Selects projects and project items in Solution Explorer, as the user does before Add New Item.</summary>
         public void Select(params object[] items)
@@ -121,6 +129,20 @@ namespace VisualStudio
             Visible = true;
             dte.ActiveWindow = this;
         }
+    }
+
+    /// <summary>A project item open in a window.</summary>
+    public sealed partial class Document : EnvDTE.Document
+    {
+        private readonly Window window;
+
+        internal Document(Window window) { this.window = window; }
+
+        public EnvDTE.ProjectItem ProjectItem { get { return window.ProjectItem; } }
+        public string Name { get { return ProjectItem.Name; } }
+        public string FullName { get { return ProjectItem.get_FileNames(1); } }
+        public EnvDTE.Window ActiveWindow { get { return window; } }
+        public EnvDTE.DTE DTE { get { return window.DTE; } }
     }
 
     public sealed partial class SelectedItems : EnvDTE.SelectedItems

@@ -16,7 +16,6 @@ namespace VisualStudio
         EnvDTE.CodeProperty EnvDTE.CodeClass.AddProperty(string GetterName, string PutterName, object Type, object Position, EnvDTE.vsCMAccess Access, object Location) => throw new NotImplementedException();
         EnvDTE.CodeStruct EnvDTE.CodeClass.AddStruct(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) => throw new NotImplementedException();
         EnvDTE.CodeElements EnvDTE.CodeClass.Attributes { get => throw new NotImplementedException(); }
-        EnvDTE.CodeElements EnvDTE.CodeClass.Bases { get => throw new NotImplementedException(); }
         string EnvDTE.CodeClass.Comment { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         EnvDTE.CodeElements EnvDTE.CodeClass.DerivedTypes { get => throw new NotImplementedException(); }
         string EnvDTE.CodeClass.DocComment { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
@@ -153,7 +152,6 @@ namespace VisualStudio
 
     partial class Dte
     {
-        EnvDTE.Document EnvDTE.DTE.ActiveDocument { get => throw new NotImplementedException(); }
         EnvDTE.AddIns EnvDTE.DTE.AddIns { get => throw new NotImplementedException(); }
         EnvDTE.DTE EnvDTE.DTE.Application { get => throw new NotImplementedException(); }
         object EnvDTE.DTE.CommandBars { get => throw new NotImplementedException(); }
@@ -182,7 +180,6 @@ namespace VisualStudio
         EnvDTE.Window EnvDTE.DTE.OpenFile(string ViewKind, string FileName) => throw new NotImplementedException();
         EnvDTE.Properties EnvDTE.DTE.get_Properties(string Category, string Page) => throw new NotImplementedException();
         void EnvDTE.DTE.Quit() => throw new NotImplementedException();
-        string EnvDTE.DTE.RegistryRoot { get => throw new NotImplementedException(); }
         string EnvDTE.DTE.SatelliteDllPath(string Path, string Name) => throw new NotImplementedException();
         EnvDTE.SourceControl EnvDTE.DTE.SourceControl { get => throw new NotImplementedException(); }
         EnvDTE.StatusBar EnvDTE.DTE.StatusBar { get => throw new NotImplementedException(); }
@@ -344,7 +341,6 @@ namespace VisualStudio
         string EnvDTE._Solution.ExtenderCATID { get => throw new NotImplementedException(); }
         object EnvDTE._Solution.ExtenderNames { get => throw new NotImplementedException(); }
         object EnvDTE._Solution.get_Extender(string ExtenderName) => throw new NotImplementedException();
-        string EnvDTE._Solution.FileName { get => throw new NotImplementedException(); }
         EnvDTE.ProjectItem EnvDTE._Solution.FindProjectItem(string FileName) => throw new NotImplementedException();
         string EnvDTE._Solution.FullName { get => throw new NotImplementedException(); }
         EnvDTE.Globals EnvDTE._Solution.Globals { get => throw new NotImplementedException(); }
@@ -403,5 +399,63 @@ namespace VisualStudio
         EnvDTE.vsWindowType EnvDTE.Window.Type { get => throw new NotImplementedException(); }
         int EnvDTE.Window.Width { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         EnvDTE.vsWindowState EnvDTE.Window.WindowState { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+    }
+
+    partial class Document
+    {
+        void EnvDTE.Document.Activate() => throw new NotImplementedException();
+        void EnvDTE.Document.ClearBookmarks() => throw new NotImplementedException();
+        void EnvDTE.Document.Close(EnvDTE.vsSaveChanges Save) => throw new NotImplementedException();
+        EnvDTE.Documents EnvDTE.Document.Collection { get => throw new NotImplementedException(); }
+        string EnvDTE.Document.ExtenderCATID { get => throw new NotImplementedException(); }
+        object EnvDTE.Document.ExtenderNames { get => throw new NotImplementedException(); }
+        object EnvDTE.Document.get_Extender(string ExtenderName) => throw new NotImplementedException();
+        int EnvDTE.Document.IndentSize { get => throw new NotImplementedException(); }
+        string EnvDTE.Document.Kind { get => throw new NotImplementedException(); }
+        string EnvDTE.Document.Language { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        bool EnvDTE.Document.MarkText(string Pattern, int Flags) => throw new NotImplementedException();
+        EnvDTE.Window EnvDTE.Document.NewWindow() => throw new NotImplementedException();
+        object EnvDTE.Document.Object(string ModelKind) => throw new NotImplementedException();
+        string EnvDTE.Document.Path { get => throw new NotImplementedException(); }
+        void EnvDTE.Document.PrintOut() => throw new NotImplementedException();
+        bool EnvDTE.Document.ReadOnly { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        bool EnvDTE.Document.Redo() => throw new NotImplementedException();
+        bool EnvDTE.Document.ReplaceText(string FindText, string ReplaceText, int Flags) => throw new NotImplementedException();
+        EnvDTE.vsSaveStatus EnvDTE.Document.Save(string FileName) => throw new NotImplementedException();
+        bool EnvDTE.Document.Saved { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        object EnvDTE.Document.Selection { get => throw new NotImplementedException(); }
+        int EnvDTE.Document.TabSize { get => throw new NotImplementedException(); }
+        string EnvDTE.Document.Type { get => throw new NotImplementedException(); }
+        bool EnvDTE.Document.Undo() => throw new NotImplementedException();
+        EnvDTE.Windows EnvDTE.Document.Windows { get => throw new NotImplementedException(); }
+    }
+
+    partial class ItemMoniker
+    {
+        void System.Runtime.InteropServices.ComTypes.IMoniker.BindToObject(System.Runtime.InteropServices.ComTypes.IBindCtx pbc, System.Runtime.InteropServices.ComTypes.IMoniker pmkToLeft, ref Guid riidResult, out object ppvResult) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.BindToStorage(System.Runtime.InteropServices.ComTypes.IBindCtx pbc, System.Runtime.InteropServices.ComTypes.IMoniker pmkToLeft, ref Guid riid, out object ppvObj) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.CommonPrefixWith(System.Runtime.InteropServices.ComTypes.IMoniker pmkOther, out System.Runtime.InteropServices.ComTypes.IMoniker ppmkPrefix) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.ComposeWith(System.Runtime.InteropServices.ComTypes.IMoniker pmkRight, bool fOnlyIfNotGeneric, out System.Runtime.InteropServices.ComTypes.IMoniker ppmkComposite) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.Enum(bool fForward, out System.Runtime.InteropServices.ComTypes.IEnumMoniker ppenumMoniker) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.GetClassID(out Guid pClassID) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.GetSizeMax(out long pcbSize) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.GetTimeOfLastChange(System.Runtime.InteropServices.ComTypes.IBindCtx pbc, System.Runtime.InteropServices.ComTypes.IMoniker pmkToLeft, out System.Runtime.InteropServices.ComTypes.FILETIME pFileTime) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.Hash(out int pdwHash) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.Inverse(out System.Runtime.InteropServices.ComTypes.IMoniker ppmk) => throw new NotImplementedException();
+        int System.Runtime.InteropServices.ComTypes.IMoniker.IsDirty() => throw new NotImplementedException();
+        int System.Runtime.InteropServices.ComTypes.IMoniker.IsEqual(System.Runtime.InteropServices.ComTypes.IMoniker pmkOtherMoniker) => throw new NotImplementedException();
+        int System.Runtime.InteropServices.ComTypes.IMoniker.IsRunning(System.Runtime.InteropServices.ComTypes.IBindCtx pbc, System.Runtime.InteropServices.ComTypes.IMoniker pmkToLeft, System.Runtime.InteropServices.ComTypes.IMoniker pmkNewlyRunning) => throw new NotImplementedException();
+        int System.Runtime.InteropServices.ComTypes.IMoniker.IsSystemMoniker(out int pdwMksys) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.Load(System.Runtime.InteropServices.ComTypes.IStream pStm) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.ParseDisplayName(System.Runtime.InteropServices.ComTypes.IBindCtx pbc, System.Runtime.InteropServices.ComTypes.IMoniker pmkToLeft, string pszDisplayName, out int pchEaten, out System.Runtime.InteropServices.ComTypes.IMoniker ppmkOut) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.Reduce(System.Runtime.InteropServices.ComTypes.IBindCtx pbc, int dwReduceHowFar, ref System.Runtime.InteropServices.ComTypes.IMoniker ppmkToLeft, out System.Runtime.InteropServices.ComTypes.IMoniker ppmkReduced) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.RelativePathTo(System.Runtime.InteropServices.ComTypes.IMoniker pmkOther, out System.Runtime.InteropServices.ComTypes.IMoniker ppmkRelPath) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IMoniker.Save(System.Runtime.InteropServices.ComTypes.IStream pStm, bool fClearDirty) => throw new NotImplementedException();
+    }
+
+    partial class RunningObjectTable
+    {
+        int System.Runtime.InteropServices.ComTypes.IRunningObjectTable.GetTimeOfLastChange(System.Runtime.InteropServices.ComTypes.IMoniker pmkObjectName, out System.Runtime.InteropServices.ComTypes.FILETIME pfiletime) => throw new NotImplementedException();
+        void System.Runtime.InteropServices.ComTypes.IRunningObjectTable.NoteChangeTime(int dwRegister, ref System.Runtime.InteropServices.ComTypes.FILETIME pfiletime) => throw new NotImplementedException();
     }
 }

@@ -19,6 +19,8 @@ namespace VisualStudio
         public EnvDTE.DTE DTE { get { return dte; } }
         public int Count { get { return projects.Count; } }
         public EnvDTE.Projects Projects { get { return new Projects(this); } }
+        /// <summary>The stand-in writes no solution file, so the solution is never saved under a name.</summary>
+        public string FileName { get { return string.Empty; } }
 
         /// <summary>Opens the project file in the solution.</summary>
         public EnvDTE.Project AddFromFile(string FileName, bool Exclusive = false)

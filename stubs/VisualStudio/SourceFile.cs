@@ -17,6 +17,7 @@ namespace VisualStudio
         public string Type;
         public int Start, End, BodyStart, BodyEnd;
         public List<SourceNode> Children = new List<SourceNode>();
+        public List<string> Bases = new List<string>();     // of a class, as written after its name
     }
 
     internal sealed class SourceFile
@@ -62,6 +63,7 @@ namespace VisualStudio
         #region C#
         private static readonly Regex csNamespace = new Regex(@"\bnamespace\s+([\w.]+)");
         private static readonly Regex csClass = new Regex(@"\bclass\s+(\w+)");
+        private static readonly Regex csBases = new Regex(@"^\s*(?:<[^>]*>)?\s*:(.+?)(?:\bwhere\b.*)?$", RegexOptions.Singleline);
         private static readonly Regex csOtherType = new Regex(@"\b(struct|interface|enum|delegate)\b");
         private static readonly Regex csField = new Regex(@"^(?:(?:public|private|protected|internal|static|readonly|volatile|const|new)\s+)*(?<type>.+?)\s+(?<name>@?\w+)$");
 
@@ -134,6 +136,9 @@ namespace VisualStudio
                     if (m != null)
                     {
                         node.Name = m.Groups[1].Value;
+                        Match bases = csBases.Match(header.Substring(m.Index + m.Length));
+                        if (node.Kind == vsCMElement.vsCMElementClass && bases.Success)
+                            node.Bases.AddRange(bases.Groups[1].Value.Split(',').Select(b => b.Trim()));
                         top.Node.Children.Add(node);
                         stack.Push(new Frame { Node = node, IsContainer = true });
                         statement = -1;

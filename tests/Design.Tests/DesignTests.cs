@@ -1,42 +1,43 @@
 using System;
-using System.CodeDom;
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using System.ComponentModel.Design.Serialization;
 using System.Drawing.Design;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Forms.Design;
+using DesignExample;
 using ObroVik.OL;
-using ObroVik.OL.Design;
 using Xunit;
 
 namespace Design.Tests
 {
-    /// <summary>What the design-time support (001) does without Visual Studio: the property grid's converters and
-    /// drop-down editors that the runtime's attributes name, and the CodeDom serializers.</summary>
-    public class DesignTests
+    /// <summary>
+    /// The design-time support (001) on a design surface, with Visual Studio's part played as DesignExample plays it:
+    /// an add-in project open in the Visual Studio stand-in, the property grid, and a user who closes each dialog.
+    /// </summary>
+    public class DesignTests : IDisposable
     {
-        /// <summary>The property grid's side: the edited property, and the drop-down the editor fills.</summary>
-        private sealed class Grid : ITypeDescriptorContext, IWindowsFormsEditorService
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
+        private readonly Studio studio;
+
+        public DesignTests()
         {
-            public object Instance { get; set; }
-            public PropertyDescriptor PropertyDescriptor { get; set; }
-            public Action<CheckedListBox> OnDropDown;
-            public IContainer Container { get { return null; } }
-            public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
-            public bool OnComponentChanging() { return true; }
-            public void OnComponentChanged() { }
-            public void DropDownControl(Control control) { OnDropDown((CheckedListBox)control); }
-            public void CloseDropDown() { }
-            public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
+            Studio.DeclineUpdateChecks();
+            studio = new Studio(folder, "RegionsAddIn");
         }
 
-        private static Grid Edit(string property)
+        public void Dispose()
         {
-            SelveRenFormsCollectionItem item = new SelveRenFormsCollectionItem();
-            return new Grid { Instance = item, PropertyDescriptor = TypeDescriptor.GetProperties(item)[property] };
+            studio.Dispose();
+            Directory.Delete(folder, true);
         }
+
+        private static IDesignerHost Host(DesignSurface surface) { return (IDesignerHost)surface.GetService(typeof(IDesignerHost)); }
+
+        private static DesignerVerb Verb(IDesigner designer, string text) { return designer.Verbs.Cast<DesignerVerb>().Single(v => v.Text == text); }
+
+        private static GridProperty Edit(string property) { return new GridProperty(null, new SelveRenFormsCollectionItem(), property); }
 
         private static int AllFlags(Type enumType)
         {
@@ -47,6 +48,47 @@ namespace Design.Tests
             return all;
         }
 
+        [Fact]
+        public void ManagerGoesOnceOnAnAddinModuleOnlyAndResetRegionsClearsTheRegionState()
+        {
+            using (DesignSurface surface = Studio.Design(typeof(OBDELIXAddinModule)))
+            {
+                IDesignerHost host = Host(surface);
+                IComponent manager = host.CreateComponent(typeof(SelveRenFormsManager));
+                Assert.IsType<ObroVik.OL.Design.SelveRenFormsManagerDesigner>(host.GetDesigner(manager));
+                Assert.Contains("second", Assert.ThrowsAny<Exception>(() => host.CreateComponent(typeof(SelveRenFormsManager))).Message);
+                Studio.WriteRegionState("RegionsAddIn");
+                Assert.Equal(new[] { "ObroVik Regions for MS Outlook and VSTO" }, User.Answer(Verb(host.GetDesigner(manager), "Reset Regions").Invoke));
+                Assert.Equal("values [], keys [WebView], Outlook add-in values []", Studio.RegionState("RegionsAddIn"), ignoreCase: true);
+            }
+            using (DesignSurface surface = Studio.Design(typeof(UserControl)))
+                Assert.Contains("inappropriate type", Assert.ThrowsAny<Exception>(() => Host(surface).CreateComponent(typeof(SelveRenFormsManager))).Message);
+        }
+
+        [Fact]
+        public void NewItemGetsTheOfficeThemeAndItsFormClassNameOffersTheProjectsRegionForms()
+        {
+            using (DesignSurface surface = Studio.Design(typeof(OBDELIXAddinModule)))
+            {
+                IDesignerHost host = Host(surface);
+                SelveRenFormsCollectionItem item = (SelveRenFormsCollectionItem)host.CreateComponent(typeof(SelveRenFormsCollectionItem));
+                Assert.False(item.UseOfficeThemeForBackground);
+                // What the toolbox does when the item is dropped on the designer.
+                ((IComponentInitializer)host.GetDesigner(item)).InitializeNewComponent(null);
+                Assert.True(item.UseOfficeThemeForBackground);
+                string[] offered = null;
+                GridProperty grid = new GridProperty(surface, item, "FormClassName");
+                grid.OnDropDown = control =>
+                {
+                    offered = ((ListBox)control).Items.Cast<string>().ToArray();
+                    ((ListBox)control).SelectedIndex = 1;
+                };
+                Assert.Empty(User.Answer(() => grid.Edit()));
+                Assert.Equal(new[] { "RegionsAddIn.Region2", "RegionsAddIn.Regions.Region1" }, offered);
+                Assert.Equal("RegionsAddIn.Regions.Region1", item.FormClassName);
+            }
+        }
+
         [Theory]
         [InlineData("ExplorerItemTypes")]
         [InlineData("InspectorItemTypes")]
@@ -55,7 +97,7 @@ namespace Design.Tests
         [InlineData("InspectorAllowedDropRegions")]
         public void FlagConvertorsNamedByTheRuntimeRoundTripEveryFlagAndUnknown(string property)
         {
-            Grid grid = Edit(property);
+            GridProperty grid = Edit(property);
             TypeConverter converter = grid.PropertyDescriptor.Converter;
             Assert.Equal("ObroVik.OL.Design", converter.GetType().Namespace);
             Type type = grid.PropertyDescriptor.PropertyType;
@@ -76,7 +118,7 @@ namespace Design.Tests
         [InlineData("InspectorAllowedDropRegions")]
         public void FlagEditorsCheckEachFlagsItemAndClearOnlyItsBitWhenUnchecked(string property)
         {
-            Grid grid = Edit(property);
+            GridProperty grid = Edit(property);
             UITypeEditor editor = (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
             Assert.Equal(UITypeEditorEditStyle.DropDown, editor.GetEditStyle(grid));
             Type type = grid.PropertyDescriptor.PropertyType;
@@ -86,8 +128,9 @@ namespace Design.Tests
                 int checkedCount = 0;
                 object label = null;
                 // Asserts stay outside the drop-down: the editor shows a MessageBox for any exception in it.
-                grid.OnDropDown = list =>
+                grid.OnDropDown = control =>
                 {
+                    CheckedListBox list = (CheckedListBox)control;
                     count = list.Items.Count;
                     checkedCount = list.CheckedItems.Count;
                     label = list.Items[i];
@@ -102,44 +145,47 @@ namespace Design.Tests
         }
 
         [Fact]
-        public void ManagerSerializerAddsSetOwnerThisToTheManagersStatements()
+        public void CollectionsShowTheirKindAndTheItemsEditorOpens()
         {
-            SelveRenFormsManager formsManager = SelveRenFormsManager.CurrentInstance;
-            try
+            using (DesignSurface surface = Studio.Design(typeof(OBDELIXAddinModule)))
             {
-                IDesignerSerializationManager manager = new DesignerSerializationManager();
-                using (((DesignerSerializationManager)manager).CreateSession())
-                {
-                    // The provider a .NET designer loader registers by default (Mono leaves it to the loader).
-                    manager.AddSerializationProvider((IDesignerSerializationProvider)Activator.CreateInstance(Type.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider, System.Design"), true));
-                    new Container().Add(formsManager, "formsManager1");
-                    CodeDomSerializer serializer = (CodeDomSerializer)manager.GetSerializer(typeof(SelveRenFormsManager), typeof(CodeDomSerializer));
-                    Assert.IsType<SelveRenFormsManagerCodeDomSerializer>(serializer);
-                    CodeStatementCollection statements = (CodeStatementCollection)serializer.Serialize(manager, formsManager);
-                    CodeMethodInvokeExpression call = (CodeMethodInvokeExpression)((CodeExpressionStatement)statements[statements.Count - 1]).Expression;
-                    Assert.Equal("SetOwner", call.Method.MethodName);
-                    Assert.Equal("formsManager1", ((CodeFieldReferenceExpression)call.Method.TargetObject).FieldName);
-                    Assert.IsType<CodeThisReferenceExpression>(call.Parameters[0]);
-                }
-            }
-            finally
-            {
-                formsManager.Finalize(null);
+                SelveRenFormsManager manager = (SelveRenFormsManager)Host(surface).CreateComponent(typeof(SelveRenFormsManager));
+                SelveRenFormsCollectionItem item = (SelveRenFormsCollectionItem)Host(surface).CreateComponent(typeof(SelveRenFormsCollectionItem));
+                manager.Items.Add(item);
+                Assert.Equal("(Folders)", new GridProperty(surface, item, "FolderNames").Text);
+                Assert.Equal("(Classes)", new GridProperty(surface, item, "InspectorMessageClasses").Text);
+                Assert.Equal("(Classes)", new GridProperty(surface, item, "ExplorerMessageClasses").Text);
+                Assert.Equal(new[] { "SelveRenFormsCollection Editor" }, User.Answer(() => new GridProperty(surface, manager, "Items").Edit()));
             }
         }
 
         [Fact]
-        public void ItemDesignerOnADesignSurfaceGivesANewItemTheOfficeThemeBackground()
+        public void SerializingTheSurfaceEndsTheManagersCodeWithSetOwnerThis()
         {
-            using (DesignSurface surface = new DesignSurface(typeof(UserControl)))
+            using (DesignSurface surface = Studio.Design(typeof(OBDELIXAddinModule)))
             {
-                IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
-                SelveRenFormsCollectionItem item = (SelveRenFormsCollectionItem)host.CreateComponent(typeof(SelveRenFormsCollectionItem));
-                IComponentInitializer designer = Assert.IsType<SelveRenFormsItemDesigner>(host.GetDesigner(item));
-                Assert.False(item.UseOfficeThemeForBackground);
-                // What the toolbox does when the item is dropped on the designer.
-                designer.InitializeNewComponent(null);
-                Assert.True(item.UseOfficeThemeForBackground);
+                SelveRenFormsManager manager = (SelveRenFormsManager)Host(surface).CreateComponent(typeof(SelveRenFormsManager));
+                manager.Items.Add((SelveRenFormsCollectionItem)Host(surface).CreateComponent(typeof(SelveRenFormsCollectionItem)));
+                string[] lines = Studio.GenerateCode(surface).Split('\n').Select(l => l.Trim()).ToArray();
+                int setOwner = Array.IndexOf(lines, "this.selveRenFormsManager1.SetOwner(this);");
+                Assert.Equal("this.selveRenFormsManager1.Items.Add(this.selveRenFormsCollectionItem1);", lines[setOwner - 1]);
+                Assert.DoesNotContain(lines.Skip(setOwner + 1), l => l.StartsWith("this.selveRenFormsManager1."));
+            }
+        }
+
+        [Fact]
+        public void FormDesignerVerbsOpenHelpResetRegionsAndShowAbout()
+        {
+            Studio.InstallHelpViewer();
+            using (DesignSurface surface = Studio.Design(typeof(SelveRenForm)))
+            {
+                IDesigner designer = Host(surface).GetDesigner(Host(surface).RootComponent);
+                Assert.Empty(User.Answer(Verb(designer, "Getting Started").Invoke));
+                Assert.StartsWith("/catalogName VisualStudio14 /helpQuery ms-xhelp:///", Assert.Single(Studio.HelpShown()));
+                Studio.WriteRegionState("RegionsAddIn");
+                Assert.Equal(new[] { "ObroVik Regions for MS Outlook and VSTO" }, User.Answer(Verb(designer, "Reset Regions").Invoke));
+                Assert.Equal("values [], keys [WebView], Outlook add-in values []", Studio.RegionState("RegionsAddIn"), ignoreCase: true);
+                Assert.Equal(new[] { "About" }, User.Answer(Verb(designer, "About...").Invoke));
             }
         }
     }

@@ -1,6 +1,7 @@
 /*
  * Toolbox bitmap attribute whose resource name is decided while the attribute is being
- * constructed. SelectIconName uses GetDTE to find an object through the COM running object table.
+ * constructed. SelectIconName uses GetDTE to find an object through the COM running object table
+ * (off Windows, the one the host puts in the AppDomain under "IRunningObjectTable").
  * It then reads a version from that object's RegistryRoot path and picks the second icon for three
  * specific versions. The object that is found is cached in a static field shared by every use of
  * the attribute. Any failure along the way falls back to the first icon.
@@ -58,7 +59,8 @@ namespace ObroVik.Extensions
             IRunningObjectTable pprot;
             IEnumMoniker pEnum;
 
-            GetRunningObjectTable(0, out pprot);
+            // Off Windows there is no ole32: the process that plays Visual Studio puts its running object table in the AppDomain.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) GetRunningObjectTable(0, out pprot); else pprot = (IRunningObjectTable)AppDomain.CurrentDomain.GetData("IRunningObjectTable");
 
             pprot.EnumRunning(out pEnum);
             pEnum.Reset();
@@ -85,9 +87,9 @@ namespace ObroVik.Extensions
             // is exhausted.
             while (pEnum.Next(1, monikers, fetched) == 0)
             {
-                IBindCtx pbind;
+                IBindCtx pbind = null;
 
-                CreateBindCtx(0, out pbind);
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT) CreateBindCtx(0, out pbind);
                 string name;
 
                 monikers[0].GetDisplayName(pbind, null, out name);

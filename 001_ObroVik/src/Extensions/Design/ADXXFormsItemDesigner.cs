@@ -126,7 +126,8 @@ namespace ObroVik.Extensions.Design
 			System.Runtime.InteropServices.ComTypes.IBindCtx bind; 
 			string name, pos;
 			int hwnd = 0;
-			GetRunningObjectTable(0, out prot);
+			// Off Windows there is no ole32: the process that plays Visual Studio puts its running object table in the AppDomain.
+			if (Environment.OSVersion.Platform == PlatformID.Win32NT) GetRunningObjectTable(0, out prot); else prot = (System.Runtime.InteropServices.ComTypes.IRunningObjectTable)AppDomain.CurrentDomain.GetData("IRunningObjectTable");
 			prot.EnumRunning(out enumMoniker);      
 			enumMoniker.Reset(); 
 			System.Runtime.InteropServices.ComTypes.IMoniker[] monikers = new System.Runtime.InteropServices.ComTypes.IMoniker[1];
@@ -147,7 +148,7 @@ namespace ObroVik.Extensions.Design
 			int testhwnd;
 			while(enumMoniker.Next(1, monikers, fetched) == 0)
 			{
-				CreateBindCtx (0, out bind);
+				bind = null; if (Environment.OSVersion.Platform == PlatformID.Win32NT) CreateBindCtx (0, out bind);
 				monikers[0].GetDisplayName (bind, null, out name); 
 				if((name.StartsWith("!VisualStudio.DTE")) && (name.EndsWith(pos)))
 				{
@@ -259,7 +260,7 @@ namespace ObroVik.Extensions.Design
 						fname=So.FullName; 
 						fname = fname.Replace("::", "."); 
 						  
-						t=Type.GetType(fname, false, true); 
+						t=Type.GetType(fname, false, true) ?? baseType.Assembly.GetType(fname, false, true); 
 
 						if(t!=null) 
 						{ 

@@ -344,7 +344,7 @@ namespace ObroVik.Extensions.Design
 					String[] names = regKey.GetSubKeyNames();
 					for(int i = 0; i < names.Length; i++)
 					{
-						if(names[i].IndexOf(filter) > -1 || filter.Length == 0)
+						if(names[i].IndexOf(filter, StringComparison.OrdinalIgnoreCase) > -1 || filter.Length == 0)
 						{
 							regKey.DeleteSubKey(names[i]);
 						}

@@ -23,7 +23,7 @@ namespace ObroVik.OL.Design
 
 		private CollectionEditor.CollectionForm collectionForm = null;
 		private Type collectionType = null;
-		private Type[] types = null;
+		private Type[] types = new Type[]{typeof(SelveRenFormsCollectionItem)};
 
 		/// <summary>
 		/// Create a new copy of SelveRenFormsCollectionEditor
@@ -31,7 +31,6 @@ namespace ObroVik.OL.Design
 		public SelveRenFormsCollectionEditor(Type type): base(type)
 		{
 			collectionType = type;
-			this.types = new Type[]{typeof(SelveRenFormsCollectionItem)};
 		}
 
 		/// <summary>
