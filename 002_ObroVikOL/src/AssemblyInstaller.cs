@@ -96,14 +96,13 @@ namespace ObroVik.OL
         {
             foreach (Type type in ComClasses(asm))
             {
-                string clsid = type.GUID.ToString("B").ToUpper();
                 using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(ProgId(type)))
                 using (RegistryKey id = key.CreateSubKey("CLSID"))
                 {
                     key.SetValue("", type.FullName);
-                    id.SetValue("", clsid);
+                    id.SetValue("", Clsid(type));
                 }
-                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey("CLSID\\" + clsid))
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey("CLSID\\" + Clsid(type)))
                 using (RegistryKey server = key.CreateSubKey("InprocServer32"))
                 using (RegistryKey id = key.CreateSubKey("ProgId"))
                 {
@@ -125,7 +124,7 @@ namespace ObroVik.OL
             foreach (Type type in ComClasses(asm))
             {
                 Registry.ClassesRoot.DeleteSubKeyTree(ProgId(type), false);
-                Registry.ClassesRoot.DeleteSubKeyTree("CLSID\\" + type.GUID.ToString("B").ToUpper(), false);
+                Registry.ClassesRoot.DeleteSubKeyTree("CLSID\\" + Clsid(type), false);
             }
         }
 
@@ -142,6 +141,11 @@ namespace ObroVik.OL
                 if (type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null && (visible == null || visible.Value))
                     yield return type;
             }
+        }
+
+        private static string Clsid(Type type)
+        {
+            return type.GUID.ToString("B").ToUpper();
         }
 
         private static string ProgId(Type type)
