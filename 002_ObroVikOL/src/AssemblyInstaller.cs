@@ -38,9 +38,10 @@ namespace ObroVik.OL
                     RegisterClasses(asm, regCodeBase);
                 if (regOBDELIXSet || regOBDELIXInstallDir)
                 {
-                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductKeyPath(asm.FullName)))
+                    AssemblyName name = AssemblyName.GetAssemblyName(assembly);
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductKeyPath(name.FullName)))
                     {
-                        key.SetValue(Consts.VersionValue, asm.GetName().Version.ToString());
+                        key.SetValue(Consts.VersionValue, name.Version.ToString());
                         if (regOBDELIXInstallDir)
                             key.SetValue(Consts.InstallDirValue, Path.GetDirectoryName(assembly) + "\\");
                     }
@@ -75,14 +76,16 @@ namespace ObroVik.OL
 
         /// <summary>
         /// Undoes RegisterComponent for whatever was registered: the product key by assembly name,
-        /// COM classes, and the GAC entry. A file that is already gone leaves nothing to undo.
+        /// then the company key if it is left empty, COM classes, and the GAC entry. A file that is
+        /// already gone leaves nothing to undo.
         /// </summary>
         internal static void UnRegisterComponent(string index, string assembly)
         {
             if (!File.Exists(assembly))
                 return;
             Assembly asm = Assembly.LoadFrom(assembly);
-            Registry.LocalMachine.DeleteSubKey(ProductKeyPath(asm.FullName), false);
+            Registry.LocalMachine.DeleteSubKey(ProductKeyPath(AssemblyName.GetAssemblyName(assembly).FullName), false);
+            InstallerUtils.CleanCompanyKey(Consts.ObroVikKey);
             UnregisterClasses(asm);
             new System.EnterpriseServices.Internal.Publish().GacRemove(assembly);
         }
@@ -130,7 +133,8 @@ namespace ObroVik.OL
 
         /// <summary>
         /// Public classes with a public parameterless constructor that are visible to COM: by their
-        /// own ComVisible attribute, else the assembly's, else visible.
+        /// own ComVisible attribute, else the assembly's, else visible; and with a GUID (Mono gives
+        /// classes without [Guid] Guid.Empty).
         /// </summary>
         private static IEnumerable<Type> ComClasses(Assembly asm)
         {
@@ -138,7 +142,7 @@ namespace ObroVik.OL
             foreach (Type type in asm.GetExportedTypes())
             {
                 ComVisibleAttribute visible = (ComVisibleAttribute)Attribute.GetCustomAttribute(type, typeof(ComVisibleAttribute), false) ?? asmVisible;
-                if (type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null && (visible == null || visible.Value))
+                if (type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null && (visible == null || visible.Value) && type.GUID != Guid.Empty)
                     yield return type;
             }
         }

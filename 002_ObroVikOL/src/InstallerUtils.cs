@@ -268,20 +268,15 @@ namespace ObroVik.OL
             }
         }
         /// <summary>
-        /// Reverses RegisterTemplateGroupId on the same Projects\&lt;guid&gt; key, also with no
-        /// try/catch around the chained opens. The value is rewritten only when the id is found in
-        /// it, so calling this on a clean system changes nothing.
+        /// Reverses RegisterTemplateGroupId on the same Projects\&lt;guid&gt; key, opened by its
+        /// whole path, so a missing version or key is skipped. The value is rewritten only when the
+        /// id is found in it, so calling this on a clean system changes nothing.
         /// </summary>
         internal static void UnregisterTemplateGroupId(string guid, string vsVersion)
         {
 
             using (RegistryKey Key = 
-                Registry.LocalMachine.OpenSubKey(@"SOFTWARE").
-                OpenSubKey("Microsoft").
-                OpenSubKey("VisualStudio").
-                OpenSubKey(vsVersion).
-                OpenSubKey("Projects", false).
-                OpenSubKey(guid, true))
+                Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + vsVersion + @"\Projects\" + guid, true))
             {
                 if (Key != null)
                 {

@@ -1,29 +1,25 @@
 using System;
 using System.Runtime.InteropServices;
 using Extensibility;
-using Microsoft.Office.Core;
 using Application = Microsoft.Office.Interop.Outlook.Application;
 
 namespace telsaTia.Outlook.FlexFileAddIn {
     /// <summary>
-    /// The add-in's start: the host calls it on loading and unloading the add-in.
+    /// The add-in's start: the host calls it on loading and unloading the add-in, and asks it for its ribbon.
     /// </summary>
     [ComVisible(true)]
-    public class Connect : IDTExtensibility2 {
-        private COMAddIn _addIn;
-
+    public class Connect : FlexFileRibbonExtensibility, IDTExtensibility2 {
         /// <summary>
-        /// Creates the folder manager and the ribbon object and hands the ribbon object to the host.
+        /// Keeps Outlook and creates the folder manager the ribbon callbacks use.
         /// </summary>
         public void OnConnection(object application, ext_ConnectMode connectMode, object addInInst, ref Array custom) {
-            var outlook = (Application)application;
-            _addIn = (COMAddIn)addInInst;
-            _addIn.Object = new FlexFileRibbonExtensibility { Application = outlook, MapiFolderManager = new MapiFolderManager(outlook) };
+            Application = (Application)application;
+            MapiFolderManager = new MapiFolderManager(Application);
         }
 
         public void OnDisconnection(ext_DisconnectMode removeMode, ref Array custom) {
-            if(_addIn != null) _addIn.Object = null;
-            _addIn = null;
+            Application = null;
+            MapiFolderManager = null;
         }
 
         public void OnAddInsUpdate(ref Array custom) { }

@@ -35,8 +35,9 @@ static class Program
         other.SenderEmailAddress = "carol@fabrikam.com";
 
         var explorer = outlook.Explorers.Add(inbox);
-        var addIn = outlook.Connect(new Connect());
-        Console.WriteLine("Ribbon XML: {0} characters", ((Microsoft.Office.Core.IRibbonExtensibility)addIn.Object).GetCustomUI("Microsoft.Outlook.Explorer").Length);
+        var connect = new Connect();
+        var addIn = outlook.Connect(connect);
+        Console.WriteLine("Ribbon XML: {0} characters", ((Microsoft.Office.Core.IRibbonExtensibility)(object)connect).GetCustomUI("Microsoft.Outlook.Explorer").Length);
         Console.WriteLine("Button enabled without selection: {0}", outlook.RibbonCallback(addIn, "FlexFileMultipleItemsButton", "getEnabled"));
         explorer.AddToSelection(reply);
         explorer.AddToSelection(other);

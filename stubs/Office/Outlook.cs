@@ -95,12 +95,13 @@ namespace Microsoft.Office.Interop.Outlook
 
         /// <summary>
         /// Stand-in: what Outlook does when a ribbon control of the add-in is shown or clicked: reads the explorer ribbon
-        /// of the object the add-in exposed, finds the control by id and calls the callback its attribute names (e.g.
-        /// onAction, getEnabled) by name, with the selection as context inside a context menu, else the explorer.
+        /// of the add-in object Connect loaded for it, finds the control by id and calls the callback its attribute names
+        /// (e.g. onAction, getEnabled) on that object by name, with the selection as context inside a context menu, else
+        /// the explorer.
         /// </summary>
         public object RibbonCallback(COMAddIn addIn, string controlId, string attribute)
         {
-            var ribbon = (IRibbonExtensibility)addIn.Object;
+            var ribbon = (IRibbonExtensibility)_addIns.First(a => a.Value == addIn).Key;
             var control = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer")).Descendants()
                 .First(e => (string)e.Attribute("id") == controlId);
             var explorer = ActiveExplorer();

@@ -18,6 +18,7 @@ namespace FlexFile.Tests
         public readonly Folder Inbox, Sent, Apollo, Hermes, Contoso, Globex, Initech;
         public readonly MailItem Conversation, Other;
         public readonly Explorer Explorer;
+        public readonly Connect Connect;
         public readonly COMAddIn AddIn;
 
         public Host()
@@ -43,7 +44,8 @@ namespace FlexFile.Tests
             Other = (MailItem)Inbox.Items.Add(OlItemType.olMailItem);
 
             Explorer = Outlook.Explorers.Add(Inbox);
-            AddIn = Outlook.Connect(new Connect());
+            Connect = new Connect();
+            AddIn = Outlook.Connect(Connect);
         }
 
         public object Ribbon(string controlId, string attribute) { return Outlook.RibbonCallback(AddIn, controlId, attribute); }
@@ -97,7 +99,7 @@ namespace FlexFile.Tests
         {
             using (var host = new Host())
             {
-                var ribbon = (IRibbonExtensibility)host.AddIn.Object;
+                var ribbon = (IRibbonExtensibility)(object)host.Connect;
                 Assert.Contains("onAction=\"OnShowFlexFile\"", ribbon.GetCustomUI("Microsoft.Outlook.Explorer"));
                 Assert.Equal("", ribbon.GetCustomUI("Microsoft.Outlook.Mail.Read"));
                 Assert.Equal(false, host.Ribbon("FlexFileMailItemButton", "getEnabled"));

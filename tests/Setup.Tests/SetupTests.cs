@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Xml.Linq;
 using ObroVik.OL;
 using Xunit;
 
@@ -109,6 +112,25 @@ namespace Setup.Tests
             return vs;
         }
 
+        /// <summary>The machine hive as text: each key folder, then its values as name=value.</summary>
+        string MachineRegistry()
+        {
+            return string.Join("\n", Directory.GetDirectories(Path.Combine(root, "reg"), "*", SearchOption.AllDirectories).OrderBy(d => d).Select(d => d + ":" + (File.Exists(Path.Combine(d, "values.xml"))
+                ? string.Join(";", XDocument.Load(Path.Combine(d, "values.xml")).Root.Elements().Select(v => v.Attribute("name").Value + "=" + v.Value)) : "")));
+        }
+
+        /// <summary>Saves an assembly of the given name and version, with public classes of the given names, in a folder of its own.</summary>
+        string BuildAssembly(string name, string version, params string[] classes)
+        {
+            string dir = Dir("built");
+            AssemblyBuilder asm = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name) { Version = new Version(version) }, AssemblyBuilderAccess.Save, dir);
+            ModuleBuilder module = asm.DefineDynamicModule(name, name + ".dll");
+            foreach (string c in classes)
+                module.DefineType(c, TypeAttributes.Public).CreateType();
+            asm.Save(name + ".dll");
+            return Path.Combine(dir, name + ".dll");
+        }
+
         [Fact]
         public void NoArgumentsAndUnknownCommandsDoNothing()
         {
@@ -140,6 +162,22 @@ namespace Setup.Tests
             Assert.False(Exists("ClassesRoot", NewItemClsid));
             Assert.False(Directory.Exists(Path.Combine(vs, "cs", "ObroVikVSTOItems")));
             Assert.False(Directory.Exists(Path.Combine(vs, "user", "Visual C#", "ObroVik")));
+        }
+
+        [Fact]
+        public void UninstallSkipsMissingVisualStudioVersionsAndRunsToItsEnd()
+        {
+            VisualStudio("12.0");
+            SetValue("LocalMachine", VS + @"12.0\Projects\{A58A78EB-1C92-4DDD-80CF-E8BD872ABFC4}", "TemplateGroupIDs(VsTemplate)", "Office,VSTO");
+            Directory.CreateDirectory(Key("ClassesRoot", "CLSID"));
+            string activation = @"Software\ObroVik\ObroVik Regions for Microsoft Outlook and VSTO 3 Standard";
+            Directory.CreateDirectory(Key("CurrentUser", activation));
+            string before = MachineRegistry();
+
+            Assert.Equal(0, Run("Macros", "InstallVSTO", "0", "0", "1", "0"));
+            Assert.Equal(0, Run("Macros", "uninstallVSTO"));
+            Assert.Equal(before, MachineRegistry());
+            Assert.False(Exists("CurrentUser", activation));
         }
 
         [Fact]
@@ -189,6 +227,13 @@ namespace Setup.Tests
         }
 
         [Fact]
+        public void RegisterAssemblyWritesNoClassWithoutAGuid()
+        {
+            Assert.Equal(0, Run("ANY", "Install", "RegisterAssembly", "2005", BuildAssembly("NoGuids", "1.0.0.0", "A")));
+            Assert.False(Exists("ClassesRoot", @"CLSID\{00000000-0000-0000-0000-000000000000}"));
+        }
+
+        [Fact]
         public void RegisterComponentWritesItsKeysAndReportsTheGlobalAssemblyCache()
         {
             string product = AssemblyInstaller.ProductKeyPath(System.Reflection.AssemblyName.GetAssemblyName(WizardsDll).FullName);
@@ -228,6 +273,21 @@ namespace Setup.Tests
             Assert.Equal(1, Run("ADXOLFM", "Install", "CheckADXMSOVersion", "2010", "1.0.1.0"));
             // Only index 2010 is checked; any other fails with an empty message.
             Assert.Equal(1, Run("ADXOLFM", "Install", "CheckADXMSOVersion", "2005", "1.0.0.0"));
+        }
+
+        [Fact]
+        public void RegisterRecordsTheVersionOfTheGivenFile()
+        {
+            Assert.Equal(0, Run("ANY", "Install", "Register", "2005", BuildAssembly("ObroVik.MSO.2005", "4.2.7.0"), "OBDELIX;ADXINSTALLDIR;"));
+            Assert.Equal(0, Run("ADXOLFM", "Install", "CheckADXMSOVersion", "2010", "4.2.7.0"));
+        }
+
+        [Fact]
+        public void UnRegisterComponentRemovesTheEmptyCompanyKey()
+        {
+            Assert.Equal(0, Run("ANY", "Install", "Register", "2005", WizardsDll, "OBDELIX;"));
+            Assert.Equal(0, Run("ANY", "UnInstall", "UnRegisterComponent", "2005", WizardsDll));
+            Assert.False(Exists("LocalMachine", @"Software\ObroVik"));
         }
 
         [Fact]
