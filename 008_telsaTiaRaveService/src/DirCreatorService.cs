@@ -153,6 +153,10 @@ namespace telsaTia.Rave.Service
 
             InitializeHotfolder(Properties.Settings.Default.Hotfolder);
 
+            if (_retryTimer != null)
+            {
+                _retryTimer.Dispose();
+            }
             _retryTimer = new Timer(OnRetry, null, 500, Properties.Settings.Default.RetryIntervalSec * 1000);
 
             _globalMergeVariables = ParseMergeVariables(Properties.Settings.Default.MergeVariables);

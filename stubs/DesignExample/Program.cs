@@ -30,14 +30,14 @@ namespace DesignExample
                     SelveRenFormsManager manager = (SelveRenFormsManager)host.CreateComponent(typeof(SelveRenFormsManager));
                     IDesigner managerDesigner = host.GetDesigner(manager);
                     Console.WriteLine("on " + host.RootComponent.GetType().Name + ": " + manager.Site.Name + " (" + managerDesigner.GetType().Name + ")");
-                    Console.WriteLine("a second manager: " + Refusal(() => host.CreateComponent(typeof(SelveRenFormsManager))));
+                    Console.WriteLine("a second manager: " + Refusal(() => Studio.CreateComponent(host, typeof(SelveRenFormsManager))));
                     Studio.WriteRegionState("RegionsAddIn");
                     Console.WriteLine("region state: " + Studio.RegionState("RegionsAddIn"));
                     Console.WriteLine("Reset Regions, dialogs: " + string.Join(", ", User.Answer(() => managerDesigner.Verbs.Cast<DesignerVerb>().Single(v => v.Text == "Reset Regions").Invoke())));
                     Console.WriteLine("region state: " + Studio.RegionState("RegionsAddIn"));
                 }
                 using (DesignSurface other = Studio.Design(typeof(UserControl)))
-                    Console.WriteLine("on a UserControl: " + Refusal(() => ((IDesignerHost)other.GetService(typeof(IDesignerHost))).CreateComponent(typeof(SelveRenFormsManager))));
+                    Console.WriteLine("on a UserControl: " + Refusal(() => Studio.CreateComponent((IDesignerHost)other.GetService(typeof(IDesignerHost)), typeof(SelveRenFormsManager))));
             }
 
             using (Studio studio = new Studio(folder, "RegionsAddIn"))

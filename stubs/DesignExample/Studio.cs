@@ -20,19 +20,19 @@ using VisualStudio;
 namespace DesignExample
 {
     /// <summary>
-    /// A Visual Studio 2015 running in this process, with an add-in project open (selected in Solution Explorer) and
-    /// its add-in module the active document.
+    /// A Visual Studio 2015 running in this process, with an add-in project (C#, or Visual Basic) open (selected in
+    /// Solution Explorer) and its add-in module the active document.
     /// </summary>
     public sealed class Studio : IDisposable
     {
         private readonly int cookie;
 
-        public Studio(string folder, string name)
+        public Studio(string folder, string name, bool vb = false)
         {
             Dte dte = new Dte("14.0");
-            EnvDTE.Project project = dte.Solution.AddFromFile(WriteProject(folder, name));
+            EnvDTE.Project project = dte.Solution.AddFromFile(vb ? WriteVBProject(folder, name) : WriteProject(folder, name));
             dte.Select(project);
-            project.ProjectItems.Item("AddinModule.cs").Open().Activate();
+            project.ProjectItems.Item(vb ? "AddinModule.vb" : "AddinModule.cs").Open().Activate();
             cookie = RunningObjectTable.RegisterDte(dte);
         }
 
@@ -122,6 +122,26 @@ namespace DesignExample
             }
         }
 
+        /// <summary>
+        /// Adds a new component of the type for the user as Visual Studio's designer host does: when creating or adding it
+        /// throws (its designer refuses it), the component is taken off the surface again and the error passed on.
+        /// Mono's host keeps such a component.
+        /// </summary>
+        public static IComponent CreateComponent(IDesignerHost host, Type type)
+        {
+            List<IComponent> before = host.Container.Components.Cast<IComponent>().ToList();
+            try
+            {
+                return host.CreateComponent(type);
+            }
+            catch
+            {
+                foreach (IComponent added in host.Container.Components.Cast<IComponent>().Except(before).ToList())
+                    host.Container.Remove(added);
+                throw;
+            }
+        }
+
         /// <summary>Opens a designer on a new root component of the type, with Visual Studio's naming of components.</summary>
         public static DesignSurface Design(Type rootType)
         {
@@ -184,8 +204,8 @@ namespace DesignExample
         }
 
         /// <summary>
-        /// An add-in project: its module, two region forms derived from SelveRenForm (each with a designer part) and a
-        /// plain form.
+        /// An add-in project: its module, two region forms derived from SelveRenForm (one with a designer part, one
+        /// naming its base through a using directive) and a plain form.
         /// </summary>
         private static string WriteProject(string folder, string name)
         {
@@ -216,8 +236,42 @@ namespace DesignExample
             Write(folder, "AddinModule.cs", "namespace " + name, "{", "    public partial class AddinModule : DesignExample.OBDELIXAddinModule", "    {", "    }", "}");
             Write(folder, "Regions/Region1.cs", "namespace " + name + ".Regions", "{", "    public partial class Region1 : ObroVik.OL.SelveRenForm", "    {", "    }", "}");
             Write(folder, "Regions/Region1.Designer.cs", "namespace " + name + ".Regions", "{", "    partial class Region1", "    {", "        private void InitializeComponent()", "        {", "        }", "    }", "}");
-            Write(folder, "Region2.cs", "namespace " + name, "{", "    public class Region2 : ObroVik.OL.SelveRenForm", "    {", "    }", "}");
+            Write(folder, "Region2.cs", "using ObroVik.OL;", "", "namespace " + name, "{", "    public class Region2 : SelveRenForm", "    {", "    }", "}");
             Write(folder, "Options.cs", "namespace " + name, "{", "    public class Options : System.Windows.Forms.Form", "    {", "    }", "}");
+            return file;
+        }
+
+        /// <summary>
+        /// The add-in project in Visual Basic: its module, a region form naming its base in full, one naming it through
+        /// Imports, and a plain form. It has no root namespace, which the stand-in's code model would leave out of the
+        /// classes' full names (Visual Studio puts it first).
+        /// </summary>
+        private static string WriteVBProject(string folder, string name)
+        {
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, name + ".vbproj");
+            File.WriteAllText(file, string.Join("\r\n",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>",
+                "<Project ToolsVersion=\"4.0\" DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">",
+                "  <PropertyGroup>",
+                "    <OutputType>Library</OutputType>",
+                "    <AssemblyName>" + name + "</AssemblyName>",
+                "  </PropertyGroup>",
+                "  <ItemGroup>",
+                "    <Reference Include=\"ObroVik.OL.VSTO.2005\" />",
+                "    <Reference Include=\"System.Windows.Forms\" />",
+                "  </ItemGroup>",
+                "  <ItemGroup>",
+                "    <Compile Include=\"AddinModule.vb\" />",
+                "    <Compile Include=\"Region1.vb\" />",
+                "    <Compile Include=\"Region2.vb\" />",
+                "    <Compile Include=\"Options.vb\" />",
+                "  </ItemGroup>",
+                "</Project>", ""));
+            Write(folder, "AddinModule.vb", "Public Class AddinModule", "    Inherits DesignExample.OBDELIXAddinModule", "End Class");
+            Write(folder, "Region1.vb", "Partial Public Class Region1", "    Inherits ObroVik.OL.SelveRenForm", "End Class");
+            Write(folder, "Region2.vb", "Imports ObroVik.OL", "", "Public Class Region2", "    Inherits SelveRenForm", "End Class");
+            Write(folder, "Options.vb", "Imports System.Windows.Forms", "", "Public Class Options", "    Inherits Form", "End Class");
             return file;
         }
 

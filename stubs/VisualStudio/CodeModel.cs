@@ -129,8 +129,26 @@ namespace VisualStudio
         internal CodeClass(FileCodeModel model, CodeElement parent, SourceNode node, int ordinal) : base(model, parent, node, ordinal) { }
 
         public EnvDTE.CodeElements Members { get { return Children; } }
-        /// <summary>The base class and interfaces named in the declaration, by their names as written there.</summary>
-        public EnvDTE.CodeElements Bases { get { return new CodeElements(Model, null, Node.Bases.Select(b => new SourceNode { Kind = vsCMElement.vsCMElementClass, Name = b }).ToList()); } }
+        /// <summary>The base class and interfaces named in the declaration (VB: its Inherits line), named by their full names.</summary>
+        public EnvDTE.CodeElements Bases { get { return new CodeElements(Model, null, Node.Bases.Select(b => new SourceNode { Kind = vsCMElement.vsCMElementClass, Name = FullNameOf(b) }).ToList()); } }
+
+        /// <summary>
+        /// The full name of a type named in this class, found as the compiler finds it: the name in each enclosing
+        /// namespace (innermost first), as written, then in each namespace the file imports; the first that the project
+        /// sees, else the name as written.
+        /// </summary>
+        private string FullNameOf(string name)
+        {
+            List<string> candidates = new List<string>();
+            for (string scope = FullName; scope.Contains("."); )
+            {
+                scope = scope.Substring(0, scope.LastIndexOf('.'));
+                candidates.Add(scope + "." + name);
+            }
+            candidates.Add(name);
+            candidates.AddRange(Model.File.Imports().Select(i => i + "." + name));
+            return ((Project)ProjectItem.ContainingProject).FirstType(candidates) ?? name;
+        }
 
         /// <summary>
         /// Declares a field after the member given as Position (a code element, or 0 for the top of the class,

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 
 namespace VisualStudio
@@ -155,6 +156,26 @@ namespace VisualStudio
         }
 
         internal XName MsBuildName(string localName) { return ns + localName; }
+
+        /// <summary>The first of the full names that is a class of the project's code or a type of mscorlib or of an assembly it references.</summary>
+        internal string FirstType(IEnumerable<string> fullNames)
+        {
+            HashSet<string> classes = new HashSet<string>(Files(items).Where(i => i.FileCodeModel != null).SelectMany(i => SourceFile.ClassNames(((FileCodeModel)i.FileCodeModel).File.Parse(), "")));
+            List<Assembly> assemblies = ReferenceElements.Select(LoadReference).Where(a => a != null).Concat(new[] { typeof(object).Assembly }).ToList();
+            return fullNames.FirstOrDefault(n => classes.Contains(n) || assemblies.Any(a => a.GetType(n) != null));
+        }
+
+        private static IEnumerable<ProjectItem> Files(ProjectItems items)
+        {
+            return items.Cast<ProjectItem>().SelectMany(i => new[] { i }.Concat(Files((ProjectItems)i.ProjectItems)));
+        }
+
+        /// <summary>A referenced assembly: from its HintPath when that file is there, else by name; null when not found.</summary>
+        private Assembly LoadReference(XElement reference)
+        {
+            string hintPath = Path.Combine(Path.GetDirectoryName(FullName), (string)reference.Element(ns + "HintPath") ?? string.Empty);
+            return File.Exists(hintPath) ? Assembly.LoadFrom(hintPath) : Assembly.LoadWithPartialName(reference.Attribute("Include").Value);
+        }
     }
 
     public sealed partial class ProjectItems : EnvDTE.ProjectItems

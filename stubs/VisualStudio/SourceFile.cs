@@ -1,6 +1,7 @@
 // Source text behind the code model of the Visual Studio stand-in (see Dte.cs): a C# or VB file on disk, read on
-// every access and written on every edit, with a small parser that finds namespaces, classes and their functions,
-// properties and fields (names, types, whole spans and bodies), and the SmartFormat indenter.
+// every access and written on every edit, with a small parser that finds namespaces, classes (and their bases) and their
+// functions, properties and fields (names, types, whole spans and bodies), the imported namespaces, and the SmartFormat
+// indenter.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +18,7 @@ namespace VisualStudio
         public string Type;
         public int Start, End, BodyStart, BodyEnd;
         public List<SourceNode> Children = new List<SourceNode>();
-        public List<string> Bases = new List<string>();     // of a class, as written after its name
+        public List<string> Bases = new List<string>();     // of a class, as written after its name (VB: after Inherits)
     }
 
     internal sealed class SourceFile
@@ -46,6 +47,19 @@ namespace VisualStudio
             return IsVB ? ParseVB(Text) : ParseCS(Text);
         }
 
+        /// <summary>The namespaces the file imports (C# using, VB Imports directives; aliases left out).</summary>
+        public List<string> Imports()
+        {
+            return (IsVB ? vbImports : csUsing).Matches(Text).Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+        }
+
+        /// <summary>The full names of the classes among the parsed elements, nested ones too.</summary>
+        public static IEnumerable<string> ClassNames(List<SourceNode> level, string scope)
+        {
+            return level.Where(n => n.Kind == vsCMElement.vsCMElementNamespace || n.Kind == vsCMElement.vsCMElementClass)
+                .SelectMany(n => ClassNames(n.Children, scope + n.Name + ".").Concat(n.Kind == vsCMElement.vsCMElementClass ? new[] { scope + n.Name } : new string[0]));
+        }
+
         /// <summary>The innermost parsed element whose span holds the offset.</summary>
         public SourceNode NodeAt(int offset)
         {
@@ -61,6 +75,7 @@ namespace VisualStudio
         }
 
         #region C#
+        private static readonly Regex csUsing = new Regex(@"^\s*using\s+([\w.]+)\s*;", RegexOptions.Multiline);
         private static readonly Regex csNamespace = new Regex(@"\bnamespace\s+([\w.]+)");
         private static readonly Regex csClass = new Regex(@"\bclass\s+(\w+)");
         private static readonly Regex csBases = new Regex(@"^\s*(?:<[^>]*>)?\s*:(.+?)(?:\bwhere\b.*)?$", RegexOptions.Singleline);
@@ -201,6 +216,8 @@ namespace VisualStudio
 
         #region VB
         private const string Modifiers = @"(?:(?:public|private|protected|friend|shared|overrides|overridable|notoverridable|mustoverride|partial|shadows|overloads|readonly|writeonly|default|notinheritable|mustinherit|async|iterator|widening|narrowing)\s+)*";
+        private static readonly Regex vbImports = new Regex(@"^\s*imports\s+([\w.]+)\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+        private static readonly Regex vbInherits = new Regex(@"(?:^|:)\s*inherits\s+([\w.]+)", RegexOptions.IgnoreCase);
         private static readonly Regex vbNamespace = new Regex(@"^namespace\s+([\w.]+)", RegexOptions.IgnoreCase);
         private static readonly Regex vbClass = new Regex("^" + Modifiers + @"class\s+(\w+)", RegexOptions.IgnoreCase);
         private static readonly Regex vbMember = new Regex("^" + Modifiers + @"(sub|function|property)\s+(\w+)", RegexOptions.IgnoreCase);
@@ -256,9 +273,13 @@ namespace VisualStudio
                 else if ((m = vbNamespace.Match(t)).Success || (m = vbClass.Match(t)).Success)
                 {
                     SourceNode node = new SourceNode { Kind = t.StartsWith("Namespace", StringComparison.OrdinalIgnoreCase) ? vsCMElement.vsCMElementNamespace : vsCMElement.vsCMElementClass, Name = m.Groups[1].Value, Start = start, BodyStart = bodyStart };
+                    if (node.Kind == vsCMElement.vsCMElementClass && (m = vbInherits.Match(t)).Success)
+                        node.Bases.Add(m.Groups[1].Value);
                     container.Children.Add(node);
                     containers.Push(node);
                 }
+                else if (container.Kind == vsCMElement.vsCMElementClass && (m = vbInherits.Match(t)).Success)
+                    container.Bases.Add(m.Groups[1].Value);
                 else if ((m = vbOtherType.Match(t)).Success)
                     skipTo = m.Groups[1].Value;
                 else if (container.Kind == vsCMElement.vsCMElementClass && (m = vbMember.Match(t)).Success && !Regex.IsMatch(t, @"\bmustoverride\b", RegexOptions.IgnoreCase))

@@ -89,6 +89,21 @@ namespace Design.Tests
             }
         }
 
+        [Fact]
+        public void FormClassNameOffersVisualBasicRegionFormsWhetherTheirBaseIsWrittenInFullOrImported()
+        {
+            studio.Dispose();   // so the designers find the Visual Basic project's Visual Studio
+            using (new Studio(Path.Combine(folder, "VB"), "RegionsAddIn", vb: true))
+            using (DesignSurface surface = Studio.Design(typeof(OBDELIXAddinModule)))
+            {
+                string[] offered = null;
+                GridProperty grid = new GridProperty(surface, Host(surface).CreateComponent(typeof(SelveRenFormsCollectionItem)), "FormClassName");
+                grid.OnDropDown = control => offered = ((ListBox)control).Items.Cast<string>().ToArray();
+                Assert.Empty(User.Answer(() => grid.Edit()));
+                Assert.Equal(new[] { "Region1", "Region2" }, offered);
+            }
+        }
+
         [Theory]
         [InlineData("ExplorerItemTypes")]
         [InlineData("InspectorItemTypes")]
@@ -170,6 +185,19 @@ namespace Design.Tests
                 int setOwner = Array.IndexOf(lines, "this.selveRenFormsManager1.SetOwner(this);");
                 Assert.Equal("this.selveRenFormsManager1.Items.Add(this.selveRenFormsCollectionItem1);", lines[setOwner - 1]);
                 Assert.DoesNotContain(lines.Skip(setOwner + 1), l => l.StartsWith("this.selveRenFormsManager1."));
+            }
+        }
+
+        [Fact]
+        public void RefusedSecondManagerIsTakenOffTheSurfaceSoTheCodeHoldsOneManager()
+        {
+            using (DesignSurface surface = Studio.Design(typeof(OBDELIXAddinModule)))
+            {
+                Studio.CreateComponent(Host(surface), typeof(SelveRenFormsManager));
+                Assert.ThrowsAny<Exception>(() => Studio.CreateComponent(Host(surface), typeof(SelveRenFormsManager)));
+                string[] lines = Studio.GenerateCode(surface).Split('\n');
+                Assert.Single(lines, l => l.Contains("new ObroVik.OL.SelveRenFormsManager()"));
+                Assert.Single(lines, l => l.Contains(".SetOwner(this);"));
             }
         }
 

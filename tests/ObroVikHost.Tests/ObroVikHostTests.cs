@@ -88,11 +88,24 @@ namespace ObroVikHost.Tests
         }
 
         [Fact]
+        public void AFormClassTheAddInDoesNotHoldIsReportedThroughOnError()
+        {
+            addIn.CustomersRegionItem.FormClassName = "NoSuchForm";
+            explorer.CurrentFolder = customers;
+
+            var error = errors.Single(e => !(e.GetBaseException() is EntryPointNotFoundException));
+            Assert.Equal("Cannot create an instance of the <NoSuchForm> type.", error.Message);
+            errors.Remove(error);
+        }
+
+        [Fact]
         public void QuitShutsDownAndReleasesWhatInitializeTook()
         {
+            // The inspector first: opening it disposes the explorer's forms (all windows have handle 0 here).
+            var inspector = outlook.Inspectors.Add(customers.Items.Cast<MailItem>().Single());
             explorer.CurrentFolder = customers;
             var form = addIn.CustomersRegionItem.FormInstances(0);
-            var inspector = outlook.Inspectors.Add(customers.Items.Cast<MailItem>().Single());
+            Assert.False(form.IsDisposed);
 
             outlook.Quit();
 

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Rave.Tests
@@ -10,11 +12,18 @@ namespace Rave.Tests
         [Fact]
         public void CreateMergesTemplateAndCreatesTheFolders()
         {
-            // The exit code is not checked: after creating a folder the adapter reads its Windows ACL,
-            // which Mono does not support yet.
-            var output = Run("create", "-t", P("config.xml"), "-n", "root=" + P("out") + ",project=P1", "-m", "true").output;
+            // the program as built, in its own process: its .config joins it to the Windows-security stand-in off Windows,
+            // whose directory.xml lies beside it
+            var start = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "telsaTia.Rave.Commandline.exe"),
+                "create -t \"" + P("config.xml") + "\" -n \"root=" + P("out") + ",project=P1\" -m true") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var program = Process.Start(start))
+            {
+                var output = program.StandardOutput.ReadToEnd();
+                program.WaitForExit();
+                Assert.True(program.ExitCode == 0, output);
+            }
 
-            Assert.True(Directory.Exists(P("out", "P1")), output);
+            Assert.Equal(new[] { P("out"), P("out", "P1"), P("out", "P1", "Created by " + Environment.UserName) }, Directory.GetDirectories(Tmp, "*", SearchOption.AllDirectories).OrderBy(d => d));
             var merged = Assert.Single(Directory.GetFiles(Tmp, "config.*.merged.xml"));
             Assert.Contains("Created by " + Environment.UserName, File.ReadAllText(merged));
         }

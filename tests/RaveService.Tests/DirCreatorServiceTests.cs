@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Configuration.Install;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
 using Autofac;
@@ -26,13 +28,8 @@ namespace RaveService.Tests
 
         public DirCreatorServiceTests()
         {
-            foreach (var s in new[] { "Hotfolder", "ProcessedFolder", "ErrorFolder", "TemplatesRoot" })
-            {
-                Settings.Default[s] = Path.Combine(_root, s);
-            }
-            Settings.Default["RetryIntervalSec"] = 1;
-            Settings.Default["ProcessingDelayMs"] = 200;
-            Settings.Default["MergeVariables"] = new StringCollection { "# defaults", "Root=" + Path.Combine(_root, "Out"), "Project=Global" };
+            SetSettings(null, null);
+            Settings.Default.SettingsLoaded += SetSettings;
             Directory.CreateDirectory(Path.Combine(_root, "TemplatesRoot"));
             Directory.CreateDirectory(Path.Combine(_root, "Hotfolder"));
             File.WriteAllText(Path.Combine(_root, "TemplatesRoot", "project.xml"), Template);
@@ -42,8 +39,21 @@ namespace RaveService.Tests
             _service.TraceSource.Switch.Level = SourceLevels.All;
         }
 
+        // also after the service reloads its settings, which would otherwise come from the .config again
+        private void SetSettings(object sender, SettingsLoadedEventArgs e)
+        {
+            foreach (var s in new[] { "Hotfolder", "ProcessedFolder", "ErrorFolder", "TemplatesRoot" })
+            {
+                Settings.Default[s] = Path.Combine(_root, s);
+            }
+            Settings.Default["RetryIntervalSec"] = 1;
+            Settings.Default["ProcessingDelayMs"] = 200;
+            Settings.Default["MergeVariables"] = new StringCollection { "# defaults", "Root=" + Path.Combine(_root, "Out"), "Project=Global" };
+        }
+
         public void Dispose()
         {
+            Settings.Default.SettingsLoaded -= SetSettings;
             _service.Stop();
             Directory.Delete(_root, true);
         }
@@ -51,8 +61,10 @@ namespace RaveService.Tests
         private string WriteJob(string name, string template, string project = null)
         {
             var path = Path.Combine(_root, "Hotfolder", name);
-            File.WriteAllText(path, "<Job xmlns=\"http://www.telsatia.com/schemas/rave/v1/Job\"><Template>" + template + "</Template><LogLevel>Error</LogLevel>"
+            // written beside the filter and moved in, so the service never opens a half-written job (its FileShare.None open would refuse the writer)
+            File.WriteAllText(path + ".tmp", "<Job xmlns=\"http://www.telsatia.com/schemas/rave/v1/Job\"><Template>" + template + "</Template><LogLevel>Error</LogLevel>"
                 + (project == null ? "" : "<MergeVariables><Setting key=\"Project\" value=\"" + project + "\" /></MergeVariables>") + "</Job>");
+            File.Move(path + ".tmp", path);
             return path;
         }
 
@@ -126,6 +138,20 @@ namespace RaveService.Tests
             }
 
             Assert.Single(WaitForFiles("ProcessedFolder", "locked.*.done"));
+        }
+
+        [Fact]
+        public void JobDroppedWhilePausedAfterASettingsReloadIsNotProcessed()
+        {
+            const BindingFlags nonPublic = BindingFlags.Instance | BindingFlags.NonPublic;
+            _service.StartService();
+            // what the service's watch on its .config calls when a change is saved
+            typeof(DirCreatorService).GetMethod("OnConfigChanged", nonPublic).Invoke(_service, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Changed, _root, "service.config") });
+            typeof(DirCreatorService).GetMethod("OnPause", nonPublic).Invoke(_service, null);
+
+            var job = WriteJob("paused.xml", "project.xml");
+            Thread.Sleep(2500);
+            Assert.True(File.Exists(job));
         }
 
         [Fact]

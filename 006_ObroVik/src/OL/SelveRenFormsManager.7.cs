@@ -256,7 +256,7 @@ namespace ObroVik.OL
             using (args)
             {
                 this.RaiseOBDELIXBeforeFormInstanceCreate(args);
-                return args.Cancel ? null : Item.CreateForm(args.FormClassType);
+                return Item.GetForm(args.Cancel, args.FormClassType);
             }
         }
 
