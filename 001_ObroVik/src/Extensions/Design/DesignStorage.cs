@@ -17,8 +17,13 @@ namespace ObroVik.Extensions.Design
 		{
 			try
 			{
-				return Registry.CurrentUser.OpenSubKey("SOFTWARE", true).CreateSubKey("ObroVik").CreateSubKey("User Settings").
-					CreateSubKey(ProductName).CreateSubKey("Task Panes");
+				using(RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("SOFTWARE", true))
+				using(RegistryKey companyKey = softwareKey.CreateSubKey("ObroVik"))
+				using(RegistryKey settingsKey = companyKey.CreateSubKey("User Settings"))
+				using(RegistryKey productKey = settingsKey.CreateSubKey(ProductName))
+				{
+					return productKey.CreateSubKey("Task Panes");
+				}
 			}
 			catch
 			{
