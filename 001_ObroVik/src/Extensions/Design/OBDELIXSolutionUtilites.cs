@@ -749,6 +749,7 @@ namespace ObroVik.Extensions.Design
             if (OBDELIXSetupProject != null)
             {
                 Exception exc;
+                bool setupRemoved = false;
 
                 try
                 {
@@ -797,6 +798,7 @@ namespace ObroVik.Extensions.Design
                     // Remove the setup project from the solution
                     solution.GetType().InvokeMember("Remove", BindingFlags.InvokeMethod, null, solution, new Object[] { OBDELIXSetupProject });
                     OBDELIXSetupProject = null;
+                    setupRemoved = true;
 
                     String OBDELIXSetupProjectTextString = OBDELIXSetupProjectText.ToString();
                     StringBuilder textMergeModule = new StringBuilder();
@@ -859,10 +861,22 @@ namespace ObroVik.Extensions.Design
                     }
                     //Add the setup project back to the solution.
                     solution.GetType().InvokeMember("AddFromFile", BindingFlags.InvokeMethod, null, solution, new Object[] { OBDELIXSetupProjectFile, false });
+                    setupRemoved = false;
                 }
                 catch (Exception exception)
                 {
                     exc = exception;
+                    if (setupRemoved)
+                    {
+                        try
+                        {
+                            solution.GetType().InvokeMember("AddFromFile", BindingFlags.InvokeMethod, null, solution, new Object[] { OBDELIXSetupProjectFile, false });
+                        }
+                        catch (Exception e)
+                        {
+                            Trace.WriteLine(e.Message);
+                        }
+                    }
                     MessageBox.Show(exc.Message);
                 }
 
@@ -906,7 +920,8 @@ namespace ObroVik.Extensions.Design
                         if (File.Exists(FullFileName))
                         {
                             String NewFileName = Path.Combine(strProjectDir, Path.GetFileName(FullFileName));
-                            File.Copy(FullFileName, NewFileName);
+                            if (!File.Exists(NewFileName))
+                                File.Copy(FullFileName, NewFileName);
                             if (File.Exists(NewFileName))
                             {
                                 projectItems.GetType().InvokeMember("AddFromFile", BindingFlags.InvokeMethod,
