@@ -24,11 +24,13 @@ namespace ObroVik.Extensions.Design
 
 				if(regKey != null)
 				{
-					regKey = regKey.CreateSubKey("Software").
-						OpenSubKey("Microsoft").
-						OpenSubKey("Office").
-						OpenSubKey("Common").
-						OpenSubKey("VSTOUserData", true);
+					using(RegistryKey software = regKey.CreateSubKey("Software"))
+					using(RegistryKey microsoft = software.OpenSubKey("Microsoft"))
+					using(RegistryKey office = microsoft.OpenSubKey("Office"))
+					using(RegistryKey common = office.OpenSubKey("Common"))
+					{
+						regKey = common.OpenSubKey("VSTOUserData", true);
+					}
 				}
 				return regKey;
 			}
@@ -42,8 +44,12 @@ namespace ObroVik.Extensions.Design
 		{
 			try
 			{
-				RegistryKey regKey = VSTOUserData(CurrentUser).OpenSubKey(AssemblyName, true).OpenSubKey(Globals.SELVERENForm(false), true);
-				return regKey;
+				using(RegistryKey userData = VSTOUserData(CurrentUser))
+				using(RegistryKey assemblyKey = userData.OpenSubKey(AssemblyName, true))
+				{
+					RegistryKey regKey = assemblyKey.OpenSubKey(Globals.SELVERENForm(false), true);
+					return regKey;
+				}
 			}
 			catch
 			{
@@ -106,11 +112,13 @@ namespace ObroVik.Extensions.Design
 
 				if(regKey != null)
 				{
-					regKey = regKey.CreateSubKey("Software").
-						OpenSubKey("Microsoft").
-						OpenSubKey("Office").
-						OpenSubKey("Outlook").
-						OpenSubKey("AddIns", true);
+					using(RegistryKey software = regKey.CreateSubKey("Software"))
+					using(RegistryKey microsoft = software.OpenSubKey("Microsoft"))
+					using(RegistryKey office = microsoft.OpenSubKey("Office"))
+					using(RegistryKey app = office.OpenSubKey("Outlook"))
+					{
+						regKey = app.OpenSubKey("AddIns", true);
+					}
 				}
 				return regKey;
 			}
@@ -124,8 +132,10 @@ namespace ObroVik.Extensions.Design
 		{
 			try
 			{
-				RegistryKey regKey = OutlookAddinsRegistryKey(CurrentUser).OpenSubKey(Globals.SELVERENForm(true), true);
-				return regKey;
+				using(RegistryKey addins = OutlookAddinsRegistryKey(CurrentUser))
+				{
+					return addins.OpenSubKey(Globals.SELVERENForm(true), true);
+				}
 			}
 			catch
 			{
@@ -137,8 +147,12 @@ namespace ObroVik.Extensions.Design
 		{
 			try
 			{
-				RegistryKey regKey = OutlookAddinsRegistryKey(CurrentUser).OpenSubKey(ProgID, true).OpenSubKey(Globals.SELVERENForm(false), true);
-				return regKey;
+				using(RegistryKey addins = OutlookAddinsRegistryKey(CurrentUser))
+				using(RegistryKey progIdKey = addins.OpenSubKey(ProgID, true))
+				{
+					RegistryKey regKey = progIdKey.OpenSubKey(Globals.SELVERENForm(false), true);
+					return regKey;
+				}
 			}
 			catch
 			{
@@ -163,11 +177,13 @@ namespace ObroVik.Extensions.Design
 
 				if(regKey != null)
 				{
-					regKey = regKey.CreateSubKey("Software").
-						OpenSubKey("Microsoft").
-						OpenSubKey("Office").
-						OpenSubKey("Excel").
-						OpenSubKey("AddIns", true);
+					using(RegistryKey software = regKey.CreateSubKey("Software"))
+					using(RegistryKey microsoft = software.OpenSubKey("Microsoft"))
+					using(RegistryKey office = microsoft.OpenSubKey("Office"))
+					using(RegistryKey app = office.OpenSubKey("Excel"))
+					{
+						regKey = app.OpenSubKey("AddIns", true);
+					}
 				}
 				return regKey;
 			}
@@ -220,11 +236,13 @@ namespace ObroVik.Extensions.Design
 
 				if(regKey != null)
 				{
-					regKey = regKey.CreateSubKey("Software").
-						OpenSubKey("Microsoft").
-						OpenSubKey("Office").
-						OpenSubKey("Word").
-						OpenSubKey("AddIns", true);
+					using(RegistryKey software = regKey.CreateSubKey("Software"))
+					using(RegistryKey microsoft = software.OpenSubKey("Microsoft"))
+					using(RegistryKey office = microsoft.OpenSubKey("Office"))
+					using(RegistryKey app = office.OpenSubKey("Word"))
+					{
+						regKey = app.OpenSubKey("AddIns", true);
+					}
 				}
 				return regKey;
 			}
@@ -277,11 +295,13 @@ namespace ObroVik.Extensions.Design
 
 				if(regKey != null)
 				{
-					regKey = regKey.CreateSubKey("Software").
-						OpenSubKey("Microsoft").
-						OpenSubKey("Office").
-						OpenSubKey("PowerPoint").
-						OpenSubKey("AddIns", true);
+					using(RegistryKey software = regKey.CreateSubKey("Software"))
+					using(RegistryKey microsoft = software.OpenSubKey("Microsoft"))
+					using(RegistryKey office = microsoft.OpenSubKey("Office"))
+					using(RegistryKey app = office.OpenSubKey("PowerPoint"))
+					{
+						regKey = app.OpenSubKey("AddIns", true);
+					}
 				}
 				return regKey;
 			}
