@@ -119,8 +119,9 @@ namespace Design.Tests
             foreach (int flags in new[] { AllFlags(type), 0 })
             {
                 grid.PropertyDescriptor.SetValue(grid.Instance, Enum.ToObject(type, flags));
-                string text = (string)converter.ConvertTo(grid, CultureInfo.InvariantCulture, null, typeof(string));
+                string text = (string)converter.ConvertTo(grid, CultureInfo.InvariantCulture, grid.PropertyDescriptor.GetValue(grid.Instance), typeof(string));
                 Assert.Equal(flags == 0, text == "Unknown");
+                Assert.Equal(text, converter.ConvertToString(Enum.ToObject(type, flags)));
                 Assert.Equal(flags, Convert.ToInt32(converter.ConvertFrom(grid, CultureInfo.InvariantCulture, text.ToLowerInvariant())));
             }
         }

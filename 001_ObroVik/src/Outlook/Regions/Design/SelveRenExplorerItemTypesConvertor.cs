@@ -25,7 +25,7 @@ namespace ObroVik.OL.Design
 		{
             if (destinationType == typeof(string)) 
 			{
-                int val = (int)context.PropertyDescriptor.GetValue(context.Instance);
+                int val = Convert.ToInt32(value, CultureInfo.InvariantCulture);
                 string ret;
                 ret = ((val & 1) == 1 ? "Mail;" : "") + 
                     ((val & 2) == 2 ? "Appointment;" : "") + 
