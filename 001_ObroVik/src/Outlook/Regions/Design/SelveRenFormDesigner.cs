@@ -185,7 +185,15 @@ namespace ObroVik.Outlook.Regions.Design
             if (string.IsNullOrEmpty(versionInfo))
                 return;
 
-            Version minVersion = new Version(versionInfo);
+            Version minVersion;
+            try
+            {
+                minVersion = new Version(versionInfo);
+            }
+            catch (Exception)
+            {
+                return;
+            }
             Version curVersion = GetType().Assembly.GetName().Version;
             if (curVersion < minVersion)
             {
