@@ -95,7 +95,7 @@ namespace ObroVik.OL.Design
 				RegistryKey k = DesignStorage.GetRootKey();
 				if (k != null) 
 				{
-					k.DeleteSubKey(form.Text);
+					k.DeleteSubKey(form.Text, false);
 					k.Close();
 					k = null;
 				}
