@@ -26,7 +26,7 @@ namespace ObroVik.OL.Design
 		{
 			if (destinationType == typeof(string)) 
 			{
-                long val = (int)context.PropertyDescriptor.GetValue(context.Instance);
+                long val = Convert.ToInt64(value, CultureInfo.InvariantCulture);
 				string ret;
                 ret = (((val & (long)SelveRenInspectorAllowedDropRegions.BottomSubpane) == (long)SelveRenInspectorAllowedDropRegions.BottomSubpane) ? "BottomSubpane;" : "") + 
                     (((val & (long)SelveRenInspectorAllowedDropRegions.InspectorRegion) == (long)SelveRenInspectorAllowedDropRegions.InspectorRegion) ? "InspectorRegion;" : "") +
