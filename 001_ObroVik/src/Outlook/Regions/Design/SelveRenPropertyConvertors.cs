@@ -21,7 +21,7 @@ namespace ObroVik.OL.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				long lvalue = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				long lvalue = Convert.ToInt64(value, CultureInfo.InvariantCulture);
 				string res = 
 					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.BottomNavigationPane) == (int)OL.SelveRenExplorerAllowedDropRegions.BottomNavigationPane) ? "BottomNavigationPane" + ";" : "") +
 					(((lvalue & (int)OL.SelveRenExplorerAllowedDropRegions.BottomReadingPane) == (int)OL.SelveRenExplorerAllowedDropRegions.BottomReadingPane) ? "BottomReadingPane" + ";" : "") +
@@ -117,7 +117,7 @@ namespace ObroVik.OL.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				long lvalue = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				long lvalue = Convert.ToInt64(value, CultureInfo.InvariantCulture);
 				string res =
 					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olRecipient) == (int)OL.SelveRenInspectorItemTypes.olRecipient) ? "Recipient" + ";" : "") +
 					(((lvalue & (int)OL.SelveRenInspectorItemTypes.olAppointment) == (int)OL.SelveRenInspectorItemTypes.olAppointment) ? "Appointment" + ";" : "") +
@@ -225,7 +225,7 @@ namespace ObroVik.OL.Design
 		{
 			if (destinationType == typeof(string))
 			{
-				long lvalue = (int)context.PropertyDescriptor.GetValue(context.Instance);
+				long lvalue = Convert.ToInt64(value, CultureInfo.InvariantCulture);
 				string res =
 					(((lvalue & (int)OL.SelveRenInspectorMode.Read) == (int)OL.SelveRenInspectorMode.Read) ? "Read" + ";" : "") +
 					(((lvalue & (int)OL.SelveRenInspectorMode.Compose) == (int)OL.SelveRenInspectorMode.Compose) ? "Compose" + ";" : "");
