@@ -317,8 +317,14 @@ namespace ObroVik.OL
             // Because overwrite is false, an existing targetFile makes EncryptFile throw.
             string s = Path.Combine(Path.GetDirectoryName(targetFile), Path.GetFileNameWithoutExtension(targetFile) + "." + Consts.cryptext);
             ExtractFileFromResource(Consts.recourceSelveRenFormsManager, index, s);
-            EncryptFile(encryptFile, s, targetFile, false);
-            DeleteFile(s);
+            try
+            {
+              EncryptFile(encryptFile, s, targetFile, false);
+            }
+            finally
+            {
+              DeleteFile(s);
+            }
           }
         }
 
