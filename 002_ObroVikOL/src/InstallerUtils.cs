@@ -70,6 +70,10 @@ namespace ObroVik.OL
                             }
                             catch
                             { }
+                            finally
+                            {
+                                if (p != null) p.Dispose();
+                            }
                         }	
                     }
                 }
@@ -101,6 +105,10 @@ namespace ObroVik.OL
                             }
                             catch
                             { }
+                            finally
+                            {
+                                if (p != null) p.Dispose();
+                            }
                         }
                     }
                 }
@@ -128,6 +136,10 @@ namespace ObroVik.OL
                             }
                             catch
                             { }
+                            finally
+                            {
+                                if (p != null) p.Dispose();
+                            }
                         }	
                     }
                 }
@@ -154,6 +166,10 @@ namespace ObroVik.OL
                             }
                             catch
                             { }
+                            finally
+                            {
+                                if (p != null) p.Dispose();
+                            }
                         }
                     }
                 }
@@ -180,6 +196,10 @@ namespace ObroVik.OL
                             }
                             catch
                             { }
+                            finally
+                            {
+                                if (p != null) p.Dispose();
+                            }
                         }
                     }
                 }
@@ -189,9 +209,9 @@ namespace ObroVik.OL
 
         /// <summary>
         /// Returns true only when HKLM\Software\Microsoft\VisualStudio\&lt;version&gt; exists and
-        /// has a non-empty InstallDir string value, and writes that value to installDir. The chain
-        /// of OpenSubKey calls has no null checks in between. If any level is missing, the next
-        /// call throws NullReferenceException, and the catch turns that into false. So "not
+        /// has a non-empty InstallDir string value, and writes that value to installDir. The path
+        /// is opened in one call. A missing level gives a null key, a failed open is caught, and
+        /// both give false. So "not
         /// installed" and "no read access" look the same to callers.
         /// </summary>
         internal static bool CheckInstalledVSVersion(string version,ref string installDir)
@@ -204,10 +224,7 @@ namespace ObroVik.OL
 
                 // The last level is opened read-only. Nothing is written here.
                 using (RegistryKey Key =
-                    Registry.LocalMachine.OpenSubKey(@"Software").
-                    OpenSubKey("Microsoft").
-                    OpenSubKey("VisualStudio").
-                    OpenSubKey(version, false))
+                    Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VisualStudio\" + version, false))
                 {
                     if (Key != null)
                     {
@@ -238,13 +255,8 @@ namespace ObroVik.OL
         /// </summary>
         internal static void RegisterTemplateGroupId(string guid, string vsVersion)
         {
-            using (RegistryKey Key = 
-                Registry.LocalMachine.OpenSubKey(@"SOFTWARE").
-                OpenSubKey("Microsoft").
-                OpenSubKey("VisualStudio").
-                OpenSubKey(vsVersion).
-                OpenSubKey("Projects", false).
-                OpenSubKey(guid, true))
+            using (RegistryKey Projects = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + vsVersion + @"\Projects", false))
+            using (RegistryKey Key = Projects.OpenSubKey(guid, true))
             {
                 // A project type guid that is not registered for this version is skipped without
                 // error.
@@ -384,8 +396,10 @@ namespace ObroVik.OL
         {
             if (Key != null)
             {
-                if (Key.OpenSubKey(SubKey) != null)
-                    if (Key.OpenSubKey(SubKey).SubKeyCount == 0)
+                int subKeyCount = -1;
+                using (RegistryKey Child = Key.OpenSubKey(SubKey))
+                    if (Child != null) subKeyCount = Child.SubKeyCount;
+                if (subKeyCount == 0)
                     {
                         // DeleteSubKey throws on a key that has subkeys. The count test above
                         // makes sure it is only called on a key with none.
@@ -453,11 +467,13 @@ namespace ObroVik.OL
                 if (CompanyKey != null)
                 {
                     // Checked first because DeleteSubKey throws when the key is absent.
-                    if (CompanyKey.OpenSubKey("OBDELIX2_OL_NET_FULL") != null)
+                    using (RegistryKey OldKey = CompanyKey.OpenSubKey("OBDELIX2_OL_NET_FULL"))
+                    if (OldKey != null)
                     {
                         CompanyKey.DeleteSubKey("OBDELIX2_OL_NET_FULL");
                     }
-                    if (CompanyKey.OpenSubKey("OBDELIX2_OL_NET") != null)
+                    using (RegistryKey OldKey = CompanyKey.OpenSubKey("OBDELIX2_OL_NET"))
+                    if (OldKey != null)
                     {
                         CompanyKey.DeleteSubKey("OBDELIX2_OL_NET");
                     }
@@ -489,7 +505,9 @@ namespace ObroVik.OL
             {
                 // CompanyKey is reassigned from the Software key to its vendor child. The Close
                 // below applies only to whichever key CompanyKey holds at the end.
+                RegistryKey SoftwareKey = CompanyKey;
                 CompanyKey = CompanyKey.OpenSubKey(@"ObroVik", true);
+                SoftwareKey.Close();
                 
                 if (CompanyKey != null)
                 {
@@ -552,7 +570,9 @@ namespace ObroVik.OL
                     
                 // If Software itself failed to open, CompanyKey is null here and this call throws
                 // NullReferenceException. The catch records that as "Company key is not opened".
+                RegistryKey SoftwareKey = CompanyKey;
                 CompanyKey = CompanyKey.OpenSubKey(@"ObroVik");
+                SoftwareKey.Close();
             }
             catch (Exception exc1)
             {
@@ -562,6 +582,7 @@ namespace ObroVik.OL
             if (CompanyKey != null)
             {
                 Trace.WriteLine("()Company key is  opened" + CompanyKey.ToString());
+                CompanyKey.Close();
             }
 
             // Reset so the delete phase starts from a fresh writable handle and does not use the
@@ -578,7 +599,8 @@ namespace ObroVik.OL
                 {
                     // The existence check keeps DeleteSubKey from throwing on a machine where
                     // activation was never stored. The else branch records that case in Trace.
-                    if (SubKey.OpenSubKey(Consts.ProductNameForActivation) != null)
+                    using (RegistryKey ProductKey = SubKey.OpenSubKey(Consts.ProductNameForActivation))
+                    if (ProductKey != null)
                     {
                         SubKey.DeleteSubKey(Consts.ProductNameForActivation);
                     }
@@ -615,12 +637,9 @@ namespace ObroVik.OL
 
             try
             {
-                // Any missing level makes the next OpenSubKey throw NullReferenceException. The
-                // catch maps that to null, and the removal below is then skipped.
-                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true)
-                                        .OpenSubKey(Consts.CompanyName, true)
-                                        .OpenSubKey(Consts.InsProdKey, true)
-                                        .OpenSubKey(ProductKey, true);
+                // Any missing level makes OpenSubKey return null. The catch maps a failed open to
+                // null too, and the removal below is then skipped.
+                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + ProductKey, true);
 
             }
             catch
@@ -670,10 +689,7 @@ namespace ObroVik.OL
             RegistryKey SWKey = null;
             try
             {
-                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true)
-                                        .OpenSubKey(Consts.CompanyName, true)
-                                        .OpenSubKey(Consts.InsProdKey, true)
-                                        .OpenSubKey(ProductKey, true);
+                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + ProductKey, true);
             }
             catch
             {
@@ -715,10 +731,7 @@ namespace ObroVik.OL
             RegistryKey SWKey = null;
             try
             {
-                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true)
-                                        .OpenSubKey(Consts.CompanyName, true)
-                                        .OpenSubKey(Consts.InsProdKey, true)
-                                        .OpenSubKey(ProductKey, true);
+                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + ProductKey, true);
 
 
             }
@@ -762,10 +775,7 @@ namespace ObroVik.OL
             RegistryKey SWKey = null;
             try
             {
-                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true)
-                                        .OpenSubKey(Consts.CompanyName, true)
-                                        .OpenSubKey(Consts.InsProdKey, true)
-                                        .OpenSubKey(ProductKey, true);
+                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + ProductKey, true);
 
             }
             catch
@@ -898,10 +908,7 @@ namespace ObroVik.OL
             RegistryKey SWKey = null;
             try
             {
-                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true)
-                            .OpenSubKey(Consts.CompanyName, true)
-                            .OpenSubKey(Consts.InsProdKey, true)
-                            .OpenSubKey(Consts.ObroVikKey, true);
+                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey, true);
             }
             catch
             {
@@ -958,10 +965,7 @@ namespace ObroVik.OL
             RegistryKey SWKey = null;
             try
             {
-                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey, true)
-                            .OpenSubKey(Consts.CompanyName, true)
-                            .OpenSubKey(Consts.InsProdKey, true)
-                            .OpenSubKey(ProductKey, true);
+                SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + ProductKey, true);
             }
             catch
             {
@@ -1273,7 +1277,7 @@ namespace ObroVik.OL
                             {
                                 if (pkeyChild != null)
                                 {
-                                    pkeyChild.SetValue(string.Empty, typeLib.UtilsTemplateGenerator_NAME + " Object");
+                                    pkeyChild.SetValue(string.Empty, typeLib.UtilsWizardGenerator_NAME + " Object");
 
                                     RegistryKey pkeyChild1 = pkeyChild.CreateSubKey("InprocServer32");
                                     using (pkeyChild1)
@@ -1616,7 +1620,7 @@ namespace ObroVik.OL
         /// <summary>
         /// Under HKLM\&lt;SWKey&gt;\Microsoft\.NETFramework\AssemblyFolders, creates the subkey
         /// name with dir as its default value, only when name does not exist yet. If the
-        /// AssemblyFolders key is missing, the chained open throws and the method does nothing. Any
+        /// AssemblyFolders key is missing, the open returns null and the method does nothing. Any
         /// later failure closes the parent key and is swallowed.
         /// </summary>
         internal static  void RegisrtyAssemblyFolder(string name, string dir)
@@ -1628,10 +1632,7 @@ namespace ObroVik.OL
                 {
                      // Only the last level is opened writable, since only AssemblyFolders gets a
                      // new child.
-                     SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-                                            .OpenSubKey("Microsoft")
-                                            .OpenSubKey(".NETFramework")
-                                            .OpenSubKey("AssemblyFolders", true);
+                     SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\.NETFramework\AssemblyFolders", true);
                 }
                 catch
                 {
@@ -1642,7 +1643,9 @@ namespace ObroVik.OL
                     RegistryKey NameKey = SWKey.OpenSubKey(name);
                     // An existing registration is left as it is, even if it points to a different
                     // dir.
-                    if (NameKey == null)
+                    if (NameKey != null)
+                        NameKey.Close();
+                    else
                     {
                         NameKey = SWKey.CreateSubKey(name);
                         if (NameKey != null)
@@ -1667,7 +1670,7 @@ namespace ObroVik.OL
         /// <summary>
         /// Same steps as RegisrtyAssemblyFolder, but under
         /// .NETFramework\&lt;frameworkVersion&gt;\AssemblyFoldersEx. When that framework folder is
-        /// absent on this machine, the chain throws, SWKey stays null and the version is skipped.
+        /// absent on this machine, the open returns null, SWKey stays null and the version is skipped.
         /// </summary>
         internal static  void RegisrtyAssemblyFolderFramework(string name, string frameworkVersion, string dir)
         {
@@ -1676,11 +1679,7 @@ namespace ObroVik.OL
             {
                 try
                 {
-                    SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-                                            .OpenSubKey("Microsoft")
-                                            .OpenSubKey(".NETFramework")
-                                            .OpenSubKey(frameworkVersion)
-                                            .OpenSubKey("AssemblyFoldersEx", true);
+                    SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\.NETFramework\" + frameworkVersion + @"\AssemblyFoldersEx", true);
                  }
                 catch
                 {
@@ -1690,7 +1689,9 @@ namespace ObroVik.OL
                 {
                     // Only a missing name key is created. An existing one keeps its old directory.
                     RegistryKey NameKey = SWKey.OpenSubKey(name);
-                    if (NameKey == null)
+                    if (NameKey != null)
+                        NameKey.Close();
+                    else
                     {
                         NameKey = SWKey.CreateSubKey(name);
                         if (NameKey != null)
@@ -1732,7 +1733,7 @@ namespace ObroVik.OL
                                 .OpenSubKey(Consts.InsProdKey, true)
                                 .OpenSubKey(Consts.ObroVikKey)
                                  .OpenSubKey(Consts.PluginsKey)
-                                 .OpenSubKey(Consts.ADXXOLProductName);
+                                 .OpenSubKey(Consts.ADXXOLProductName, true);
                 }
                 catch
                 {
@@ -1775,10 +1776,7 @@ namespace ObroVik.OL
             {
                 try
                 {
-                     SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-                            .OpenSubKey("Microsoft")
-                            .OpenSubKey(".NETFramework")
-                            .OpenSubKey("AssemblyFolders", true);
+                     SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\.NETFramework\AssemblyFolders", true);
                 }
                 catch
                 {
@@ -1816,11 +1814,7 @@ namespace ObroVik.OL
             {
                 try
                 {
-                    SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-                                            .OpenSubKey("Microsoft")
-                                            .OpenSubKey(".NETFramework")
-                                            .OpenSubKey(frameworkVersion)
-                                            .OpenSubKey("AssemblyFoldersEx", true);
+                    SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\.NETFramework\" + frameworkVersion + @"\AssemblyFoldersEx", true);
                 }
                 catch
                 {
@@ -1864,7 +1858,7 @@ namespace ObroVik.OL
         /// It then creates or reopens Packages\{strguid} under
         /// HKLM\Software\Microsoft\&lt;hive&gt;\10.0 and sets its description and InprocServer32 =
         /// file. Unlike the assembly folder helpers, it rewrites both values on every call, so a
-        /// rerun updates the path. A missing hive ends the method quietly through the catch.
+        /// rerun updates the path. A missing hive ends the method quietly.
         /// </summary>
         internal static  void RegisrtyPackage2005(string index, string strguid, string file)
         {
@@ -1890,25 +1884,13 @@ namespace ObroVik.OL
                 switch (index)
                 {
                     case "2010":
-                        SWKey = Registry.LocalMachine.OpenSubKey(@"Software").
-                                    OpenSubKey("Microsoft").
-                                    OpenSubKey("VisualStudio").
-                                    OpenSubKey(version).
-                                    OpenSubKey("Packages", true);
+                        SWKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VisualStudio\" + version + @"\Packages", true);
                         break;
                     case "VB2010EXPRESS":
-                        SWKey = Registry.LocalMachine.OpenSubKey(@"Software").
-                                    OpenSubKey("Microsoft").
-                                    OpenSubKey("VBExpress").
-                                    OpenSubKey(version).
-                                    OpenSubKey("Packages", true);
+                        SWKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VBExpress\" + version + @"\Packages", true);
                         break;
 					case "VCS2010EXPRESS":
-                        SWKey = Registry.LocalMachine.OpenSubKey(@"Software").
-                                    OpenSubKey("Microsoft").
-                                    OpenSubKey("VCSExpress").
-                                    OpenSubKey(version).
-                                    OpenSubKey("Packages", true);
+                        SWKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VCSExpress\" + version + @"\Packages", true);
                         break;
                     default:
                          // The error is passed to OBDELIXExceptionManager.DoError, then execution
@@ -1971,25 +1953,13 @@ namespace ObroVik.OL
                 switch (index)
                 {
                     case "2010":
-                        SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey).
-                                    OpenSubKey("Microsoft").
-                                    OpenSubKey("VisualStudio").
-                                    OpenSubKey(version).
-                                    OpenSubKey("Packages", true);
+                        SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\VisualStudio\" + version + @"\Packages", true);
                         break;
                     case "VB2010EXPRESS":
-                        SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey).
-                                    OpenSubKey("Microsoft").
-                                    OpenSubKey("VBExpress").
-                                    OpenSubKey(version).
-                                    OpenSubKey("Packages", true);
+                        SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\VBExpress\" + version + @"\Packages", true);
                         break;
 					case "VCS2010EXPRESS":
-                        SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey).
-                                    OpenSubKey("Microsoft").
-                                    OpenSubKey("VCSExpress").
-                                    OpenSubKey(version).
-                                    OpenSubKey("Packages", true);
+                        SWKey = Registry.LocalMachine.OpenSubKey(Consts.SWKey + @"\Microsoft\VCSExpress\" + version + @"\Packages", true);
                         break;
                     default:
                          // An unrecognized index is reported, and nothing is deleted because SWKey
@@ -2017,26 +1987,21 @@ namespace ObroVik.OL
 
         /// <summary>
         /// Sets the PID value of this extension's subkey under
-        /// VisualStudio\&lt;version&gt;\InstalledProducts to Consts.ProductVersion. Each step
-        /// reassigns SWKey1 to the child key. A missing intermediate level makes the next
-        /// OpenSubKey throw NullReferenceException, which is swallowed. Only the last, writable
-        /// open is checked for null, so a product entry that is absent is simply left alone.
+        /// VisualStudio\&lt;version&gt;\InstalledProducts to Consts.ProductVersion. The whole
+        /// path is opened writable in one call, which returns null when any level is missing,
+        /// so a product entry that is absent is simply left alone.
         /// </summary>
         internal static  void UpdatePackageVersion(string version)
         {
             try
             {
-                RegistryKey SWKey1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE", false);
-                SWKey1 = SWKey1.OpenSubKey("Microsoft", false);
-                SWKey1 = SWKey1.OpenSubKey("VisualStudio", false);
-                SWKey1 = SWKey1.OpenSubKey(version, false);
-                SWKey1 = SWKey1.OpenSubKey("InstalledProducts", false);
-                
-                // Only this last level is opened writable, since PID is the only value changed.
-                SWKey1 = SWKey1.OpenSubKey("ObroVik Regions for Microsoft Outlook and VSTO", true);
-                if (SWKey1 != null)
+                // The product key is opened writable, since PID is the only value changed.
+                using (RegistryKey SWKey1 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + version + @"\InstalledProducts\ObroVik Regions for Microsoft Outlook and VSTO", true))
                 {
-                    SWKey1.SetValue("PID", Consts.ProductVersion);
+                    if (SWKey1 != null)
+                    {
+                        SWKey1.SetValue("PID", Consts.ProductVersion);
+                    }
                 }
             }
             catch (Exception)

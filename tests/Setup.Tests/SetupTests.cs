@@ -326,6 +326,7 @@ namespace Setup.Tests
             Assert.Equal(0, Run("ADXOLFM", "Install", "ADXOLUTILS", "/opt/utils.dll"));
             Assert.Contains(">" + p.UtilsWizardGenerator_CLSID + "<", Values("ClassesRoot", p.UtilsWizardGenerator_FULLNAME + @"\CLSID"));
             Assert.Contains(">/opt/utils.dll<", Values("ClassesRoot", @"CLSID\" + p.UtilsTemplateGenerator_CLSID + @"\InprocServer32"));
+            Assert.Contains(">" + p.UtilsWizardGenerator_NAME + " Object<", Values("ClassesRoot", @"CLSID\" + p.UtilsWizardGenerator_CLSID));
             Assert.Contains(">/opt/utils.dll<", Values("ClassesRoot", @"TypeLib\" + p.TypeLibrary_ID + @"\1.0\0\win32"));
             Assert.Equal(0, Run("ADXOLFM", "UnInstall", "ADXOLUTILS", "/opt/utils.dll"));
             Assert.False(Exists("ClassesRoot", p.UtilsWizardGenerator_FULLNAME));
