@@ -17,10 +17,9 @@ namespace ObroVik.OL
         {
             string res = string.Empty;
             Microsoft.Win32.RegistryKey regKey = null;
-            // Each OpenSubKey returns null when its key is missing, so the next call in the chain
-            // throws NullReferenceException. The catch turns that, or any access error along the
-            // path, into a null key.
-            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName).OpenSubKey(Consts.CommandsKey); }
+            // OpenSubKey returns null when any key on the path is missing. The catch turns an
+            // access error along the path into a null key as well.
+            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXOLProductName + "\\" + Consts.CommandsKey); }
             catch { regKey = null; }
             // The Commands subkey is opened only to test that it exists. Its presence is recorded
             // before the key is closed, and the install folder is then read from its parent, not
@@ -31,7 +30,7 @@ namespace ObroVik.OL
             {
                 // Walks the same path again but stops one level higher, at the product key, where
                 // the install-folder value lives.
-                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName); }
+                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXOLProductName); }
                 catch { regKey = null; }
                 if (regKey != null)
                 {
@@ -44,6 +43,7 @@ namespace ObroVik.OL
                         res = string.Empty;
                         System.Windows.Forms.MessageBox.Show("Unable get InstallDir value.", Consts.productFullName);
                     }
+                    finally { regKey.Close(); }
                 }
             }
             // The value is returned as stored. For example, C:\Prod\ keeps its trailing backslash,
@@ -61,13 +61,13 @@ namespace ObroVik.OL
             Microsoft.Win32.RegistryKey regKey = null;
             // Same presence gate as GetTARGETDIRFromRegistry: nothing is redeployed unless the
             // Commands subkey exists under the product key.
-            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName).OpenSubKey(Consts.CommandsKey); }
+            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXOLProductName + "\\" + Consts.CommandsKey); }
             catch { regKey = null; }
             bool hasKey = (regKey != null);
             if (regKey != null) regKey.Close();
             if (hasKey)
             {
-                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXOLProductName); }
+                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXOLProductName); }
                 catch { regKey = null; }
                 // TARGETDIR stays empty when the product key can't be opened, and the empty test
                 // below turns that into a false result without any message.
@@ -83,6 +83,7 @@ namespace ObroVik.OL
                         // false right after the message box.
                         return false;
                     }
+                    finally { regKey.Close(); }
                 }
                 // Example: with no InstallDir value, Convert.ToString(null) gives an empty string,
                 // this test fails and control falls through to return false.
@@ -131,15 +132,15 @@ namespace ObroVik.OL
         public static bool UpdateXL()
         {
             Microsoft.Win32.RegistryKey regKey = null;
-            // Presence gate: if any key on this path is missing, the chain throws, hasKey becomes
+            // Presence gate: if any key on this path is missing, OpenSubKey returns null, hasKey becomes
             // false and the method returns false without a message.
-            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXXLProductName).OpenSubKey(Consts.CommandsKey); }
+            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXXLProductName + "\\" + Consts.CommandsKey); }
             catch { regKey = null; }
             bool hasKey = (regKey != null);
             if (regKey != null) regKey.Close();
             if (hasKey)
             {
-                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXXLProductName); }
+                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXXLProductName); }
                 catch { regKey = null; }
                 // Empty until a value is read. A null product key leaves it empty and leads to
                 // false.
@@ -155,6 +156,7 @@ namespace ObroVik.OL
                         System.Windows.Forms.MessageBox.Show("Unable get InstallDir value.", Consts.productFullName);
                         return false;
                     }
+                    finally { regKey.Close(); }
                 }
                 // The folder is used only if non-empty, and file names are appended to it with no
                 // separator added.
@@ -200,13 +202,13 @@ namespace ObroVik.OL
             Microsoft.Win32.RegistryKey regKey = null;
             // Only presence is tested here. The Commands key is closed before the product key is
             // opened below.
-            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXWDProductName).OpenSubKey(Consts.CommandsKey); }
+            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXWDProductName + "\\" + Consts.CommandsKey); }
             catch { regKey = null; }
             bool hasKey = (regKey != null);
             if (regKey != null) regKey.Close();
             if (hasKey)
             {
-                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXWDProductName); }
+                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXWDProductName); }
                 catch { regKey = null; }
                 // The emptiness check below covers both a null product key and a missing value.
                 string TARGETDIR = string.Empty;
@@ -219,6 +221,7 @@ namespace ObroVik.OL
                         System.Windows.Forms.MessageBox.Show("Unable get InstallDir value.", Consts.productFullName);
                         return false;
                     }
+                    finally { regKey.Close(); }
                 }
                 // Example: InstallDir C:\Prod\ makes the DLL path
                 // C:\Prod\ObroVik.WD.VSTO.2005.dll. Without the trailing backslash the two parts
@@ -257,14 +260,14 @@ namespace ObroVik.OL
         public static bool UpdatePP()
         {
             Microsoft.Win32.RegistryKey regKey = null;
-            // A missing key anywhere on this path throws and is caught, which makes hasKey false.
-            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXPPProductName).OpenSubKey(Consts.CommandsKey); }
+            // A missing key anywhere on this path gives a null key, which makes hasKey false.
+            try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXPPProductName + "\\" + Consts.CommandsKey); }
             catch { regKey = null; }
             bool hasKey = (regKey != null);
             if (regKey != null) regKey.Close();
             if (hasKey)
             {
-                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey).OpenSubKey(Consts.CompanyName).OpenSubKey(Consts.InsProdKey).OpenSubKey(Consts.ObroVikKey).OpenSubKey(Consts.PluginsKey).OpenSubKey(Consts.ADXXPPProductName); }
+                try { regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Consts.SWKey + "\\" + Consts.CompanyName + "\\" + Consts.InsProdKey + "\\" + Consts.ObroVikKey + "\\" + Consts.PluginsKey + "\\" + Consts.ADXXPPProductName); }
                 catch { regKey = null; }
                 // Stays empty when the product key is null; the later check then returns false.
                 string TARGETDIR = string.Empty;
@@ -277,6 +280,7 @@ namespace ObroVik.OL
                         System.Windows.Forms.MessageBox.Show("Unable get InstallDir value.", Consts.productFullName);
                         return false;
                     }
+                    finally { regKey.Close(); }
                 }
                 // The folder is concatenated with file names, so the stored value must end with a
                 // backslash.
@@ -642,9 +646,9 @@ namespace ObroVik.OL
                         try
                         {
                             // The help manager is found through HKLM\SOFTWARE\Microsoft\Help\v1.0
-                            // for v2010. A missing key in the chain throws and lands in the outer
-                            // catch, which only traces.
-                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v1.0", false))
+                            // for v2010. A missing key gives null and skips the install; errors land
+                            // in the outer catch, which only traces.
+                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v1.0", false))
                             {
                                 if(helpKey != null)
                                 {
@@ -692,7 +696,7 @@ namespace ObroVik.OL
                     {
                         try
                         {
-                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v2.0", false))
+                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v2.0", false))
                             {
                                 if (helpKey != null)
                                 {
@@ -734,7 +738,7 @@ namespace ObroVik.OL
                     {
                         try
                         {
-                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v2.1", false))
+                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v2.1", false))
                             {
                                 if (helpKey != null)
                                 {
@@ -773,7 +777,7 @@ namespace ObroVik.OL
                     {
                         try
                         {
-                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v2.2", false))
+                            using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v2.2", false))
                             {
                                 if (helpKey != null)
                                 {
@@ -931,7 +935,7 @@ namespace ObroVik.OL
                 {
                     try
                     {
-                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v1.0", false))
+                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v1.0", false))
                         {
                             if (helpKey != null)
                             {
@@ -972,7 +976,7 @@ namespace ObroVik.OL
                 {
                     try
                     {
-                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v2.0", false))
+                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v2.0", false))
                         {
                             if (helpKey != null)
                             {
@@ -1011,7 +1015,7 @@ namespace ObroVik.OL
                 {
                     try
                     {
-                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v2.1", false))
+                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v2.1", false))
                         {
                             if (helpKey != null)
                             {
@@ -1049,7 +1053,7 @@ namespace ObroVik.OL
                 {
                     try
                     {
-                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("Help").OpenSubKey("v2.2", false))
+                        using (Microsoft.Win32.RegistryKey helpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Help\v2.2", false))
                         {
                             if (helpKey != null)
                             {
@@ -1130,14 +1134,12 @@ namespace ObroVik.OL
             {
                 #region VS2010 GAC
                 // Each of the three registry edits has its own try with an empty catch. A missing
-                // key, which makes the OpenSubKey chain throw, or a denied write skips only that
+                // key, which makes OpenSubKey return null, or a denied write skips only that
                 // one edit.
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"10.0").
-                        OpenSubKey(@"AutoLoadPackages").OpenSubKey(@"{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\10.0\AutoLoadPackages\{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
                     {
                         if (key != null)
                         {
@@ -1152,9 +1154,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"10.0").
-                        OpenSubKey(@"InstalledProducts", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\10.0\InstalledProducts", true))
                     {
                         if (key != null)
                         {
@@ -1168,9 +1168,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"10.0").
-                        OpenSubKey(@"Packages", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\10.0\Packages", true))
                     {
                         if (key != null)
                         {
@@ -1242,9 +1240,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"11.0").
-                        OpenSubKey(@"AutoLoadPackages").OpenSubKey(@"{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\11.0\AutoLoadPackages\{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
                     {
                         if (key != null)
                         {
@@ -1259,9 +1255,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"11.0").
-                        OpenSubKey(@"InstalledProducts", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\11.0\InstalledProducts", true))
                     {
                         if (key != null)
                         {
@@ -1273,9 +1267,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"11.0").
-                        OpenSubKey(@"Packages", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\11.0\Packages", true))
                     {
                         if (key != null)
                         {
@@ -1342,9 +1334,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"12.0").
-                        OpenSubKey(@"AutoLoadPackages").OpenSubKey(@"{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\12.0\AutoLoadPackages\{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
                     {
                         if (key != null)
                         {
@@ -1357,9 +1347,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"12.0").
-                        OpenSubKey(@"InstalledProducts", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\12.0\InstalledProducts", true))
                     {
                         if (key != null)
                         {
@@ -1371,9 +1359,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"12.0").
-                        OpenSubKey(@"Packages", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\12.0\Packages", true))
                     {
                         if (key != null)
                         {
@@ -1435,9 +1421,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"14.0").
-                        OpenSubKey(@"AutoLoadPackages").OpenSubKey(@"{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\14.0\AutoLoadPackages\{f1536ef8-92ec-443c-9ed7-fdadf150da82}", true))
                     {
                         if (key != null)
                         {
@@ -1450,9 +1434,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"14.0").
-                        OpenSubKey(@"InstalledProducts", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\14.0\InstalledProducts", true))
                     {
                         if (key != null)
                         {
@@ -1464,9 +1446,7 @@ namespace ObroVik.OL
                 try
                 {
                     using (Microsoft.Win32.RegistryKey key =
-                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").
-                        OpenSubKey(@"VisualStudio").OpenSubKey(@"14.0").
-                        OpenSubKey(@"Packages", true))
+                        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\14.0\Packages", true))
                     {
                         if (key != null)
                         {
