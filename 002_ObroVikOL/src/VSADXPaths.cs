@@ -42,6 +42,34 @@ namespace ObroVik.OL
 		/// Software\Microsoft\VisualStudio\10.0\Packages.
 		/// </summary>
 		public static string PackagePath__(string vsVersion){ return System.String.Format(@"Software\Microsoft\VisualStudio\{0}\Packages", vsVersion);}
+		/// <summary>
+		/// Opens a chain of subkeys read-only below the local machine hive, closing each parent
+		/// as it goes. Returns the last key, or null when a link is absent.
+		/// </summary>
+		private static RegistryKey OpenLocalMachineChain(params string[] names)
+		{
+			RegistryKey key = Registry.LocalMachine;
+			foreach (string name in names)
+			{
+				RegistryKey parent = key;
+				try
+				{
+					key = parent.OpenSubKey(name, false);
+				}
+				finally
+				{
+					if (parent != Registry.LocalMachine)
+					{
+						parent.Close();
+					}
+				}
+				if (key == null)
+				{
+					return null;
+				}
+			}
+			return key;
+		}
 		/*
 		 * Returns VisualStudio Template Item User Folder
 		 */
@@ -61,19 +89,14 @@ namespace ObroVik.OL
 						vsVersion));
 				}
 
-				// OpenSubKey returns null when a subkey is absent, so a missing link makes the
-				// next call in the chain throw NullReferenceException. This inner catch turns
-				// that, a null version and any access error into a null key. Only the last key of
-				// the chain is kept in the variable.
+				// OpenSubKey returns null when a subkey is absent, so a missing link gives a null
+				// key. This inner catch turns a null version and any access error into a null
+				// key as well. Only the last key of the chain is kept in the variable; the ones
+				// above it are closed as the chain is opened.
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("VSTemplate")
-						.OpenSubKey("Item", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "VSTemplate", "Item");
 				}
 				catch 
 				{
@@ -205,16 +228,10 @@ namespace ObroVik.OL
 			{
 				try
 				{
-					// A missing link anywhere in this longer chain is caught below and treated as
-					// "no locale".
+					// A missing link anywhere in this longer chain gives a null key, and errors are
+					// caught below; both are treated as "no locale".
 					rkVSBuildNumberKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Setup")
-						.OpenSubKey("VS")
-						.OpenSubKey("BuildNumber", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Setup", "VS", "BuildNumber");
 				}
 				catch 
 				{
@@ -271,12 +288,7 @@ namespace ObroVik.OL
 					// The chain starts from Consts.SWKey. CSharpProjectsTemplatesPath opens this
 					// same GUID subkey to read a different value name.
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}");
 				}
 				catch 
 				{
@@ -293,8 +305,8 @@ namespace ObroVik.OL
 			}
 			finally
 			{
-				// Only this final key is closed. It is released on both the return above and the
-				// fallthrough below.
+				// Only this final key is closed here; the chain closed the others. It is released
+				// on both the return above and the fallthrough below.
 				if (rkVSInstallRootKey != null)
 				{
 					rkVSInstallRootKey.Close();
@@ -320,12 +332,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VCSExpress")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VCSExpress", vsVersion, "Projects", "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}");
 				}
 				catch 
 				{
@@ -365,12 +372,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}");
 				}
 				catch 
 				{
@@ -411,12 +413,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VBExpress")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VBExpress", vsVersion, "Projects", "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}");
 				}
 				catch 
 				{
@@ -455,12 +452,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey("Software")
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}", false);
+						OpenLocalMachineChain("Software", "Microsoft", "VisualStudio", vsVersion, "Projects", "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}");
 				}
 				catch 
 				{
@@ -500,12 +492,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}");
 				}
 				catch 
 				{
@@ -543,12 +530,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{656346D9-4656-40DA-A068-22D5425D4639}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{656346D9-4656-40DA-A068-22D5425D4639}");
 				}
 				catch 
 				{
@@ -589,12 +571,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}");
 				}
 				catch 
 				{
@@ -632,12 +609,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}");
 				}
 				catch 
 				{
@@ -675,12 +647,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}");
 				}
 				catch 
 				{
@@ -718,12 +685,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}");
 				}
 				catch 
 				{
@@ -761,12 +723,7 @@ namespace ObroVik.OL
 				try
 				{
 					rkVSInstallRootKey =
-						Registry.LocalMachine.OpenSubKey(Consts.SWKey)
-						.OpenSubKey("Microsoft")
-						.OpenSubKey("VisualStudio")
-						.OpenSubKey(vsVersion)
-						.OpenSubKey("Projects")
-						.OpenSubKey("{656346D9-4656-40DA-A068-22D5425D4639}", false);
+						OpenLocalMachineChain(Consts.SWKey, "Microsoft", "VisualStudio", vsVersion, "Projects", "{656346D9-4656-40DA-A068-22D5425D4639}");
 				}
 				catch 
 				{
