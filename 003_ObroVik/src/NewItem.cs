@@ -153,11 +153,11 @@ namespace ObroVik
                     {
                         try
                         {
-                            // Each OpenSubKey returns null for a missing level, and the next call
-                            // in the chain then throws. The catch below turns that into a trace
-                            // line and leaves the key null.
+                            // OpenSubKey returns null when any level of the path is missing, which
+                            // leaves the key null. The catch below turns any other failure into a
+                            // trace line.
                             obdelixAssemblyFolderKey =
-                                Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey(".NETFramework").OpenSubKey("AssemblyFolders").OpenSubKey("ObroVik 2010 for Microsoft Office and .NET");
+                                Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\.NETFramework\\AssemblyFolders\\ObroVik 2010 for Microsoft Office and .NET");
                         }
                         catch (Exception x)
                         {
@@ -512,9 +512,9 @@ namespace ObroVik
 
                             }
                         }
-                    }
 
-                    retval = wizardResult.wizardResultSuccess;
+                        retval = wizardResult.wizardResultSuccess;
+                    }
                 }
                 else
                 {
@@ -547,7 +547,7 @@ namespace ObroVik
                 Window window = null;
                 for (int i = 1; i <= currentProject.ProjectItems.Count; i++)
                 {
-                    obj = currentProject.ProjectItems.Item(i);
+                    obj = currentProject.ProjectItems.Item(i).Object;
                     project = obj as Project;
 
                     if (project != null)
@@ -602,6 +602,8 @@ namespace ObroVik
             // add template code start
 
             Project currentProject = VSTORegionsHelper.GetCurrentProject(application);
+            if (currentProject == null)
+                throw new Exception("Select a single project in Solution Explorer.");
 
             string addinProject = string.Empty;
             string namespaceS = string.Empty;
@@ -711,6 +713,8 @@ namespace ObroVik
             // add template code start
 
             Project currentProject = VSTORegionsHelper.GetCurrentProject(application);
+            if (currentProject == null)
+                throw new Exception("Select a single project in Solution Explorer.");
 
             string addinProject = string.Empty;
             string namespaceS = string.Empty;
@@ -749,6 +753,8 @@ namespace ObroVik
                                 VSTORegionsHelper.AddNewItemCode(_lang, currentProject, namespaceS, managerType, newItemName, dialog);
 
                             }
+                            else
+                                return wizardResult.wizardResultCancel;
 
                         }
                         return bOK;                        
@@ -1282,10 +1288,17 @@ namespace ObroVik
             DirectoryEntry objDirEntry = null;
             //Using WindowsNT Directory services. Quite simple
             objDirEntry = new DirectoryEntry("WinNT://" + sDomain + "/" + sUsername);
-            PropertyCollection pColl = objDirEntry.Properties;
-            // A missing property value or a failing bind throws from here to the caller.
-            object obRetVal = pColl["FullName"].Value;
-            strRetval = obRetVal.ToString();
+            try
+            {
+                PropertyCollection pColl = objDirEntry.Properties;
+                // A missing property value or a failing bind throws from here to the caller.
+                object obRetVal = pColl["FullName"].Value;
+                strRetval = obRetVal.ToString();
+            }
+            finally
+            {
+                objDirEntry.Dispose();
+            }
 
             return strRetval;
         }

@@ -41,7 +41,7 @@ namespace Wizards.Tests
             Assert.Equal(wizardResult.wizardResultSuccess, Host.AddNewItem(project, "Region1.cs", Dialog.Sample()));
             Assert.Equal(wizardResult.wizardResultSuccess, Host.AddNewItem(project, "Region2.cs", new Dialog()));
             string before = Snapshot(root);
-            Host.AddNewItem(project, "Region3.cs", new Dialog { Cancel = true });
+            Assert.Equal(wizardResult.wizardResultCancel, Host.AddNewItem(project, "Region3.cs", new Dialog { Cancel = true }));
 
             Assert.Equal(before, Snapshot(root));
             Assert.Equal(1, Count(project, "<Reference Include=\"ObroVik.Outlook.Regions\" />"));
@@ -64,6 +64,8 @@ namespace Wizards.Tests
         public void NewItem_OnVBProject_AddsVBManagerClassAndCode()
         {
             string project = VstoProject.Write(root, "AddIn", true, true);
+            Assert.Equal(wizardResult.wizardResultCancel, Host.AddNewItem(project, "Region1.vb", new Dialog { Cancel = true }));
+            Assert.DoesNotContain("FormsManager.Initialize", File.ReadAllText(Path.Combine(root, "ThisApplication.vb")));
             Assert.Equal(wizardResult.wizardResultSuccess, Host.AddNewItem(project, "Region1.vb", Dialog.Sample()));
 
             Assert.Equal(1, Count(project, "<Compile Include=\"FormsManager.vb\" />"));
