@@ -565,7 +565,8 @@ namespace ObroVik {
                 }
             }
             /// <summary>
-            /// If the hidden state is disallowed, a request for Hidden is stored as Minimized. A
+            /// If the hidden state is disallowed, a request for Hidden is stored as Minimized, or as
+            /// Normal when Minimized is also disallowed. A
             /// Minimized result then forces the header on. For example, with hidden disallowed,
             /// setting Hidden gives Minimized and AlwaysShowHeader true.
             /// </summary>
@@ -575,7 +576,7 @@ namespace ObroVik {
                     if (defaultRegionState != value) {
                         defaultRegionState = value;
                         if (!this.isHiddenStateAllowed && this.defaultRegionState == OBDELIXRegionState.Hidden) {
-                            this.defaultRegionState = OBDELIXRegionState.Minimized;
+                            this.defaultRegionState = this.isMinimizedStateAllowed ? OBDELIXRegionState.Minimized : OBDELIXRegionState.Normal;
                         }
                         if (this.defaultRegionState == OBDELIXRegionState.Minimized) {
                             this.AlwaysShowHeader = true;
