@@ -163,7 +163,7 @@ namespace ObroVik {
 				case WizardItems.Properties:
 					propertiesWizard.Parent = null;
 					inspectorRegionWizard.Parent = panWizardItem;
-					explorerRegionWizard.SizeChange();
+					inspectorRegionWizard.SizeChange();
 					this.btnBack.Enabled = true;
 					this.btnNext.Enabled = true;
 					this.btnFinish.Enabled = false;
@@ -494,6 +494,7 @@ namespace ObroVik {
 				System.Drawing.Pen penLine = new Pen(this.ForeColor, separatorWidth);
 				penLine.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 				g.DrawLine(penLine, e.Bounds.Location.X + separatorMargin, top, e.Bounds.Location.X + e.Bounds.Width - separatorMargin, top);
+				penLine.Dispose();
 				++top;
 			}
 
@@ -502,6 +503,8 @@ namespace ObroVik {
 				? System.Drawing.SystemBrushes.HighlightText
 				: new System.Drawing.SolidBrush(e.ForeColor));
 			g.DrawString((string)this.Items[e.Index], e.Font, brush, e.Bounds.Left, top + 1);
+			if(brush != System.Drawing.SystemBrushes.HighlightText)
+				brush.Dispose();
 			base.OnDrawItem(e);
 		}
 	}
