@@ -262,7 +262,7 @@ namespace ObroVik
                         {
                             // Both branches call Add with the file path as its single argument; if
                             // Add throws, the catch leaves newReference null and the method
-                            // returns null without tracing.
+                            // returns null after tracing the message.
                             if (IsChrome)
                             {
                                 try
@@ -271,6 +271,7 @@ namespace ObroVik
                                 }
                                 catch (Exception exc)
                                 {
+                                    Trace.WriteLine(exc.Message);
                                 }
                             }
                             else
@@ -281,6 +282,7 @@ namespace ObroVik
                                 }
                                 catch (Exception exc)
                                 {
+                                    Trace.WriteLine(exc.Message);
                                 }
 
                             }
