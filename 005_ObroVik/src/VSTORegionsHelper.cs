@@ -32,7 +32,7 @@ namespace ObroVik
 					try
 					{
 						processObject = new System.Diagnostics.Process();
-						registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey("MSDN").OpenSubKey("9.0");
+						registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\MSDN\\9.0");
 						try
 						{
 							if (registryKey != null)
@@ -258,7 +258,7 @@ namespace ObroVik
 			{
 				if (funcElement != null)
 				{
-					foreach (EnvDTE.CodeElement element in funcElement.Collection)
+					foreach (EnvDTE.CodeElement element in new EnvDTE.CodeElement[] { (EnvDTE.CodeElement)funcElement })
 					{
 						EnvDTE.TextPoint start = null;
 						EnvDTE.TextPoint end = null;
@@ -676,10 +676,10 @@ namespace ObroVik
 				switch (lang)
 				{
 					case OBDELIXProjectLang.CSharp:
-						classElement.AddVariable(regionWizard.ItemName, "SelveRenFormsCollectionItem", element_FormsCollectionCodeItem, EnvDTE.vsCMAccess.vsCMAccessPublic, string.Empty);
+						classElement.AddVariable(regionWizard != null ? regionWizard.ItemName : FormName + "Item", "SelveRenFormsCollectionItem", element_FormsCollectionCodeItem, EnvDTE.vsCMAccess.vsCMAccessPublic, string.Empty);
 						break;
 					case OBDELIXProjectLang.VB:
-						classElement.AddVariable(regionWizard.ItemName, "SelveRenFormsCollectionItem", element_FormsCollectionCodeItem, EnvDTE.vsCMAccess.vsCMAccessPublic, string.Empty);
+						classElement.AddVariable(regionWizard != null ? regionWizard.ItemName : FormName + "Item", "SelveRenFormsCollectionItem", element_FormsCollectionCodeItem, EnvDTE.vsCMAccess.vsCMAccessPublic, string.Empty);
 						break;
 				}
 			}
