@@ -41,9 +41,11 @@ namespace ObroVik
             if (this.CheckRegistered())
             {
                 this._application = application;
-                // GetCurrentProject returns null unless exactly one project is selected, and the
-                // next line reads its items, so the wizard needs a single active project.
+                // GetCurrentProject returns null unless exactly one project is selected, and its
+                // items are read below, so the wizard needs a single active project.
                 this._currentProject = GetCurrentProject(this._application);
+                if (this._currentProject == null)
+                    throw new Exception("Select a single project in Solution Explorer.");
                 this._projectItems = this._currentProject.ProjectItems;
                 // Throws for any project kind other than C# or VB, which stops construction.
                 this._lang = GetProjectKind(this._currentProject);
