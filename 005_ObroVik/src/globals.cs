@@ -74,7 +74,9 @@ namespace ObroVik
 			ArrayList frameworks = new ArrayList();  
 			try
 			{
-				using (RegistryKey installed_versions = Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Microsoft").OpenSubKey(".NETFramework", false))
+				using (RegistryKey software_key = Registry.LocalMachine.OpenSubKey("SOFTWARE"))
+				using (RegistryKey microsoft_key = software_key.OpenSubKey("Microsoft"))
+				using (RegistryKey installed_versions = microsoft_key.OpenSubKey(".NETFramework", false))
 				{
 					if (installed_versions != null)
 					{
