@@ -125,8 +125,8 @@ namespace ObroVik.Extensions
 							int msgParam = (int)SubclassMessages.msgExists.SendMessage(AppHandle, IntPtr.Zero, IntPtr.Zero);
 							if (msgParam == 77) 
 								return;
-							Intf.Visible = value;
 						}
+						Intf.Visible = value;
 					}
 					else
 						Intf.Visible = value;
@@ -650,6 +650,8 @@ namespace ObroVik.Extensions
 							}
 							finally
 							{
+								if (iUnknown != IntPtr.Zero)
+									Marshal.Release(iUnknown);
 								ctpIntercept.UnSetHook();
 							}
 							if (pane != null) 
