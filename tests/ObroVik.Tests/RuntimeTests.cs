@@ -119,6 +119,17 @@ namespace ObroVik.Tests
             string messages = Log.GetMessages();
             Assert.Contains("first message", messages);
             Assert.Contains("a warning", messages);
+            // A file name without a directory is saved in the current directory.
+            string file = "ObroVik.Tests." + Guid.NewGuid().ToString("N") + ".log";
+            try
+            {
+                Log.Save(file);
+                Assert.Contains("first message", System.IO.File.ReadAllText(file));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
             Log.ClearMessages();
             Assert.DoesNotContain("first message", Log.GetMessages());
         }

@@ -154,8 +154,11 @@ namespace ObroVik.Extensions
         /// </summary>
         public void SetCountLastMessages(int count)
         {
-            _countLastMessages = count;
-            PutToRightsCountLastMessages();
+            lock (_messages)
+            {
+                _countLastMessages = count;
+                PutToRightsCountLastMessages();
+            }
         }
 
         /// <summary>
@@ -182,9 +185,12 @@ namespace ObroVik.Extensions
             str = str + Environment.NewLine + "Exceptions:" + Environment.NewLine + "===========" + Environment.NewLine + strExceptions;
 
             string strMes = string.Empty;
-            for (int i = 0; i < _messages.Count; i++)
+            lock (_messages)
             {
-                strMes = strMes + Environment.NewLine + _messages[i];
+                for (int i = 0; i < _messages.Count; i++)
+                {
+                    strMes = strMes + Environment.NewLine + _messages[i];
+                }
             }
             str = str + Environment.NewLine + "Log:" + Environment.NewLine + "===========" + Environment.NewLine + strMes;
 
@@ -243,7 +249,10 @@ namespace ObroVik.Extensions
 
         public void ClearMessages()
         {
-            _messages.Clear();
+            lock (_messages)
+            {
+                _messages.Clear();
+            }
         }
 
         /// <summary>
@@ -255,7 +264,7 @@ namespace ObroVik.Extensions
             FileStream fileStream = null;
             StreamWriter streamWriter = null;
             string directory = Path.GetDirectoryName(fileName);
-            if (!Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
             }
