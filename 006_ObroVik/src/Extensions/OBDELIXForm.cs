@@ -360,6 +360,9 @@ namespace ObroVik.Extensions {
             }
         }
 
+        [DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
         internal void DrawBorderFloating() {
             if ((fContainerPane != null) && (fContainerPane.fNewDesign)) {
                 fContainerPane.DrawWindowFrame(this.ObdelixHandle);
@@ -373,7 +376,8 @@ namespace ObroVik.Extensions {
                 backColor = tiColor.Background;
             }
 
-            Graphics graph = Graphics.FromHdc( WindowsAPI.GetWindowDC(this.ObdelixHandle));
+            IntPtr hdc = WindowsAPI.GetWindowDC(this.ObdelixHandle);
+            Graphics graph = Graphics.FromHdc(hdc);
             WindowsAPI.RECT wndRect;
             WindowsAPI.GetWindowRect(this.ObdelixHandle, out wndRect);
             WindowsAPI.OffsetRect(ref wndRect, -wndRect.Left, -wndRect.Top);
@@ -415,6 +419,7 @@ namespace ObroVik.Extensions {
                     reg.Dispose();
                 if (graph != null)
                     graph.Dispose();
+                ReleaseDC(this.ObdelixHandle, hdc);
             }
             }
         }
@@ -1403,7 +1408,10 @@ namespace ObroVik.Extensions {
             IntPtr r2 = WindowsAPI.CreateRectRgnIndirect(ref right);
             WindowsAPI.CombineRgn(r1, r1, r2, (int)WindowsAPI.RegionFlags.RGN_AND);
             WindowsAPI.DeleteObject(r2);
-            WindowsAPI.SelectClipRgn(WindowsAPI.GetWindowDC(fHostHandle), r1);
+            IntPtr hostDC = WindowsAPI.GetWindowDC(fHostHandle);
+            WindowsAPI.SelectClipRgn(hostDC, r1);
+            ReleaseDC(fHostHandle, hostDC);
+            WindowsAPI.DeleteObject(r1);
         }
 
         internal void ShowShadowForm(WindowsAPI.WINDOWPOS wPos) {
@@ -1985,8 +1993,16 @@ namespace ObroVik.Extensions {
                 if (fContainerPane != null)
                     fContainerPane.ContainerRefresh(ObdelixRefreshKind.Picture, !fInjected, ObdelixHandle);
             }
-            else
+            else {
                 base.Icon = value;
+                fIcon = null;
+                if (fIconImage != null) {
+                    fIconImage.Dispose();
+                    fIconImage = null;
+                }
+                if (!DesignMode && fContainerPane != null)
+                    fContainerPane.ContainerRefresh(ObdelixRefreshKind.Picture, !fInjected, ObdelixHandle);
+            }
         }
 
         internal Icon ObdelixGetIcon() {
