@@ -43,10 +43,12 @@ namespace ObroVik.Extensions
       switch (message.message)
       {
         case WindowsAPI.WM_IME_STARTCOMPOSITION:
-          fParent.IsIMEComposition = true;
+          if (fParent != null)
+            fParent.IsIMEComposition = true;
           break;
         case WindowsAPI.WM_IME_ENDCOMPOSITION:
-          fParent.IsIMEComposition = false;
+          if (fParent != null)
+            fParent.IsIMEComposition = false;
           break;
         default:
           break;
