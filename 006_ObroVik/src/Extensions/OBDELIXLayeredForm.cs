@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace ObroVik.Extensions
@@ -8,6 +9,12 @@ namespace ObroVik.Extensions
 	{
 		private IntPtr obdelixHandle = IntPtr.Zero;
 		private byte alpha = 255;
+
+		[DllImport("user32.dll")]
+		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteDC(IntPtr hdc);
 
 		internal OBDELIXLayeredForm(): base()
 		{
@@ -71,7 +78,8 @@ namespace ObroVik.Extensions
 			WindowsAPI.UpdateLayeredWindow(this.ObdelixHandle, dc, 
                 ref pos, ref size, newDc, ref zero, 0, ref blend, WindowsAPI.ULW_ALPHA);
 			WindowsAPI.SelectObject(newDc, oldBitmap);
-			WindowsAPI.DeleteObject(newDc);
+			DeleteDC(newDc);
+			ReleaseDC(WindowsAPI.GetDesktopWindow(), dc);
 		}
 	}
 }
