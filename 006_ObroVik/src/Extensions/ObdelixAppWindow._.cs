@@ -131,16 +131,17 @@ namespace ObroVik.Extensions
 				if (uMsg == (int)WindowsAPI.WM_DESTROY)
 				{
 					Log.AddMessage("AppWindow.WM_DESTROY: send msgObdelixDestroyEmbededWindow");
-					ObdelixAppWindowBehaviour.Singleton.WM_DESTROY(hwnd, uMsg, wParam, lParam, this);
+					if (ObdelixAppWindowBehaviour.Singleton != null)
+						ObdelixAppWindowBehaviour.Singleton.WM_DESTROY(hwnd, uMsg, wParam, lParam, this);
 				}
 				else if (uMsg == (int)WindowsAPI.WM_SHOWWINDOW)
 				{
 					bool hide = ((int)wParam == 0);
-					if (hide)
+					if (ObdelixAppWindowBehaviour.Singleton != null && hide)
 					{
 						ObdelixAppWindowBehaviour.Singleton.WM_SHOWWINDOW_HIDE(hwnd, uMsg, wParam, lParam, this);
 					}
-					else
+					else if (ObdelixAppWindowBehaviour.Singleton != null)
 					{
 						ObdelixAppWindowBehaviour.Singleton.WM_SHOWWINDOW_SHOW(hwnd, uMsg, wParam, lParam, this);
 					}
@@ -525,21 +526,25 @@ namespace ObroVik.Extensions
 						IntPtr New = Marshal.ReadIntPtr(lParam);
 						Marshal.WriteIntPtr(lParam, this.NewWindowProc);
 
+						IntPtr T = IntPtr.Zero;
 						try
 						{
-                            IntPtr T = Marshal.AllocHGlobal(Marshal.SizeOf(this.NewWindowProc));
+                            T = Marshal.AllocHGlobal(Marshal.SizeOf(this.NewWindowProc));
 							Marshal.WriteIntPtr(T, this.NewWindowProc);
 
 							if ((int)WindowsAPI.SendMessage(hwnd, (int)SubclassMessages.msgSetNewProc, T, wParam) != 77)
 								throw (new Exception("SendMessage(WM_ADXSETNEWPROC)"));
-
-							Marshal.FreeHGlobal(T);
 						}
 						catch
 						{
 							Marshal.WriteIntPtr(wParam, Old);
 							Marshal.WriteIntPtr(lParam, New);
 							return (IntPtr)0;
+						}
+						finally
+						{
+							if (T != IntPtr.Zero)
+								Marshal.FreeHGlobal(T);
 						}
 						return (IntPtr)77;
 					}
