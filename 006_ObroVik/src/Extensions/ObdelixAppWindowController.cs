@@ -302,8 +302,9 @@ namespace ObroVik.Extensions
 					if ((appPos.flags & (int)WindowsAPI.SWP_NOMOVE) > 0)
 					{
 						WindowsAPI.GetWindowRect(appPos.hwnd, out tempRect);
-						WindowsAPI.RECT parentRect = new WindowsAPI.RECT();
-						WindowsAPI.GetWindowRect(WindowsAPI.GetParent(appPos.hwnd), out parentRect);
+						WindowsAPI.WINDOWINFO wi;
+						WindowsAPI.GetWindowInfo(WindowsAPI.GetParent(appPos.hwnd), out wi);
+						WindowsAPI.RECT parentRect = wi.rcClient;
 
 						WindowsAPI.OffsetRect(ref tempRect, -parentRect.Left, -parentRect.Top);
 
