@@ -115,11 +115,18 @@ namespace ObroVik.Extensions
 		DestroyHandle();
 	}
 
+	private WindowsAPI.WINDOWPOS fLatestSetPos;
+	private readonly object fSetPosWorkLock = new object();
+
 	private void ProcessWMISetPos(object data)
 	{
-		lock (lockObject)
+		// One worker at a time, each applying the newest size, so an older size is never applied last.
+		// The UI thread never takes fSetPosWorkLock, so a worker waiting on it cannot deadlock.
+		lock (fSetPosWorkLock)
 		{
-			WindowsAPI.WINDOWPOS WP = (WindowsAPI.WINDOWPOS)data;
+			WindowsAPI.WINDOWPOS WP;
+			lock (lockObject)
+				WP = fLatestSetPos;
 			WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOREDRAW | WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED);
 		}
 
@@ -176,10 +183,9 @@ namespace ObroVik.Extensions
 				}
 				if (m.Msg == (int)SubclassMessages.msgWMISetPos)
 				{
-					WindowsAPI.WINDOWPOS WP;
-					WP = (WindowsAPI.WINDOWPOS)ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-					ProcessWMISetPosClass PWISP = new ProcessWMISetPosClass(fControlHandle, (WindowsAPI.WINDOWPOS)WP, OffsetX, OffsetY);
-					System.Threading.Thread mt = new System.Threading.Thread(PWISP.Work);
+					lock (lockObject)
+						fLatestSetPos = (WindowsAPI.WINDOWPOS)ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
+					System.Threading.Thread mt = new System.Threading.Thread(ProcessWMISetPos);
 					mt.Start();
 				}
 				if (m.Msg == WindowsAPI.WM_ERASEBKGND)
