@@ -119,6 +119,8 @@ namespace ObroVik.Extensions
 				{
 					// Only the first entry with that handle is removed; a handle not in the list
 					// leaves the list unchanged.
+					if (ACForm.Glyph is Image)
+						((Image)ACForm.Glyph).Dispose();
 					RemoveAt(I);
 					return;
 				}
@@ -217,6 +219,8 @@ namespace ObroVik.Extensions
 					if (ACForm.Param.FormHandle != FormHandle) continue;
 				}
 
+				if (ACForm.Glyph is Image)
+					((Image)ACForm.Glyph).Dispose();
 				ACForm.Glyph = GetPictureFromHandle(ACForm.Param.FormHandle);
 				this[I] = ACForm;
 			}
@@ -360,6 +364,8 @@ namespace ObroVik.Extensions
 				switch (rfKind)
 				{
 					case ObdelixRefreshKind.Picture:
+						if (ACForm.Glyph is Image)
+							((Image)ACForm.Glyph).Dispose();
 						ACForm.Glyph = GetPictureFromHandle(ACForm.Param.FormHandle);
 						this[I] = ACForm;
 						break;
