@@ -132,6 +132,7 @@ namespace ObroVik.Extensions
                         CanvasChanged();
                         System.Drawing.Graphics vGraphics = System.Drawing.Graphics.FromHwnd(Handle);
                         this.OnPaint(new System.Windows.Forms.PaintEventArgs(vGraphics, new System.Drawing.Rectangle()));
+                        vGraphics.Dispose();
                     }
                 }
             }
@@ -233,6 +234,8 @@ namespace ObroVik.Extensions
                             else
                                 tempFormHandle = fObdelixControl.ObdelixHandle;
                         }
+                        else
+                            tempFormHandle = IntPtr.Zero;
                 }
             }
         }
@@ -580,7 +583,11 @@ namespace ObroVik.Extensions
                     fHighlighted = value;
                     CanvasChanged();
                     if (WindowsAPI.IsWindowVisible(ObdelixHandle))
-                        this.PaintTo(WindowsAPI.GetWindowDC(ObdelixHandle), 0, 0);
+                    {
+                        IntPtr vDestDC = WindowsAPI.GetWindowDC(ObdelixHandle);
+                        this.PaintTo(vDestDC, 0, 0);
+                        WindowsAPI.ReleaseDC(ObdelixHandle, vDestDC);
+                    }
                 }
             }
         }
@@ -1022,7 +1029,8 @@ namespace ObroVik.Extensions
                 vPoint.Y = offsetY;
                 IntPtr vParam = Marshal.AllocHGlobal(Marshal.SizeOf(vPoint));
                 Marshal.StructureToPtr(vPoint, vParam, false);
-                WindowsAPI.PostMessage(ObdelixHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixPostRefresh, vParam);
+                if (!WindowsAPI.PostMessage(ObdelixHandle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)(int)ObdelixCommand.obdelixPostRefresh, vParam))
+                    Marshal.FreeHGlobal(vParam);
             }
         }
 
@@ -2138,6 +2146,7 @@ namespace ObroVik.Extensions
                 clParam.KeyState = grfKeyState;
                 clParam.pt = WindowsAPI.GetApiPoint((int)(((ulong)pt & 0xFFFF0000) >> 16),(int)(((ulong)pt & 0xFFFF)));
                 clParam.DataObject = Marshal.GetIUnknownForObject(dropObject);
+                Marshal.Release(clParam.DataObject);
             }
             return 0;
         }
@@ -2194,8 +2203,6 @@ namespace ObroVik.Extensions
                 }
                 if (clParam.DataObject != IntPtr.Zero)
                     Marshal.Release(clParam.DataObject);
-                if (innerData1 != null)
-                    Marshal.ReleaseComObject(innerData1);
             }
         }
 
@@ -2487,8 +2494,8 @@ namespace ObroVik.Extensions
             vFrameRect.Height += 1;
             for (int i = 0; i < width; i++)
             {
-                vFrameRect.Inflate(-i, -i);
                 System.Windows.Forms.ControlPaint.DrawBorder3D(dc, vFrameRect, style, sides);
+                vFrameRect.Inflate(-1, -1);
             }
         }
 
@@ -2512,7 +2519,7 @@ namespace ObroVik.Extensions
             {
                 System.Drawing.Rectangle vFrameRect = new System.Drawing.Rectangle(rect.Location, rect.Size);
                 vFrameRect.Inflate(-i, -i);
-                dc.DrawRectangle(vPen, rect);
+                dc.DrawRectangle(vPen, vFrameRect);
             }
             vPen.Dispose();
         }
