@@ -36,6 +36,12 @@ namespace ObroVik.Extensions
 
         public void Dispose()
         {
+            if (this.frame != null)
+            {
+                this.frame.Hide();
+                this.frame.Dispose();
+                this.frame = null;
+            }
         }
 
 
@@ -291,6 +297,7 @@ namespace ObroVik.Extensions
         private uint period = 0;
         private bool isStoped = true;
         private System.Threading.Timer threadTimer = null;
+        private readonly object timerLock = new object();
 
 		public ObdelixHighLightController(ObdelixContainerPane AOwner)
 		{
@@ -316,26 +323,32 @@ namespace ObroVik.Extensions
 		
 		private void StopTimer()
 		{
-            if (threadTimer != null)
+            lock (timerLock)
             {
-                threadTimer.Dispose();
-                threadTimer = null;
+                if (threadTimer != null)
+                {
+                    threadTimer.Dispose();
+                    threadTimer = null;
+                }
+                isStoped = true;
             }
-            isStoped = true;
 		}
 
         internal void Initialize(ObdelixBlinkingParam blinkParam)
 		{
-			if (threadTimer == null || interval != blinkParam.Interval)
+			lock (timerLock)
 			{
-				formHandle = blinkParam.FormHandle;
-				interval = blinkParam.Interval;
-				period = 1;
-				if (blinkParam.Period > 1)
-					period = blinkParam.Period - 1;
-				owner.Highlighted = false;
-				startTickCount = WindowsAPI.GetTickCount();
-				StartTimer();
+				if (threadTimer == null || interval != blinkParam.Interval)
+				{
+					formHandle = blinkParam.FormHandle;
+					interval = blinkParam.Interval;
+					period = 1;
+					if (blinkParam.Period > 1)
+						period = blinkParam.Period - 1;
+					owner.Highlighted = false;
+					startTickCount = WindowsAPI.GetTickCount();
+					StartTimer();
+				}
 			}
         }
 
