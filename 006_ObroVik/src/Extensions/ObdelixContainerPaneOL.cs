@@ -452,7 +452,7 @@ namespace ObroVik.Extensions
         }
         internal override void UpdateAppScrollBar()
         {
-            int ebw = 17 * (int)Math.Round(DPIratio);
+            int ebw = (int)Math.Round(17 * DPIratio);
             IntPtr prevWnd = IntPtr.Zero;
             IntPtr hwndVert = IntPtr.Zero;
             IntPtr hwndHorz = IntPtr.Zero;
