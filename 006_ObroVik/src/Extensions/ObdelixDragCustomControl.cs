@@ -127,6 +127,7 @@ namespace ObroVik.Extensions
             }
             else
                 WindowsAPI.GetWindowRect(appHandle, out w);
+            Marshal.FreeHGlobal(rp);
             WindowsAPI.OffsetRect(ref w, -r.Left, -r.Top);
             return WindowsAPI.GetNetRect(w);
         }
