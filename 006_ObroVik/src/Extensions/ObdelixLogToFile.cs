@@ -32,6 +32,7 @@ namespace ObroVik.Extensions {
                     try {
                         if (curCOMAddIns == null) {
                             AddWarning("COM AddIns have not been determined.");
+                            RemoveIndent();
                             return;
                         };
                         object curCount = curCOMAddIns.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, curCOMAddIns, new object[] { });
