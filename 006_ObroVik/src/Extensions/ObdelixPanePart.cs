@@ -209,7 +209,7 @@ namespace ObroVik.Extensions
 			{
 				Owner.EndUpdate();
 			}
-			return false;
+			return retVal;
 		}
 		
 		internal void ResetState(ObdelixTaskPaneButtonState AState, ObdelixPanePart current)
