@@ -46,6 +46,7 @@ namespace ObroVik.Extensions
                 fStartIndex++;
                 ((ObdelixPanePart)fParts[0]).Dispose();
                 fParts.RemoveAt(0);
+                Size = RequiredWidthFromIndex(0);
             }
             Size = 0;
             ObdelixPanePart FItem;
@@ -143,6 +144,7 @@ namespace ObroVik.Extensions
                     {
                         fParts.Remove(FItem);
                         FItem.Dispose();
+                        I--;
                     }
                     else
                         FItem.Bounds = FBounds;
