@@ -28,6 +28,7 @@ namespace ObroVik.Extensions
         internal WindowsAPI.WINDOWPOS currentScreenPos = new WindowsAPI.WINDOWPOS();
 
         private Bitmap buttonsBitmap = null;
+        private Stream buttonsStream = null;
         internal Bitmap ButtonsBitmap 
         { 
             get 
@@ -36,6 +37,7 @@ namespace ObroVik.Extensions
                     return buttonsBitmap;
                 Assembly asm = Assembly.GetExecutingAssembly();
                 Stream resource = asm.GetManifestResourceStream(Utils.GetResourcePath() + ".OBDELIXDragButtons.png");
+                buttonsStream = resource;
                 buttonsBitmap = new Bitmap(resource);
                 return buttonsBitmap;
             }
@@ -90,7 +92,7 @@ namespace ObroVik.Extensions
                         IntPtr.Zero, r.Left, r.Top, r.Right - r.Left, r.Bottom - r.Top,
                         WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
 
-                    if ((ContainerPane != null) && (ContainerPane.ObdelixControl != null))
+                    if ((ContainerPane != null) && (ContainerPane.ObdelixControl != null) && (ContainerPane.ObdelixControl.AppWindow != null))
                     {
                         WindowsAPI.RECT r1;
                         WindowsAPI.GetWindowRect(ContainerPane.ObdelixControl.AppWindow.Parent, out r1);
@@ -157,6 +159,16 @@ namespace ObroVik.Extensions
             {
                 dragControls.Dispose();
                 dragControls = null;
+            }
+            if (buttonsBitmap != null)
+            {
+                buttonsBitmap.Dispose();
+                buttonsBitmap = null;
+            }
+            if (buttonsStream != null)
+            {
+                buttonsStream.Dispose();
+                buttonsStream = null;
             }
             ContainerPane.Cursor = oldCursor;
             base.Dispose(disposing);
