@@ -91,6 +91,11 @@ namespace ObroVik.Extensions
                 fThemeResourceBitmap.Dispose();
             if (fThemeResourceBitmapT != null)
                 fThemeResourceBitmapT.Dispose();
+            if (MSO_Message != null)
+            {
+                MSO_Message.DestroyHandle();
+                MSO_Message = null;
+            }
             base.Dispose();
         }
         internal bool ThemesAvailable()
@@ -119,8 +124,12 @@ namespace ObroVik.Extensions
             get
             {
                 if (this.fPixelsPerInch == 0)
+                {
+                    IntPtr dc = WindowsAPI.GetDC(this.Handle);
                     this.fPixelsPerInch = 
-                        WindowsAPI.GetDeviceCaps(WindowsAPI.GetDC(this.Handle), (int)WindowsAPI.GetDeviceCapsEnum.LOGPIXELSY);
+                        WindowsAPI.GetDeviceCaps(dc, (int)WindowsAPI.GetDeviceCapsEnum.LOGPIXELSY);
+                    WindowsAPI.ReleaseDC(this.Handle, dc);
+                }
                 return this.fPixelsPerInch;
             }
         }
@@ -537,7 +546,7 @@ namespace ObroVik.Extensions
                 {
                     WindowsAPI.LogFontStyles FontStyle = WindowsAPI.LogFontStyles.FW_BOLD;
                     WindowsAPI.LOGFONT fntMenu = WindowsAPI.GetSystemFont(WindowsAPI.NCFont.ncMenuFont, FontStyle);
-                    if (Math.Abs(fntMenu.lfHeight) < -11)
+                    if (Math.Abs(fntMenu.lfHeight) < 11)
                         fntMenu.lfHeight = 11;
                     this.Font = Font.FromLogFont(fntMenu);
                 }
@@ -617,22 +626,22 @@ namespace ObroVik.Extensions
                 switch (hostVersion)
                 {
                     case 12: // Office2007
-                        Key = Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Microsoft").CreateSubKey("Office").CreateSubKey("12.0").CreateSubKey("Common");
+                        Key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\12.0\Common");
                         if (Key != null)
                             Index = Utils.RegGetValue(Key, "Theme", 0);
                         break;
                     case 14: // Office2010
-                        Key = Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Microsoft").CreateSubKey("Office").CreateSubKey("14.0").CreateSubKey("Common");
+                        Key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\14.0\Common");
                         if (Key != null)
                             Index = Utils.RegGetValue(Key, "Theme", 0);
                         break;
                     case 15: // Office2013
-                        Key = Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Microsoft").CreateSubKey("Office").CreateSubKey("15.0").CreateSubKey("Common");
+                        Key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\15.0\Common");
                         if (Key != null)
                             Index = Utils.RegGetValue(Key, "UI Theme", 0);
                         break;
                     case 16: // Office2016
-                        Key = Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Microsoft").CreateSubKey("Office").CreateSubKey("16.0").CreateSubKey("Common");
+                        Key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\16.0\Common");
                         if (Key != null)
                             Index = Utils.RegGetValue(Key, "UI Theme", 0);
                         break;
