@@ -57,6 +57,7 @@ namespace ObroVik.Extensions
             // If the subkey does not exist, the call returns null and every flag stays as it was.
             regKey = Registry.CurrentUser.OpenSubKey(RegistryKey + "\\Settings", true);
             if (regKey != null)
+            try
             {
                 string[] subValues = regKey.GetValueNames();
                 foreach (string name in subValues)
@@ -70,6 +71,9 @@ namespace ObroVik.Extensions
                     else if (CompareStrings(name, "StartIntResourceNET")) startIntResourceNET = Convert.ToInt32(regKey.GetValue(name)) == 1;
                     else if (CompareStrings(name, "DisableGetMessageHook")) disableGetMessageHook = Convert.ToInt32(regKey.GetValue(name)) == 1;
                 }
+            }
+            finally
+            {
                 regKey.Close();
             }
         }
