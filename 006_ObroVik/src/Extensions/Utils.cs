@@ -463,9 +463,10 @@ internal class Utils
         IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(cluster));
         Marshal.StructureToPtr(cluster, ptr, false);
 
-        if (WindowsAPI.IsWindow(handle))
-            WindowsAPI.PostMessage(handle,(int)SubclassMessages.msgObdelixCommand, (IntPtr)122,
-                                   ptr);
+        if (!WindowsAPI.IsWindow(handle) ||
+            !WindowsAPI.PostMessage(handle,(int)SubclassMessages.msgObdelixCommand, (IntPtr)122,
+                                   ptr))
+            Marshal.FreeHGlobal(ptr);
     }
 
     internal static void ReceiveMessageCluster(Message msg, out IntPtr wParam, out IntPtr lParam)
