@@ -61,6 +61,7 @@ namespace ObroVik.Extensions
             customMessages.Clear();
 
             customMessages = null;
+            DestroyHandle();
         }
 
         /// <summary>
