@@ -94,12 +94,12 @@ namespace ObroVik.Extensions
 
                 monikers[0].GetDisplayName(pbind, null, out name);
                 // First kind of match: the display name starts with one of the two prefixes and
-                // ends with the current process id. For process 1234, a name ending in "1234"
-                // qualifies, and its object is returned directly.
+                // ends with a colon and the current process id. For process 1234, a name ending in
+                // ":1234" qualifies, and its object is returned directly.
                 if (
                     (name.StartsWith("!VisualStudio.DTE") ||
                     name.StartsWith("!WDExpress.DTE"))
-                    && name.EndsWith(sCurrentProcessId))            
+                    && name.EndsWith(":" + sCurrentProcessId))            
                 {
                     object retVal;
 
