@@ -52,6 +52,7 @@ namespace ObroVik.Extensions {
 							this.m_aEventSinkHelpers.RemoveAt(index);
 							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (this.m_aEventSinkHelpers.Count == 0) {
+								System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
 								this.m_ConnectionPoint = null;
 								this.m_aEventSinkHelpers = null;
 							};
@@ -85,6 +86,7 @@ namespace ObroVik.Extensions {
 							this.m_aEventSinkHelpers.RemoveAt(index);
 							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (this.m_aEventSinkHelpers.Count == 0) {
+								System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
 								this.m_ConnectionPoint = null;
 								this.m_aEventSinkHelpers = null;
 							};
