@@ -88,7 +88,7 @@ namespace ObroVik.OL
             }
             else
             {
-                return InternalFindChildWindow(HostHandle, String.Empty, "AfxWndW", String.Empty, false, FindWindowCondition.AnyVisibleState);
+                return InternalFindChildWindow(HostHandle, String.Empty, "AfxWndW", String.Empty, false, condition);
             }
         }
 
@@ -100,7 +100,7 @@ namespace ObroVik.OL
             }
             else
             {
-                return InternalFindChildWindow(HostHandle, String.Empty, "AfxWndW", String.Empty, false, FindWindowCondition.AnyVisibleState);
+                return InternalFindChildWindow(HostHandle, String.Empty, "AfxWndW", String.Empty, false, condition);
             }
         }
     }
