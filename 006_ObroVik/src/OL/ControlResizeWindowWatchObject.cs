@@ -72,8 +72,8 @@ using Extensions;
             {
                 WindowsAPI.RECT newWindowRect;
                 WindowsAPI.GetWindowRect(this.WindowHandle, out newWindowRect);
-                int lParam = newWindowRect.Left << 16 + newWindowRect.Top;
-                int wParam = newWindowRect.Right << 16 + newWindowRect.Bottom;
+                int lParam = (newWindowRect.Left << 16) + newWindowRect.Top;
+                int wParam = (newWindowRect.Right << 16) + newWindowRect.Bottom;
                 if ((newWindowRect.Right - newWindowRect.Left != priorWindowRect.Right - priorWindowRect.Left) ||
                     (newWindowRect.Bottom - newWindowRect.Top != priorWindowRect.Bottom - priorWindowRect.Top))
                 {
