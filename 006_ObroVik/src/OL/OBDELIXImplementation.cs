@@ -272,11 +272,17 @@ namespace ObroVik.OL {
 							return;
 						}
 
-						for (int i = 0; 0 <= i && i < watchObjects.Count; i++)
+						object[] snapshot;
+						lock (watchObjects)
 						{
-							if (!(watchObjects[i] as WatchObject).Pause)
+							snapshot = watchObjects.ToArray();
+						}
+						for (int i = 0; i < snapshot.Length && !stop; i++)
+						{
+							WatchObject wo = snapshot[i] as WatchObject;
+							if (wo != null && !wo.Pause)
 							{
-								(watchObjects[i] as WatchObject).Execute();
+								wo.Execute();
 							}
 						}
 						lock (watchObjects)
@@ -342,19 +348,24 @@ namespace ObroVik.OL {
 
 		internal bool Exists(Type watchObjectType)
 		{
-
-			foreach (WatchObject wo in watchObjects)
+			lock (watchObjects)
 			{
-				if (wo.GetType() == watchObjectType) return true;
+				foreach (WatchObject wo in watchObjects)
+				{
+					if (wo.GetType() == watchObjectType) return true;
+				}
 			}
 			return false;
 		}
 
 		internal WatchObject GetObject(Type watchObjectType)
 		{
-			foreach (WatchObject wo in watchObjects)
+			lock (watchObjects)
 			{
-				if (wo.GetType() == watchObjectType) return wo;
+				foreach (WatchObject wo in watchObjects)
+				{
+					if (wo.GetType() == watchObjectType) return wo;
+				}
 			}
 			return null;
 		}
