@@ -30,7 +30,7 @@ namespace ObroVik.OL
                     if (_watchEngine != null)
                     {
                         AppWindowHandle = IntPtr.Zero;
-                        Utils.GetAppWindowHandle((int)OutlookVersion, (ObdelixItemType)ItemType, HostHandle);
+                        AppWindowHandle = Utils.GetAppWindowHandle((int)OutlookVersion, (ObdelixItemType)ItemType, HostHandle);
 
                         if (ItemType == (int)ObdelixItemType.OlMailInspector)
                         {                            
