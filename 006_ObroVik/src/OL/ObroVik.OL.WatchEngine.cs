@@ -160,7 +160,7 @@ namespace ObroVik.OL
             {
                 WindowsAPI.RECT screenRect; screenRect = new WindowsAPI.RECT();
                 WindowsAPI.GetWindowRect(handle, out screenRect);
-                result = (screenRect.Right - screenRect.Left + screenRect.Bottom - screenRect.Top) <= 0;
+                result = (screenRect.Right - screenRect.Left) <= 0 || (screenRect.Bottom - screenRect.Top) <= 0;
             }
             else
                 result = true;
