@@ -43,6 +43,7 @@ namespace ObroVik.OL {
     }
 
     int IOutlookApplicationEvents_10.ItemSend(object item, ref bool cancel) {
+      Globals.ReleaseComObject(item);
       return 0;
     }
     int IOutlookApplicationEvents_10.NewMail() {
