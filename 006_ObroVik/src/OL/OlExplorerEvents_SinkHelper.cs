@@ -329,7 +329,7 @@ namespace ObroVik.OL {
             using (LogEvent objLogEvent = new LogEvent("IExplorerEvents.Close"))
             {
                 try {
-                    using (Mutexes.GetOutlookEventInstance("IExplorerEvents.SelectionChange")) {
+                    using (Mutexes.GetOutlookEventInstance("IExplorerEvents.Close")) {
                         this.DoExplorerClose();
                     }
                 } catch (Exception exceptionObj) {
