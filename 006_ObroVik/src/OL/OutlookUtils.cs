@@ -990,9 +990,10 @@ namespace ObroVik.OL
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
                 fullName = GetFullFolderName(FolderObj);
+                Log.AddWarning("Impossible to set the web view for the '" + fullName + "' folder: " + e.Message);
             }
         }
 
