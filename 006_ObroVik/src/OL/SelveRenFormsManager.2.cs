@@ -20,6 +20,7 @@ namespace ObroVik.OL{
             Log.AddIndent();
             if(!WindowsAPI.IsWindowVisible(HostHandle)){
                 Log.AddWarning("OnCommonReceiverWindowShow: HostHandle is unvisible.");
+                Log.RemoveIndent();
                 return;
             }
             try{
@@ -171,7 +172,10 @@ namespace ObroVik.OL{
             try
             {
                 if (SelveRenFormsManager.State.isAsyncWordEditorHideRunning)
+                {
+                    Log.RemoveIndent();
                     return;
+                }
                 SelveRenFormsManager.State.isAsyncWordEditorHideRunning = true;
                 try
                 {
@@ -382,6 +386,7 @@ namespace ObroVik.OL{
                                 Marshal.ReleaseComObject(currentItem);
                                 return true;
                             }
+                            Marshal.ReleaseComObject(Inspector);
                             return false;
                         }   
                     }
@@ -443,6 +448,7 @@ namespace ObroVik.OL{
             try{
                 if (SelveRenFormsManager.State.isExplorerCloseRunning) {
                     Log.AddMessage("State.isExplorerCloseRunning");
+                    Log.RemoveIndent();
                     return;
                 }
                 object explorer = null;
@@ -483,7 +489,7 @@ namespace ObroVik.OL{
 
         private void SaveActiveInspectorFormsCase693(SelveRenForm[] activeInspectorForms, SelveRenInspectorArguments InspectorArgs)
         {
-            for (int i = 0; i < activeInspectorForms.Length - 1; i++)
+            for (int i = 0; i < activeInspectorForms.Length; i++)
                 activeInspectorForms[i] = null;
             for (int i = 0; i < Items.Count; i++)
             {
@@ -518,7 +524,7 @@ namespace ObroVik.OL{
         private void ShowActiveInspectorFormsCase693(SelveRenForm[] activeInspectorForms, SelveRenInspectorArguments InspectorArgs){
             if (activeInspectorForms != null)
             {
-                for (int i = 0; i < activeInspectorForms.Length - 1; i++)
+                for (int i = 0; i < activeInspectorForms.Length; i++)
                 {
                     SelveRenForm frm = activeInspectorForms[i];
                     if ((frm != null) && (frm.Item != null))
@@ -619,6 +625,7 @@ namespace ObroVik.OL{
                             {
                                 args = new SelveRenInspectorArguments(this, inspectorEvents.inspectorObj, null, InspectorWindowHandle, SelveRenCodeContext.InspectorActivate);
                                 DoShowInspectorServiceForm(frm.Item, args, IntPtr.Zero, WindowHandle);
+                                args.Dispose();
                             }
                             else
                                 Log.AddMessage("Skip ServiceForm showing");
@@ -646,6 +653,7 @@ namespace ObroVik.OL{
                             {
                                 args = new SelveRenExplorerArguments(this, explorerEvents._Explorer, SelveRenCodeContext.FolderEvent);
                                 DoShowFolderViewServiceForm(frm.Item, args, WindowHandle);
+                                args.Dispose();
                             }
                             else
                                 Log.AddMessage("Skip ServiceForm showing");
@@ -673,6 +681,7 @@ namespace ObroVik.OL{
                         {
                             args = new SelveRenExplorerArguments(this, explorerEvents._Explorer, SelveRenCodeContext.FolderEvent);
                             DoShowReadingPaneServiceForm(frm.Item, args, WindowHandle);
+                            args.Dispose();
                         }
                         else
                             Log.AddMessage("Skip ServiceForm showing");
