@@ -316,7 +316,7 @@ namespace ObroVik.OL
 					for (int j = 0; j < Items[i].FormInstanceCount; j++)
 					{
 						SelveRenForm f = Items[i].FormInstances(j);
-						if ((f.Visible && f.AppWindow.Handle == WindowHandle))
+						if (f != null && (f.Visible && f.AppWindow.Handle == WindowHandle))
 						{
 							return f;
 						}
@@ -335,7 +335,7 @@ namespace ObroVik.OL
 					for (int j = 0; j < Items[i].FormInstanceCount; j++)
 					{
 						SelveRenForm f = Items[i].FormInstances(j);
-						if ((f.Visible && f.AppWindow.Handle == WindowHandle))
+						if (f != null && (f.Visible && f.AppWindow.Handle == WindowHandle))
 						{
 							return f;
 						}
@@ -354,7 +354,7 @@ namespace ObroVik.OL
 					for (int j = 0; j < Items[i].FormInstanceCount; j++)
 					{
 						SelveRenForm f = Items[i].FormInstances(j);
-						if ((f.Visible && f.AppWindow.Handle == WindowHandle))
+						if (f != null && (f.Visible && f.AppWindow.Handle == WindowHandle))
 						{
 							return f;
 						}
