@@ -422,8 +422,10 @@ namespace ObroVik.OL
 									}
 								}
 							}
-							if (WebView.OpenSubKey(Globals.WebView) != null)
+							RegistryKey WebViewCheck = WebView.OpenSubKey(Globals.WebView);
+							if (WebViewCheck != null)
 							{
+								WebViewCheck.Close();
 								WebView.DeleteSubKeyTree(Globals.WebView);
 							}
 						}
@@ -471,7 +473,8 @@ namespace ObroVik.OL
 				string ItemMessageClass = OutlookUtils.GetInspectorMessageClass(InspectorObj);
 				if (ItemMessageClass != string.Empty)
 				{
-					for (int i = 0; i < this.Items.Count; i++)
+					bool MessageClassFound = false;
+					for (int i = 0; i < this.Items.Count && !MessageClassFound; i++)
 					{
 						if ((this.Items[i]).IsEnableForInspector)
 						{
@@ -482,6 +485,7 @@ namespace ObroVik.OL
 									if (Globals.CompareOBDELIXStrings((this.Items[i]).InspectorMessageClasses[j], ItemMessageClass))
 									{
 										Result = (this.Items[i]);
+										MessageClassFound = true;
 										break;
 									}
 								}
@@ -548,7 +552,8 @@ namespace ObroVik.OL
 					}
 				}
 
-				for (int i = 0; i < this.Items.Count; i++)
+				bool FolderNameFound = false;
+				for (int i = 0; i < this.Items.Count && !FolderNameFound; i++)
 				{
 					if ((this.Items[i]).IsEnableForExplorer)
 					{
@@ -560,6 +565,7 @@ namespace ObroVik.OL
 								if (Globals.CompareOBDELIXStrings(Globals.WithoutLastChar(TempFolderName.TrimStart(new char[] { '\\' }), Convert.ToChar("\\")), FolderFullPath))
 								{
 									Result = (this.Items[i]);
+									FolderNameFound = true;
 									break;
 								}
 							}
@@ -635,7 +641,10 @@ namespace ObroVik.OL
 						}
 						if (RootSELVERENForm != null)
 						{
-							SELVERENForm = RootSELVERENForm.CreateSubKey(Globals.SELVERENForm(false)).CreateSubKey(Globals.WebView);
+							using (RegistryKey SELVERENFormParent = RootSELVERENForm.CreateSubKey(Globals.SELVERENForm(false)))
+							{
+								SELVERENForm = SELVERENFormParent.CreateSubKey(Globals.WebView);
+							}
 							if (SELVERENForm != null)
 							{
 								if (SELVERENForm.GetValue(FolderEntryID) == null)
@@ -726,7 +735,7 @@ namespace ObroVik.OL
 				Log.AddIndent();
 				try
 				{
-					if (FolderObj == null) return;
+					if (FolderObj == null) { Log.RemoveIndent(); return; }
 					string TempName = OutlookUtils.GetFolderName(FolderObj);
 					if (SelveRenFormsManager.State.isRefreshingFolder || !SelveRenFormsManager.State.isProcessAllFolders &&
 						(
