@@ -326,6 +326,7 @@ namespace ObroVik.OL
                     socialConnectorAddinState = Utils.RegGetValue(currentRegKey, "LoadBehavior", 0) == 3 ?
                      AddinConnectedState.Active : AddinConnectedState.Inactive;
                     result = true;
+                    currentRegKey.Close();
                 }
             }
             return result;
@@ -351,6 +352,8 @@ namespace ObroVik.OL
                             OutlookApplication, new object[0]);
                         if (vt0 != null)
                         {
+                            try
+                            {
                             object vt0A = vt0.GetType().InvokeMember("Item",
                                 BindingFlags.InvokeMethod, null,
                                 vt0, new object[] { socialConnectorProgID });
@@ -369,7 +372,11 @@ namespace ObroVik.OL
                                     Marshal.ReleaseComObject(vt0A);
                                 }
                             }
-                            Marshal.ReleaseComObject(vt0);
+                            }
+                            finally
+                            {
+                                Marshal.ReleaseComObject(vt0);
+                            }
                         }
                     }
                 }
@@ -494,8 +501,16 @@ namespace ObroVik.OL
                             try
                             {
                                 object explorerObj = OutlookUtils.NewRefObj(iee._Explorer);
-                                using (SelveRenExplorerArguments ExplorerArgs = new SelveRenExplorerArguments(this, explorerObj, SelveRenCodeContext.WebViewProcess))
-                                    this.RefreshCurrentFolder(ExplorerArgs);
+                                try
+                                {
+                                    using (SelveRenExplorerArguments ExplorerArgs = new SelveRenExplorerArguments(this, explorerObj, SelveRenCodeContext.WebViewProcess))
+                                        this.RefreshCurrentFolder(ExplorerArgs);
+                                }
+                                finally
+                                {
+                                    if (explorerObj != null)
+                                        Marshal.ReleaseComObject(explorerObj);
+                                }
                             }
                             finally
                             {
@@ -548,6 +563,8 @@ namespace ObroVik.OL
                     }
                     if (ifolder != null)
                         OutlookUtils.SetExplorerFolder(ExplorerArgs.ExplorerObj, ifolder, OutlookVersion);
+                    if (ifolder != null && ifolder != this.RefreshFolderInstance)
+                        Marshal.ReleaseComObject(ifolder);
                     this.RefreshFolderInstance = null;
                 }
                 else
