@@ -190,7 +190,7 @@ namespace ObroVik.OL {
 							components.Dispose();
 						}
 					}
-					base.Dispose(true);
+					base.Dispose(disposing);
 				}
 			}
 		}
