@@ -61,7 +61,7 @@ namespace ObroVik.OL
                     else
                     {
                         Log.AddMessage("this.itemObj = ItemObj");
-                        this.itemObj = ItemObj;
+                        this.itemObj = ItemObj != null ? OutlookUtils.NewRefObj(ItemObj) : null;
                     }
                     if (this.itemObj != null)
                     {
@@ -75,6 +75,7 @@ namespace ObroVik.OL
                                 if (folderClass != 2)
                                 {
                                     Log.AddWarning("itemObj.Parent.Class is not Folder = " + folderClass.ToString());
+                                    Globals.ReleaseComObject(this.parentFolderObj);
                                     this.parentFolderObj = null;
                                 }
                                 else
@@ -86,6 +87,10 @@ namespace ObroVik.OL
                         catch (Exception exp)
                         {
                             Log.AddWarning("itemObj.Parent error [outside inspector]: " + exp.Message);
+                            if (this.parentFolderObj != null)
+                            {
+                                Globals.ReleaseComObject(this.parentFolderObj);
+                            }
                             this.parentFolderObj = null;
                         }
 
@@ -121,7 +126,8 @@ namespace ObroVik.OL
             catch (Exception exp)
             {
                 Log.AddWarning("SelveRenInspectorArguments error: " + exp.Message);
-                throw exp;
+                Dispose();
+                throw;
             }
         }
 
