@@ -154,6 +154,28 @@ namespace ObroVik.Tests
             Assert.Equal(ThemeColorIndex.Office2007_Blue, ObdelixTheme.GetThemeIndex(11));
         }
 
+        [Fact]
+        public void MailOptionsKeepTheEditorAndTolerateAMissingKey()
+        {
+            var options = new OutlookMailOptions("99.0");
+            Assert.False(options.UseWordToReadRichTextEmailMessages);
+            options.UseWordToReadRichTextEmailMessages = true;
+            const string mailKey = @"Software\Microsoft\Office\99.0\Outlook\Options\Mail";
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(mailKey))
+                    key.SetValue("EditorPreference", 0x00020000);
+                options.ComposeInTheMessageFormat = OutlookMailOptions.MessageFormat.PlainText;
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(mailKey))
+                    Assert.Equal(0x00010000, Convert.ToInt32(key.GetValue("EditorPreference")));
+                Assert.False(options.UseWordToEditEmailMessages);
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Office\99.0", false);
+            }
+        }
+
         private const string CommonKey = @"HKEY_CURRENT_USER\Software\Microsoft\Office\16.0\Common";
     }
 }

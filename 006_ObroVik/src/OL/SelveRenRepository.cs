@@ -845,6 +845,11 @@ namespace ObroVik.OL
       get
       {
         Microsoft.Win32.RegistryKey outlookMailOptionsKey = this.GetOutlookMailOptionsKey(false);
+        if (outlookMailOptionsKey == null)
+        {
+          Log.AddWarning("OutlookMailOptions.GetUseWordToReadRichTextEmailMessages: outlookMailOptionsKey is null");
+          return false;
+        }
         try
         {
           int i = Convert.ToInt32(outlookMailOptionsKey.GetValue(UseWordMailValue));
@@ -858,6 +863,11 @@ namespace ObroVik.OL
       set
       {
         Microsoft.Win32.RegistryKey outlookMailOptionsKey = this.GetOutlookMailOptionsKey(true);
+        if (outlookMailOptionsKey == null)
+        {
+          Log.AddWarning("OutlookMailOptions.SetUseWordToReadRichTextEmailMessages: outlookMailOptionsKey is null");
+          return;
+        }
         try
         {
           int i = Convert.ToInt32(outlookMailOptionsKey.GetValue(UseWordMailValue));
@@ -925,7 +935,7 @@ namespace ObroVik.OL
             int i = Convert.ToInt32(outlookMailOptionsKey.GetValue(EditorPreferenceValue));
             int editor; int format;
             ParseEditorPreference(i, out editor, out format);
-            outlookMailOptionsKey.SetValue(EditorPreferenceValue, CombineEditorPreference(1, (int)value));
+            outlookMailOptionsKey.SetValue(EditorPreferenceValue, CombineEditorPreference(editor, (int)value));
           }
           finally
           {
