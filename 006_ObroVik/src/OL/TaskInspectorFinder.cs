@@ -96,7 +96,7 @@ namespace ObroVik.OL
             }
             else
             {
-                IntPtr hWnd = InternalFindChildWindow(HostHandle, "", "AfxWndW", "", false, FindWindowCondition.AnyVisibleState);
+                IntPtr hWnd = InternalFindChildWindow(HostHandle, "", "AfxWndW", "", false, condition);
                 return hWnd;
             }
         }
