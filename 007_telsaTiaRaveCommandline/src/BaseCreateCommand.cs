@@ -34,7 +34,7 @@ namespace telsaTia.Rave.Commandline
             {
                 if (!m.Success) continue;
                 var key = m.Groups["key"].Value;
-                var value = m.Groups["value"].Value.Replace("\\,", ",");
+                var value = m.Groups["value"].Value.Replace("\\,", ",").Replace("\\=", "=");
                 var add = MergeVariable.Create(key, value);
 
                 if (list.Contains(add))

@@ -52,10 +52,11 @@ namespace Rave.Tests
         public void CommandlineMergeVariablesAreSplitUnescapedAndReplaceExistingOnes()
         {
             var list = new List<MergeVariable> { new MergeVariable("a", "old") };
-            new MergeCommand().Parse(list, @"a=1,name=Doe\, John,l[;]=x;y");
+            new MergeCommand().Parse(list, @"a=1,name=Doe\, John,l[;]=x;y,f=a\=b");
 
-            Assert.Equal(3, list.Count);
+            Assert.Equal(4, list.Count);
             Assert.Equal("1", list[0].Value);
+            Assert.Equal("a=b", list.Single(v => v.Key == "f").Value);
             Assert.Equal("Doe, John", list.Single(v => v.Key == "name").Value);
             Assert.Equal(new[] { "x", "y" }, ((ListMergeVariable)list.Single(v => v.Key == "l")).Values);
             Assert.Equal("&lt;a &amp; b&gt;", new CsvManager().XmlEscape("<a & b>", Encoding.UTF8));
