@@ -366,6 +366,7 @@ namespace telsaTia.Rave.Service
 
         private Contract.Job.Job LoadJob(string jobFile, out Stream stream)
         {
+            stream = null;
             try
             {
                 // Job-File locken, so dass andere Prozesse es nicht nochmal verarbeiten
@@ -383,6 +384,10 @@ namespace telsaTia.Rave.Service
             {
                 TraceEvent(WellKnownEventIds.JobLockedOrMoved, Properties.Resources.JobLockedOrMoved,
                            jobFile, Properties.Settings.Default.RetryIntervalSec, ex.Message);
+                if (stream != null)
+                {
+                    stream.Dispose();
+                }
                 stream = null;
                 return null;
             }
@@ -474,7 +479,10 @@ namespace telsaTia.Rave.Service
             jobFilename = Path.Combine(processed.FullName, jobFilename);
             jobFilename = job.AddJobIdToFilename(jobFilename);
 
-            File.Move(job.JobSource, jobFilename);
+            if (File.Exists(job.JobSource))
+            {
+                File.Move(job.JobSource, jobFilename);
+            }
 
             var oldSourceFileNameWithoutExtension = Path.GetFileNameWithoutExtension(jobFilename);
 
