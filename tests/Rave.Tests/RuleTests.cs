@@ -33,9 +33,10 @@ namespace Rave.Tests
         public void CsvRecordsHonourQuotesSeparatorsCommentsAndListHeaders()
         {
             var csv = new CsvManager();
-            using (var reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes("# comment\n\na;\"b;c\";\"multi\nline\"\nx,y\n"))))
+            using (var reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes("# comment\n\na;\"b;c\";\"multi\nline\"\n\"say \"\"hi\"\"\";\"x\n\ny\"\nx,y\n"))))
             {
                 Assert.Equal(new[] { "a", "b;c", "multi" + Environment.NewLine + "line" }, csv.ReadNextRecord(reader));
+                Assert.Equal(new[] { "say \"hi\"", "x" + Environment.NewLine + Environment.NewLine + "y" }, csv.ReadNextRecord(reader));
                 csv.CsvSeparator = ",";
                 Assert.Equal(new[] { "x", "y" }, csv.ReadNextRecord(reader));
                 Assert.Null(csv.ReadNextRecord(reader));

@@ -75,8 +75,9 @@ namespace telsaTia.Rave.Core.Manager
 
             while (true)
             {
-                foreach (var chr in line)
+                for (var i = 0; i < line.Length; i++)
                 {
+                    var chr = line[i];
                     if (!isInQuote && (chr == csvSeparator))
                     {
                         result.Add(currentPart);
@@ -84,8 +85,17 @@ namespace telsaTia.Rave.Core.Manager
                     }
                     else if (chr == '"')
                     {
-                        // Toggle inside/outside quote flag
-                        isInQuote = !isInQuote;
+                        if (isInQuote && i + 1 < line.Length && line[i + 1] == '"')
+                        {
+                            // Doubled quote inside quote section is a literal quote
+                            currentPart += chr;
+                            i++;
+                        }
+                        else
+                        {
+                            // Toggle inside/outside quote flag
+                            isInQuote = !isInQuote;
+                        }
                     }
                     else
                     {
@@ -102,7 +112,7 @@ namespace telsaTia.Rave.Core.Manager
                 // Read new part of line (plus line break character)
                 line = csv.ReadLine();
 
-                if (string.IsNullOrWhiteSpace(line))
+                if (line == null)
                 {
                     break;
                 }
