@@ -31,7 +31,7 @@ namespace telsaTia.Rave.Core.Manager
                 throw new ArgumentNullException("data");
             }
 
-            if (data.Position != 0 && data.CanSeek)
+            if (data.CanSeek && data.Position != 0)
             {
                 data.Seek(0, SeekOrigin.Begin);
             }
