@@ -83,6 +83,7 @@ namespace Rave.Tests
                         {
                             new SecurityEntry(MemberType.Computer) { MemberID = "sys" },
                             new SecurityEntry(MemberType.Group) { MemberID = "ghost" },
+                            new SecurityEntry(MemberType.User) { MemberID = "nobody" },
                             new SecurityEntry(MemberType.Group) { MemberID = "everyone", DontAddToAcl = true, Rights = "Read" },
                         }
                     }
@@ -95,11 +96,12 @@ namespace Rave.Tests
 
                 var errors = container.Resolve<Func<string, IConfigurationValidatorStrategy>>()("NtfsFileSystem").Validate(context);
 
-                Assert.Equal(6, errors.Length);
+                Assert.Equal(7, errors.Length);
                 Assert.Contains(errors, e => e.StartsWith("Member ID 'everyone' is not unique (2 uses"));
                 Assert.Contains("1 members have no ID property", errors);
                 Assert.Contains("Member 'sys' was not found.", errors);
                 Assert.Contains("Member 'ghost' was not found.", errors);
+                Assert.Contains("Member 'nobody' was not found.", errors);
                 Assert.Contains(errors, e => e.Contains("'everyone'") && e.Contains("not added to the ACL"));
                 Assert.Contains(errors, e => e.Contains("empty directoryname"));
             }

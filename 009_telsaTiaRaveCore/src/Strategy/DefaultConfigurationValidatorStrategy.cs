@@ -160,13 +160,13 @@ namespace telsaTia.Rave.Core.Strategy
 						// A User entry matches a member of any type, while Group and Computer
 						// entries also require the member type to match; all ID comparisons ignore
 						// case.
-						m = members.FirstOrDefault(member => member.ID.Equals(securityEntry.MemberID, StringComparison.CurrentCultureIgnoreCase));
+						m = members.FirstOrDefault(member => string.Equals(member.ID, securityEntry.MemberID, StringComparison.CurrentCultureIgnoreCase));
 						break;
 					case MemberType.Group:
-						m = members.FirstOrDefault(member => member.MemberType == MemberType.Group && member.ID.Equals(securityEntry.MemberID, StringComparison.CurrentCultureIgnoreCase));
+						m = members.FirstOrDefault(member => member.MemberType == MemberType.Group && string.Equals(member.ID, securityEntry.MemberID, StringComparison.CurrentCultureIgnoreCase));
 						break;
 					case MemberType.Computer:
-						m = members.FirstOrDefault(member => member.MemberType == MemberType.Computer && member.ID.Equals(securityEntry.MemberID, StringComparison.CurrentCultureIgnoreCase));
+						m = members.FirstOrDefault(member => member.MemberType == MemberType.Computer && string.Equals(member.ID, securityEntry.MemberID, StringComparison.CurrentCultureIgnoreCase));
 						break;
 					default:
 						// A MemberType outside these three throws instead of being reported as an
