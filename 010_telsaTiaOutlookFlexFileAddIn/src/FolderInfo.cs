@@ -32,7 +32,7 @@ namespace telsaTia.Outlook.FlexFileAddIn {
             var other = obj as FolderInfo;
             if (other == null) return -1;
 
-            return GetHashCode().CompareTo(other.GetHashCode());
+            return string.CompareOrdinal(FolderId, other.FolderId);
         }
 
         public override bool Equals(object obj) {
