@@ -63,6 +63,8 @@ namespace telsaTia.Outlook.FlexFileAddIn
                         AddFolder(f);
                     }
                 }
+
+                RemoveUnnessesaryFolders();
             }
             catch (InvalidOperationException)
             {

@@ -144,6 +144,11 @@ namespace FlexFile.Tests
                 Host.WaitFor(() => screen.FolderList.DataSource != first);
                 Assert.Equal(new Dictionary<string, string> { { "Apollo", ByConversation }, { "Hermes", ByName } }, Host.Candidates(screen));
                 var filtered = screen.FolderList.DataSource;
+                // Anna's Inbox is the current folder and Outbox is blacklisted: only the Archive store's Inbox comes back
+                screen.FolderList.FilterText = "box";
+                Host.WaitFor(() => screen.FolderList.DataSource != filtered);
+                Assert.Equal(new Dictionary<string, string> { { "Apollo", ByConversation }, { "Inbox", ByName } }, Host.Candidates(screen));
+                filtered = screen.FolderList.DataSource;
                 screen.FolderList.FilterText = "";
                 Host.WaitFor(() => screen.FolderList.DataSource != filtered);
                 Assert.Equal(new Dictionary<string, string> { { "Apollo", ByConversation } }, Host.Candidates(screen));
