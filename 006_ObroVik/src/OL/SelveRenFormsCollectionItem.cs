@@ -2232,7 +2232,7 @@ namespace ObroVik.OL
 					defaultRegionState = value;
 					if (!isHiddenStateAllowed && this.defaultRegionState == OBDELIXRegionState.Hidden)
 					{
-						defaultRegionState = OBDELIXRegionState.Minimized;
+						defaultRegionState = isMinimizedStateAllowed ? OBDELIXRegionState.Minimized : OBDELIXRegionState.Normal;
 					}
 					if (defaultRegionState == OBDELIXRegionState.Minimized)
 					{
