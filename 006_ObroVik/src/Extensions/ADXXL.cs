@@ -357,7 +357,7 @@ namespace ObroVik.Extensions
 						break;
 					case OBDELIXEnabledHooks.getMessage:
 						if (getMessageHook == null)
-							getMessageHook = new OBDELIXGetMessageHook();
+							getMessageHook = new ADXXLGetMessageHook(this);
 						break;
 					default:
 						break;
