@@ -150,7 +150,7 @@ namespace ObroVik.Extensions.Design
 			{
 				bind = null; if (Environment.OSVersion.Platform == PlatformID.Win32NT) CreateBindCtx (0, out bind);
 				monikers[0].GetDisplayName (bind, null, out name); 
-				if((name.StartsWith("!VisualStudio.DTE")) && (name.EndsWith(pos)))
+				if((name.StartsWith("!VisualStudio.DTE")) && (name.EndsWith(":" + pos)))
 				{
 					//Visual Studio .NET DTE
 					prot.GetObject(monikers[0], out dteObj);
@@ -209,7 +209,7 @@ namespace ObroVik.Extensions.Design
 				WindowsAPI.CreateBindCtx (0, out bind);
 				monikers[0].GetDisplayName (bind, null, out name); 
 
-				if((name.StartsWith("!VisualStudio.DTE")) && (name.EndsWith(pos)))
+				if((name.StartsWith("!VisualStudio.DTE")) && (name.EndsWith(":" + pos)))
 				{
 					//Visual Studio .NET DTE
 					prot.GetObject(monikers[0], out dteObj);
