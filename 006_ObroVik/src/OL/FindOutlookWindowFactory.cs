@@ -321,7 +321,7 @@ namespace ObroVik.OL
 			if (condition == ObroVik.Extensions.FindWindowCondition.Default)
 				return this.FindChildWindowV(HostHandle, "", "AfxWndW", "", false, false);
 			else
-				return this.InternalFindChildWindow(HostHandle, "", "AfxWndW", "", false, ObroVik.Extensions.FindWindowCondition.AnyVisibleState);
+				return this.InternalFindChildWindow(HostHandle, "", "AfxWndW", "", false, condition);
 		}
 
 		protected override IntPtr FindIn2013(IntPtr HostHandle, ObroVik.Extensions.FindWindowCondition condition)
@@ -329,7 +329,7 @@ namespace ObroVik.OL
 			if (condition == ObroVik.Extensions.FindWindowCondition.Default)
 				return this.FindChildWindowV(HostHandle, "", "AfxWndW", "", false, false);
 			else
-                return this.InternalFindChildWindow(HostHandle, "", "AfxWndW", "", false, ObroVik.Extensions.FindWindowCondition.AnyVisibleState);
+                return this.InternalFindChildWindow(HostHandle, "", "AfxWndW", "", false, condition);
 		}
 	}
 
