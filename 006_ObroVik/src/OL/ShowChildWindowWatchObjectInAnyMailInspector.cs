@@ -43,7 +43,7 @@ internal class ShowChildWindowWatchObjectInAnyMailInspector :
     {
       WindowsAPI.RECT rc = new WindowsAPI.RECT();
       WindowsAPI.GetWindowRect(handle, out rc);
-      Result = (rc.Right - rc.Left + rc.Bottom - rc.Top) <= 0;
+      Result = (rc.Right - rc.Left) <= 0 || (rc.Bottom - rc.Top) <= 0;
     }
     return Result;
   }
