@@ -1,4 +1,4 @@
-// Example for the ObroVik design-time support (001_ObroVik) without Visual Studio: it plays Visual Studio's forms
+// Example for the ObroVik design-time support (ObroVik.OL.VSTO.2005.Design) without Visual Studio: it plays Visual Studio's forms
 // designer (Studio.cs) for an add-in project it writes, and a user who closes each dialog. Run it under X:
 //   xvfb-run -a mono stubs/DesignExample/bin/Debug/net48/DesignExample.exe [folder]
 using System;

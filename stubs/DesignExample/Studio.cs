@@ -1,4 +1,4 @@
-// Visual Studio's part for the ObroVik designers (001_ObroVik): an add-in project folder open in the Visual Studio
+// Visual Studio's part for the ObroVik designers (ObroVik.OL.VSTO.2005.Design): an add-in project folder open in the Visual Studio
 // stand-in (stubs/VisualStudio) and registered in its running object table as this process's Visual Studio, design
 // surfaces, the property grid's editing context, and a user who answers modal dialogs.
 using System;

@@ -1,4 +1,4 @@
-// Example for the ObroVik region wizards (005_ObroVik, 003_ObroVik) without Visual Studio: it writes small VSTO
+// Example for the ObroVik region wizards (ObroVik.Outlook.Regions.Wizards, ObroVik.Outlook.Regions.Wizards.2005) without Visual Studio: it writes small VSTO
 // Outlook add-in project folders and plays Visual Studio's part through the stand-in in stubs/VisualStudio, while
 // Dialog answers the region wizard the way a user does. The wizard is a form, so run it under X:
 //   xvfb-run -a mono stubs/WizardExample/bin/Debug/net48/WizardExample.exe [folder]
