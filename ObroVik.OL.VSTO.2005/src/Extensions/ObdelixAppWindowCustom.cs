@@ -325,7 +325,7 @@ namespace ObroVik.Extensions
 
         internal override IntPtr WndProc(IntPtr hwnd, int uMsg, IntPtr wParam, IntPtr lParam)
         {
-			if (uMsg == 11)
+			if (uMsg == WindowsAPI.WM_SETREDRAW)
 			{
 				Handle = IntPtr.Zero;
 				return IntPtr.Zero;
