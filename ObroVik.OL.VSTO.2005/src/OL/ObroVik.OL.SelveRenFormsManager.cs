@@ -756,7 +756,7 @@ namespace ObroVik.OL
             {
                 for (int i = 0; i < Items.Count; i++)
                 {
-                    if (Items[i].CorrespondExplorerContext(ExplorerArgs) && Items[i].Is106510661067Layout)
+                    if (Items[i].CorrespondExplorerContext(ExplorerArgs) && Items[i].IsCalendarPreviewTaskOrEmailFormLayout)
                     {
                         if (Items[i].ExplorerLayout != (SelveRenExplorerLayout)1065)
                             Items[i].ExplorerFormsHideShow();

@@ -1795,7 +1795,7 @@ namespace ObroVik.OL {
             {
                 if (this.ExplorerObj != null)
                 {
-                    this.obdelixLayoutKey = GetExplorerLayoutKey(this.Item.ExplorerLayout, this.Item.Is106510661067Layout, explorerItemType, this.FormsManager.ReadingPaneLayout, ItemType);
+                    this.obdelixLayoutKey = GetExplorerLayoutKey(this.Item.ExplorerLayout, this.Item.IsCalendarPreviewTaskOrEmailFormLayout, explorerItemType, this.FormsManager.ReadingPaneLayout, ItemType);
                 }
                 if (this.InspectorObj != null)
                 {
@@ -1859,7 +1859,7 @@ namespace ObroVik.OL {
         {
             return "Inspector" + InspectorLayout.ToString();
         }
-        internal static string GetExplorerLayoutKey(SelveRenExplorerLayout ExplorerLayout, bool Is106510661067Layout, SelveRenExplorerItemTypes ExplorerItemType, SelveRenReadingPaneLayout ReadingPaneLayout, ObdelixItemType ItemType)
+        internal static string GetExplorerLayoutKey(SelveRenExplorerLayout ExplorerLayout, bool IsCalendarPreviewTaskOrEmailFormLayout, SelveRenExplorerItemTypes ExplorerItemType, SelveRenReadingPaneLayout ReadingPaneLayout, ObdelixItemType ItemType)
         {
             string result = "Unknown";
             result = "Explorer" + ExplorerItemType + ExplorerLayout;
@@ -1873,7 +1873,7 @@ namespace ObroVik.OL {
             {
                 result = result + "WithReadingPane";
             }
-            if (Is106510661067Layout)
+            if (IsCalendarPreviewTaskOrEmailFormLayout)
             {
                 result = result + ItemType;
             }

@@ -958,11 +958,11 @@ namespace ObroVik.OL
 		}
 		#endregion
 
-		#region internal Is106510661067Layout
+		#region internal IsCalendarPreviewTaskOrEmailFormLayout
 		private const int OBDELIX_CALENDAR_PREVIEW_1033 = 1065;
 		private const int OBDELIX_TASK_FORM_1033 = 1066;
 		private const int OBDELIX_EMAIL_FORM_1033 = 1067;
-		internal bool Is106510661067Layout
+		internal bool IsCalendarPreviewTaskOrEmailFormLayout
 		{
 			get
 			{

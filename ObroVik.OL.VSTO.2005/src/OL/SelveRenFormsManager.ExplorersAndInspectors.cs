@@ -13,14 +13,14 @@ namespace ObroVik.OL
 		/// Gets the size of the custom region that was set at design time.
 		/// </summary>
 		/// <param name="ExplorerLayout">Mode in which the explorer is being displayed. Read-only <see cref="ObroVik.OL.SelveRenExplorerLayout">SelveRenExplorerLayout</see> value.</param>
-		/// <param name="Is106510661067Layout">Layout flag passed to the layout key.</param>
+		/// <param name="IsCalendarPreviewTaskOrEmailFormLayout">Layout flag passed to the layout key.</param>
 		/// <param name="ExplorerItemType">Item type of the active Outlook window. Read-only <see cref="ObroVik.OL.SelveRenExplorerItemTypes">SelveRenExplorerItemTypes</see> value.</param>
 		/// <param name="ReadingPaneLayout">Mode of the Reading Pane. Read-only <see cref="ObroVik.OL.SelveRenReadingPaneLayout">SelveRenReadingPaneLayout</see> value.</param>
 		/// <param name="ItemType">Forms type. Read-only <see cref="ObroVik.Extensions.ObdelixItemType">ObdelixItemType</see> value.</param>
 		/// <returns>Size of the custom region set at design time.</returns>
-		internal int GetExplorerRegionSize(SelveRenExplorerLayout ExplorerLayout, bool Is106510661067Layout, SelveRenExplorerItemTypes ExplorerItemType, SelveRenReadingPaneLayout ReadingPaneLayout, ObdelixItemType ItemType)
+		internal int GetExplorerRegionSize(SelveRenExplorerLayout ExplorerLayout, bool IsCalendarPreviewTaskOrEmailFormLayout, SelveRenExplorerItemTypes ExplorerItemType, SelveRenReadingPaneLayout ReadingPaneLayout, ObdelixItemType ItemType)
 		{
-			string Key = SelveRenForm.GetExplorerLayoutKey(ExplorerLayout, Is106510661067Layout, ExplorerItemType, ReadingPaneLayout, ItemType);
+			string Key = SelveRenForm.GetExplorerLayoutKey(ExplorerLayout, IsCalendarPreviewTaskOrEmailFormLayout, ExplorerItemType, ReadingPaneLayout, ItemType);
 			Microsoft.Win32.RegistryKey ObdelixRegistryKey1 = ObdelixRegistryKey();
 			int RegionSize = ObroVik.Extensions.Utils.RegGetValue( ObdelixRegistryKey1, Key + OBDELIXForm.SizeKeyValue, 0);
 			if (ObdelixRegistryKey1 != null)

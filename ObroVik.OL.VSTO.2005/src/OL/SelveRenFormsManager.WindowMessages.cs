@@ -487,7 +487,7 @@ namespace ObroVik.OL{
             }
         }
 
-        private void SaveActiveInspectorFormsCase693(SelveRenForm[] activeInspectorForms, SelveRenInspectorArguments InspectorArgs)
+        private void SaveActiveInspectorForms(SelveRenForm[] activeInspectorForms, SelveRenInspectorArguments InspectorArgs)
         {
             for (int i = 0; i < activeInspectorForms.Length; i++)
                 activeInspectorForms[i] = null;
@@ -521,7 +521,7 @@ namespace ObroVik.OL{
             }  
         }
 
-        private void ShowActiveInspectorFormsCase693(SelveRenForm[] activeInspectorForms, SelveRenInspectorArguments InspectorArgs){
+        private void ShowActiveInspectorForms(SelveRenForm[] activeInspectorForms, SelveRenInspectorArguments InspectorArgs){
             if (activeInspectorForms != null)
             {
                 for (int i = 0; i < activeInspectorForms.Length; i++)
@@ -584,10 +584,10 @@ namespace ObroVik.OL{
                         {
                             args.WindowHandle = NewWindowHandle;
                             SelveRenForm[] activeInspectorForms = new SelveRenForm[5];
-                            SaveActiveInspectorFormsCase693(activeInspectorForms, args);
+                            SaveActiveInspectorForms(activeInspectorForms, args);
                             HideAllFormsInAllAddins(OldWindowHandle);
                             DoInspectorWindowHide(args);
-                            ShowActiveInspectorFormsCase693(activeInspectorForms, args);
+                            ShowActiveInspectorForms(activeInspectorForms, args);
                             DoInspectorWindowShow(args, SelveRenCauseInspectorFormShowing.RefreshInspectorTab);
                         }
                         inspector = null;
