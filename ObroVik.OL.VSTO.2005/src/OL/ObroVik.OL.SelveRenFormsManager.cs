@@ -457,14 +457,14 @@ namespace ObroVik.OL
             {
                 if (!SelveRenFormsManager.State.WasAddinInitialize) return;
 
-                if (bb != null)
+                if (_navigationPaneShow != null)
                 {
                     NavigationPaneShowEventArgs OBDELIXNavigationPaneShowEventArgs = new NavigationPaneShowEventArgs(true);
                     try
                     {                     
                         using (new OBDELIXEventRaising("OBDELIXNavigationPaneShow", EventOptions.LockRegionState))
                         {
-                            bb(this, OBDELIXNavigationPaneShowEventArgs);
+                            _navigationPaneShow(this, OBDELIXNavigationPaneShowEventArgs);
                         }
                     }
                     catch (Exception e)
@@ -496,14 +496,14 @@ namespace ObroVik.OL
             Log.AddMessage("DoFolderListShow");
             if (!SelveRenFormsManager.State.WasAddinInitialize) return;
 
-            if (bb != null)
+            if (_navigationPaneShow != null)
             {
                 NavigationPaneShowEventArgs OBDELIXNavigationPaneShowEventArgs = new NavigationPaneShowEventArgs(false);
                 try
                 {
                     using (new OBDELIXEventRaising("OBDELIXNavigationPaneShow", EventOptions.LockRegionState))
                     {
-                        bb(this, OBDELIXNavigationPaneShowEventArgs);
+                        _navigationPaneShow(this, OBDELIXNavigationPaneShowEventArgs);
                     }
                 }
                 finally
@@ -561,14 +561,14 @@ namespace ObroVik.OL
                     MsoDockTopWindowHandle = IntPtr.Zero;
                 ExplorerArgs.ReadingPaneLayout = MoveReadingPaneWindowWatchObject.CurrentLayout((int)OutlookVersion, AppWindowHandle, MsoDockTopWindowHandle);
 
-                if (bd != null)
+                if (_readingPaneShow != null)
                 {
                     ReadingPaneShowEventArgs ReadingPaneShowEventArgs = new ReadingPaneShowEventArgs(ExplorerArgs.ReadingPaneLayout);
                     try
                     {
                         using (new OBDELIXEventRaising("OBDELIXReadingPaneShow", EventOptions.LockRegionState))
                         {
-                            bd(this, ReadingPaneShowEventArgs);
+                            _readingPaneShow(this, ReadingPaneShowEventArgs);
                         }
                     }
                     catch (Exception e)
@@ -606,14 +606,14 @@ namespace ObroVik.OL
                 DeleteContextedNotCachedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.OutlookBar);
                 HideContextedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.OutlookBar);
 
-                if (az != null)
+                if (_navigationPaneHide != null)
                 {
                     NavigationPaneHideEventArgs OBDELIXNavigationPaneHideEventArgs = new NavigationPaneHideEventArgs(true);
                     try
                     {
                         using (new OBDELIXEventRaising("OBDELIXNavigationPaneHide", EventOptions.LockRegionState))
                         {
-                            az(this, OBDELIXNavigationPaneHideEventArgs);
+                            _navigationPaneHide(this, OBDELIXNavigationPaneHideEventArgs);
                         }
                     }
                     catch (Exception e)
@@ -640,14 +640,14 @@ namespace ObroVik.OL
             DeleteContextedNotCachedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.NavigationPane);
             HideContextedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.NavigationPane);
 
-            if (az != null)
+            if (_navigationPaneHide != null)
             {
                 NavigationPaneHideEventArgs OBDELIXNavigationPaneHideEventArgs = new NavigationPaneHideEventArgs(false);
                 try
                 {
                     using (new OBDELIXEventRaising("OBDELIXNavigationPaneHide", EventOptions.LockRegionState))
                     {
-                        az(this, OBDELIXNavigationPaneHideEventArgs);
+                        _navigationPaneHide(this, OBDELIXNavigationPaneHideEventArgs);
                     }
                 }
                 finally
@@ -666,14 +666,14 @@ namespace ObroVik.OL
             DeleteContextedNotCachedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.NavigationPane);
             HideContextedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.NavigationPane);
 
-            if (az != null)
+            if (_navigationPaneHide != null)
             {
                 NavigationPaneHideEventArgs OBDELIXNavigationPaneHideEventArgs = new NavigationPaneHideEventArgs(false);
                 try
                 {
                     using (new OBDELIXEventRaising("OBDELIXNavigationPaneHide", EventOptions.LockRegionState))
                     {
-                        az(this, OBDELIXNavigationPaneHideEventArgs);
+                        _navigationPaneHide(this, OBDELIXNavigationPaneHideEventArgs);
                     }
                 }
                 finally
@@ -693,14 +693,14 @@ namespace ObroVik.OL
                 DeleteContextedNotCachedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.NavigationPane);
                 HideContextedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.NavigationPane);
 
-                if (ba != null)
+                if (_navigationPaneMinimize != null)
                 {
                     NavigationPaneMinimizeEventArgs OBDELIXNavigationPaneMinimizeEventArgs = new NavigationPaneMinimizeEventArgs();                    
                     try
                     {                        
                         using (new OBDELIXEventRaising("OBDELIXNavigationPaneMinimize", EventOptions.LockRegionState))
                         {
-                            ba(this, OBDELIXNavigationPaneMinimizeEventArgs);
+                            _navigationPaneMinimize(this, OBDELIXNavigationPaneMinimizeEventArgs);
                         }
                     }
                     catch (Exception e)
@@ -726,14 +726,14 @@ namespace ObroVik.OL
             Log.AddMessage("DoNavigationPaneShow");
             if (!SelveRenFormsManager.State.WasAddinInitialize) return;
 
-            if (bb != null)
+            if (_navigationPaneShow != null)
             {
                 NavigationPaneShowEventArgs NavigationPaneShowEventArgs = new NavigationPaneShowEventArgs(false);
                 try
                 {
                     using (new OBDELIXEventRaising("OBDELIXNavigationPaneShow", EventOptions.LockRegionState))
                     {
-                        bb(this, NavigationPaneShowEventArgs);
+                        _navigationPaneShow(this, NavigationPaneShowEventArgs);
                     }
                 }
                 finally

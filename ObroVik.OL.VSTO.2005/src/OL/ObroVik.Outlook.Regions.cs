@@ -16,9 +16,9 @@ namespace ObroVik.OL
     internal event ExplorerActivate_EventHandler OnExplorerActivate
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.ar += value; }
+      add { this._explorerActivate += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.ar -= value; }
+      remove { this._explorerActivate -= value; }
     }
 
     /// <summary>
@@ -29,9 +29,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.BeforeFolderSwitchEx_EventHandler OBDELIXBeforeFolderSwitchEx
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.at += value; }
+      add { this._beforeFolderSwitchEx += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.at -= value; }
+      remove { this._beforeFolderSwitchEx -= value; }
     }
 
     /// <summary>
@@ -42,9 +42,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.FolderSwitch_EventHandler OBDELIXFolderSwitch
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.au += value; }
+      add { this._folderSwitch += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.au -= value; }
+      remove { this._folderSwitch -= value; }
     }
 
     /// <summary>
@@ -55,9 +55,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.FolderSwitchEx_EventHandler OBDELIXFolderSwitchEx
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.av += value; }
+      add { this._folderSwitchEx += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.av -= value; }
+      remove { this._folderSwitchEx -= value; }
     }
     
     /// <summary>
@@ -68,9 +68,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.OnComponentInitialize_EventHandler OnInitialize
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.aw += value; }
+      add { this._initialize += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.aw -= value; }
+      remove { this._initialize -= value; }
     }
 
     /// <summary>
@@ -81,9 +81,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.NewInspector_EventHandler OBDELIXNewInspector
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.ax += value; }
+      add { this._newInspector += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.ax -= value; }
+      remove { this._newInspector -= value; }
     }
 
     /// <summary>
@@ -94,9 +94,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.BeforeFormInstanceCreate_EventHandler OBDELIXBeforeFormInstanceCreate
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.ay += value; }
+      add { this._beforeFormInstanceCreate += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.ay -= value; }
+      remove { this._beforeFormInstanceCreate -= value; }
     }
 
     /// <summary>
@@ -107,9 +107,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.NavigationPaneHide_EventHandler OBDELIXNavigationPaneHide
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.az += value; }
+      add { this._navigationPaneHide += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.az -= value; }
+      remove { this._navigationPaneHide -= value; }
     }
 
     /// <summary>
@@ -120,9 +120,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.NavigationPaneMinimize_EventHandler OBDELIXNavigationPaneMinimize
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.ba += value; }
+      add { this._navigationPaneMinimize += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.ba -= value; }
+      remove { this._navigationPaneMinimize -= value; }
     }
 
     /// <summary>
@@ -133,9 +133,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.NavigationPaneShow_EventHandler OBDELIXNavigationPaneShow
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bb += value; }
+      add { this._navigationPaneShow += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bb -= value; }
+      remove { this._navigationPaneShow -= value; }
     }
 
     /// <summary>
@@ -146,9 +146,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.ReadingPaneHide_EventHandler OBDELIXReadingPaneHide
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bc += value; }
+      add { this._readingPaneHide += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bc -= value; }
+      remove { this._readingPaneHide -= value; }
     }
 
     /// <summary>
@@ -159,9 +159,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.ReadingPaneShow_EventHandler OBDELIXReadingPaneShow
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bd += value; }
+      add { this._readingPaneShow += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bd -= value; }
+      remove { this._readingPaneShow -= value; }
     }
 
     /// <summary>
@@ -172,9 +172,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.ReadingPaneMove_EventHandler OBDELIXReadingPaneMove
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.be += value; }
+      add { this._readingPaneMove += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.be -= value; }
+      remove { this._readingPaneMove -= value; }
     }
 
     /// <summary>
@@ -185,9 +185,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.TodoBarHide_EventHandler OBDELIXTodoBarHide
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bf += value; }
+      add { this._todoBarHide += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bf -= value; }
+      remove { this._todoBarHide -= value; }
     }
 
     /// <summary>
@@ -198,9 +198,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.TodoBarMinimize_EventHandler OBDELIXTodoBarMinimize
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bg += value; }
+      add { this._todoBarMinimize += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bg -= value; }
+      remove { this._todoBarMinimize -= value; }
     }
 
     /// <summary>
@@ -211,9 +211,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.TodoBarShow_EventHandler OBDELIXTodoBarShow
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bh += value; }
+      add { this._todoBarShow += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bh -= value; }
+      remove { this._todoBarShow -= value; }
     }
 
     /// <summary>
@@ -224,9 +224,9 @@ namespace ObroVik.OL
     public event SelveRenFormsManager.Error_EventHandler OnError
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { this.bi += value; }
+      add { this._error += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { this.bi -= value; }
+      remove { this._error -= value; }
     }
     #endregion
 

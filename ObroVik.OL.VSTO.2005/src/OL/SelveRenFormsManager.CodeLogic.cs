@@ -41,7 +41,7 @@ namespace ObroVik.OL
                 this.HideReadingPaneServiceForm(ExplorerArgs);
                 this.Refresh10651066Layout(ExplorerArgs);
 
-                if (this.bc != null)
+                if (this._readingPaneHide != null)
                 {
                     using (ReadingPaneHideEventArgs e = new ReadingPaneHideEventArgs())
                     {
@@ -49,7 +49,7 @@ namespace ObroVik.OL
                         {
                             Log.AddMessage("Before OBDELIXReadingPaneHide");
                             using (var ler = new OBDELIXEventRaising("OBDELIXReadingPaneHide", EventOptions.LockRegionState))
-                                bc(this, e);
+                                _readingPaneHide(this, e);
                             Log.AddMessage("After OBDELIXReadingPaneHide");
                         }
                         catch (System.Exception exx)
@@ -67,14 +67,14 @@ namespace ObroVik.OL
 
         internal void RaiseTodoBarHideEvent()
         {
-            if (this.bf != null)
+            if (this._todoBarHide != null)
             {
                 using (TodoBarHideEventArgs e = new TodoBarHideEventArgs())
                 {
                     try
                     {
                         using (var ler = new OBDELIXEventRaising("OBDELIXTodoBarHide", EventOptions.LockRegionState))
-                            bf(this, e);
+                            _todoBarHide(this, e);
                     }
                     catch (System.Exception exx)
                     {
@@ -102,14 +102,14 @@ namespace ObroVik.OL
 
         internal void RaiseTodoBarMinimizeEvent()
         {
-            if (this.bg != null)
+            if (this._todoBarMinimize != null)
             {
                 using (TodoBarMinimizeEventArgs e = new TodoBarMinimizeEventArgs())
                 {
                     try
                     {
                         using (var ler = new OBDELIXEventRaising("OBDELIXTodoBarMinimize", EventOptions.LockRegionState))
-                            bg(this, e);
+                            _todoBarMinimize(this, e);
                     }
                     catch (System.Exception exx)
                     {
@@ -139,14 +139,14 @@ namespace ObroVik.OL
 
         internal void RaiseOBDELIXTodoBarShowEvent()
         {
-            if (this.bh != null)
+            if (this._todoBarShow != null)
             {
                 using (TodoBarShowEventArgs e = new TodoBarShowEventArgs())
                 {
                     try
                     {
                         using (var ler = new OBDELIXEventRaising("OBDELIXTodoBarShow", EventOptions.LockRegionState))
-                            bh(this, e);
+                            _todoBarShow(this, e);
                     }
                     catch (System.Exception exx)
                     {
@@ -185,14 +185,14 @@ namespace ObroVik.OL
             {
                 _readingPaneLayout = ExplorerArgs.ReadingPaneLayout;
                 this.Refresh10651066Layout(ExplorerArgs);
-                if (this.be != null)
+                if (this._readingPaneMove != null)
                 {
                     using (ReadingPaneMoveEventArgs e = new ReadingPaneMoveEventArgs(ExplorerArgs.ReadingPaneLayout))
                     {
                         try
                         {
                             using(var ler = new OBDELIXEventRaising("OBDELIXReadingPaneMove", EventOptions.LockRegionState))
-                                be(this, e);
+                                _readingPaneMove(this, e);
                         }
                         catch (System.Exception exx)
                         {

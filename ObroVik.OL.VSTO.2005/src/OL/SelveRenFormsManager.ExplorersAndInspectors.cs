@@ -137,12 +137,12 @@ namespace ObroVik.OL
 		internal void DoExplorerActivate(object sender)
 		{
 			Log.AddMessage("DoExplorerActivate");
-			if (ar != null)
+			if (_explorerActivate != null)
 			{
 				try
 				{
 					Log.AddMessage("Before OnExplorerActivate");
-					ar(this);
+					_explorerActivate(this);
 					Log.AddMessage("After OnExplorerActivate");
 				}
 				catch(Exception e)
@@ -454,7 +454,7 @@ namespace ObroVik.OL
 						{
 							ObdelixLockWindowUpdate(IntPtr.Zero);
 						}
-						if (at != null)
+						if (_beforeFolderSwitchEx != null)
 						{
 							using (BeforeFolderSwitchExEventArgs e = new BeforeFolderSwitchExEventArgs(ExplorerArgs.FolderObj, NewFolderExplorerArgs.FolderObj))
 							{
@@ -462,7 +462,7 @@ namespace ObroVik.OL
 								{
 									using (new OBDELIXEventRaising("OBDELIXBeforeFolderSwitchEx", EventOptions.LockRegionState))
 									{
-										at(this, e);
+										_beforeFolderSwitchEx(this, e);
 									}
 								}
 								catch (Exception x)
@@ -679,13 +679,13 @@ namespace ObroVik.OL
 
 						DeleteFormsForAbsentInspectors();
 
-						if (ax != null)
+						if (_newInspector != null)
 						{
 							try
 							{
 								using (new OBDELIXEventRaising("OBDELIXNewInspector", EventOptions.LockRegionState))
 								{
-									ax(InspectorArgs.InspectorObj);
+									_newInspector(InspectorArgs.InspectorObj);
 								}
 							}
 							catch (Exception e)

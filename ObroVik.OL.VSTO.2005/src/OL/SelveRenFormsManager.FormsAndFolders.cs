@@ -125,7 +125,7 @@ namespace ObroVik.OL
 					}
 				}
 
-				if (this.au != null)
+				if (this._folderSwitch != null)
 				{
 					SelveRenFormsCollectionItem newShowedFormItem = this.FindItemByFolder(ExplorerArgs.FolderObj);
 					FolderSwitchEventArgs args = new FolderSwitchEventArgs(ExplorerArgs.ExplorerObj, newShowedFormItem, ExplorerArgs.FolderObj);
@@ -134,7 +134,7 @@ namespace ObroVik.OL
 					{
 						using (new OBDELIXEventRaising("OBDELIXFolderSwitch", EventOptions.LockRegionState))
 						{
-							au(this, args);
+							_folderSwitch(this, args);
 						}
 					}
 					catch (Exception err)
@@ -189,7 +189,7 @@ namespace ObroVik.OL
 
 				}
 
-				if (this.av != null)
+				if (this._folderSwitchEx != null)
 				{
 					using (FolderSwitchExEventArgs args = new FolderSwitchExEventArgs(ExplorerArgs.ExplorerObj, ExplorerArgs.FolderObj, ExplorerArgs.ExplorerWindowHandle))
 					{
@@ -197,7 +197,7 @@ namespace ObroVik.OL
 						{
 							using (new OBDELIXEventRaising("OBDELIXFolderSwitchEx", EventOptions.LockRegionState))
 							{
-								av(this, args);
+								_folderSwitchEx(this, args);
 							}
 						}
 						catch (Exception err)
@@ -315,13 +315,13 @@ namespace ObroVik.OL
 		{
 			try
 			{
-				if (ay != null)
+				if (_beforeFormInstanceCreate != null)
 				{
 					try
 					{
 						using (new OBDELIXEventRaising("OBDELIXBeforeFormInstanceCreate", EventOptions.LockRegionState))
 						{
-							ay(this, args);
+							_beforeFormInstanceCreate(this, args);
 						}
 					}
 					catch (Exception err)

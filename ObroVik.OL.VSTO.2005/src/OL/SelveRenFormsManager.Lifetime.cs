@@ -12,23 +12,23 @@ namespace ObroVik.OL
     public sealed partial class SelveRenFormsManager : Component
     {
         #region Event backing fields (events in ObroVik.Outlook.Regions.cs)
-        private ExplorerActivate_EventHandler ar;
-        private BeforeFolderSwitchEx_EventHandler at;
-        private FolderSwitch_EventHandler au;
-        private FolderSwitchEx_EventHandler av;
-        private OnComponentInitialize_EventHandler aw;
-        private NewInspector_EventHandler ax;
-        private BeforeFormInstanceCreate_EventHandler ay;
-        private NavigationPaneHide_EventHandler az;
-        private NavigationPaneMinimize_EventHandler ba;
-        private NavigationPaneShow_EventHandler bb;
-        private ReadingPaneHide_EventHandler bc;
-        private ReadingPaneShow_EventHandler bd;
-        private ReadingPaneMove_EventHandler be;
-        private TodoBarHide_EventHandler bf;
-        private TodoBarMinimize_EventHandler bg;
-        private TodoBarShow_EventHandler bh;
-        private Error_EventHandler bi;
+        private ExplorerActivate_EventHandler _explorerActivate;
+        private BeforeFolderSwitchEx_EventHandler _beforeFolderSwitchEx;
+        private FolderSwitch_EventHandler _folderSwitch;
+        private FolderSwitchEx_EventHandler _folderSwitchEx;
+        private OnComponentInitialize_EventHandler _initialize;
+        private NewInspector_EventHandler _newInspector;
+        private BeforeFormInstanceCreate_EventHandler _beforeFormInstanceCreate;
+        private NavigationPaneHide_EventHandler _navigationPaneHide;
+        private NavigationPaneMinimize_EventHandler _navigationPaneMinimize;
+        private NavigationPaneShow_EventHandler _navigationPaneShow;
+        private ReadingPaneHide_EventHandler _readingPaneHide;
+        private ReadingPaneShow_EventHandler _readingPaneShow;
+        private ReadingPaneMove_EventHandler _readingPaneMove;
+        private TodoBarHide_EventHandler _todoBarHide;
+        private TodoBarMinimize_EventHandler _todoBarMinimize;
+        private TodoBarShow_EventHandler _todoBarShow;
+        private Error_EventHandler _error;
         #endregion
 
         internal enum ManagerCommand
@@ -68,11 +68,11 @@ namespace ObroVik.OL
                 State.isAddinInitialize = true;
                 try
                 {
-                    if (this.aw != null)
+                    if (this._initialize != null)
                     {
                         using (new OBDELIXEventRaising("OnInitialize", EventOptions.LockRegionState))
                         {
-                            this.aw();
+                            this._initialize();
                         }
                     }
                     this.SetOutlookVersion();

@@ -298,9 +298,9 @@ namespace ObroVik.OL {
         internal void ProcessError(Exception e, object sender, string whereHappened) {
 			Log.AddWarning(String.Format("ProcessError {0}", whereHappened));
 			using (ErrorEventArgs Args = new ErrorEventArgs(e)) {
-				if (bi != null) {
+				if (_error != null) {
 					using (new OBDELIXEventRaising("OnError", EventOptions.LockRegionState)) {
-						bi(this, Args);
+						_error(this, Args);
 					}
 				}
 				// Without the Windows API (Mono) the error is only logged: a message box would block the host.
