@@ -217,53 +217,53 @@ namespace ObroVik.OL
             try
             {
                 SelveRenFormsManager.State.isNotifyAddin = true;
-                object o = null;
+                object comAddIns = null;
                 try
                 {
-                    o = OutlookApplication.GetType().InvokeMember("COMAddIns", BindingFlags.GetProperty, null, OutlookApplication, new object[0]);
-                    if (o == null)
+                    comAddIns = OutlookApplication.GetType().InvokeMember("COMAddIns", BindingFlags.GetProperty, null, OutlookApplication, new object[0]);
+                    if (comAddIns == null)
                         ExceptionManager.ProcessError(new Exception("COM AddIns have not been determined."), this,
                             this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                    object vt = o.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, o, new object[0]);
-                    for (int i = 1; i <= Convert.ToInt32(vt); i++)
+                    object addInCount = comAddIns.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, comAddIns, new object[0]);
+                    for (int i = 1; i <= Convert.ToInt32(addInCount); i++)
                     {
-                        object vt0A = null;
-                        object vt0 = null;
+                        object comAddIn = null;
+                        object addInObject = null;
                         try
                         {
-                            vt0A = o.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, o, new object[] { i });
+                            comAddIn = comAddIns.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, comAddIns, new object[] { i });
                             // Now access the Connect property of the COMAddin object.
-                            bool v1 = Convert.ToBoolean(vt0A.GetType().InvokeMember("Connect", BindingFlags.GetProperty, null, vt0A, new object[0]));
+                            bool isConnected = Convert.ToBoolean(comAddIn.GetType().InvokeMember("Connect", BindingFlags.GetProperty, null, comAddIn, new object[0]));
                             // If the Extension is connected to the host...
-                            if (v1)
+                            if (isConnected)
                             {
-                                vt0 = vt0A.GetType().InvokeMember("Object", BindingFlags.GetProperty, null, vt0A, new object[0]);
-                                if (vt0 != null)
+                                addInObject = comAddIn.GetType().InvokeMember("Object", BindingFlags.GetProperty, null, comAddIn, new object[0]);
+                                if (addInObject != null)
                                 {
-                                    if (System.Runtime.Remoting.RemotingServices.IsTransparentProxy(vt0))
+                                    if (System.Runtime.Remoting.RemotingServices.IsTransparentProxy(addInObject))
                                     {
                                         // GET THE UNDERLYING TRANSPARENTPROXY AS A REALPROXY OBJECT
                                         // THIS CONTAINS INFO ON THE UNDERLYING PROXY OBJECT
-                                        System.Runtime.Remoting.Proxies.RealProxy realProxy = System.Runtime.Remoting.RemotingServices.GetRealProxy(vt0);
+                                        System.Runtime.Remoting.Proxies.RealProxy realProxy = System.Runtime.Remoting.RemotingServices.GetRealProxy(addInObject);
                                         // USE THE GETPROXIEDTYPE TO GET THE TYPE OF THE UNDERLYING PROXY OBJECT
                                         Type proxiedType = realProxy.GetProxiedType();
                                         if (Globals.CompareOBDELIXStrings(proxiedType.Name, "OBDELIXRemoteObject"))
                                         {
-                                            Globals.CallRemoteMethod(vt0, "DoExtensionEvent",
+                                            Globals.CallRemoteMethod(addInObject, "DoExtensionEvent",
                                                 new object[] { Globals.extID, "Synchronize", new object[] { key, new object[] { } } });
                                         }
                                     }
                                     else
                                     {
                                         // THIS IS THE NORMAL CASE WHERE THE EXTENSION IS IN THE HOST'S APPDOMAIN
-                                        Type vr0 = vt0.GetType().BaseType;
-                                        if (vr0 != null)
+                                        Type addInBaseType = addInObject.GetType().BaseType;
+                                        if (addInBaseType != null)
                                         {
-                                            MethodInfo extInfo1 = vr0.GetMethod("DoExtensionEvent", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                                            if (extInfo1 != null)
+                                            MethodInfo doExtensionEvent = addInBaseType.GetMethod("DoExtensionEvent", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                                            if (doExtensionEvent != null)
                                             {
-                                                extInfo1.Invoke(vt0, new object[] { Globals.extID, "Synchronize", new object[] { key, new object[] { } } });
+                                                doExtensionEvent.Invoke(addInObject, new object[] { Globals.extID, "Synchronize", new object[] { key, new object[] { } } });
                                             }
                                         }
                                     }
@@ -272,21 +272,21 @@ namespace ObroVik.OL
                         }
                         finally
                         {
-                            if (vt0A != null)
-                                Marshal.ReleaseComObject(vt0A);
-                            if (vt0 != null)
-                                vt0 = null;
+                            if (comAddIn != null)
+                                Marshal.ReleaseComObject(comAddIn);
+                            if (addInObject != null)
+                                addInObject = null;
                         }
                     }
                 }
-                catch (Exception ex0)
+                catch (Exception ex)
                 {
-                    Log.AddWarning("NotifyAddins: " + ex0.Message);
+                    Log.AddWarning("NotifyAddins: " + ex.Message);
                 }
                 finally
                 {
-                    if (o != null)
-                        Marshal.ReleaseComObject(o);
+                    if (comAddIns != null)
+                        Marshal.ReleaseComObject(comAddIns);
                 }
 
             }
@@ -346,36 +346,36 @@ namespace ObroVik.OL
                 {
                     if (OutlookApplication != null)
                     {
-                        object vt0 = null;
-                        vt0 = OutlookApplication.GetType().InvokeMember("COMAddIns",
+                        object comAddIns = null;
+                        comAddIns = OutlookApplication.GetType().InvokeMember("COMAddIns",
                             BindingFlags.GetProperty, null,
                             OutlookApplication, new object[0]);
-                        if (vt0 != null)
+                        if (comAddIns != null)
                         {
                             try
                             {
-                            object vt0A = vt0.GetType().InvokeMember("Item",
+                            object socialConnectorAddIn = comAddIns.GetType().InvokeMember("Item",
                                 BindingFlags.InvokeMethod, null,
-                                vt0, new object[] { socialConnectorProgID });
+                                comAddIns, new object[] { socialConnectorProgID });
 
-                            if (vt0A != null)
+                            if (socialConnectorAddIn != null)
                             {
                                 try
                                 {
-                                    if (Convert.ToBoolean(vt0A.GetType().InvokeMember("Connect",
+                                    if (Convert.ToBoolean(socialConnectorAddIn.GetType().InvokeMember("Connect",
                                         BindingFlags.GetProperty, null,
-                                        vt0A, null)))
+                                        socialConnectorAddIn, null)))
                                         socialConnectorAddinState = AddinConnectedState.Active;
                                 }
                                 finally
                                 {
-                                    Marshal.ReleaseComObject(vt0A);
+                                    Marshal.ReleaseComObject(socialConnectorAddIn);
                                 }
                             }
                             }
                             finally
                             {
-                                Marshal.ReleaseComObject(vt0);
+                                Marshal.ReleaseComObject(comAddIns);
                             }
                         }
                     }
