@@ -26,7 +26,7 @@ namespace ObroVik.Extensions
             return Result;
         }
 
-        private void UpdateBounds_1()
+        private void FitAndPlaceItems()
         {
             fStartIndex = 0;
             fEndIndex = int.MaxValue;
@@ -158,7 +158,7 @@ namespace ObroVik.Extensions
 
         protected override void UpdateBounds()
         {
-            UpdateBounds_1();
+            FitAndPlaceItems();
         }
 
         #endregion

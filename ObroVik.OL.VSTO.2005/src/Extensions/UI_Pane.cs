@@ -435,7 +435,7 @@ namespace ObroVik.Extensions
         }
         internal override void DrawBackGround(Graphics dc, Rectangle rect, DrawMode mode)
         {
-            bool isOffice2016 = false;
+            bool gradientDrawn = false;
             int offset = -1;
             switch (ThemeIndex)
             {
@@ -446,8 +446,8 @@ namespace ObroVik.Extensions
                     offset = 10;
                     break;
             }
-            if (offset >= 0) isOffice2016 = base.DrawHostGradient(dc, rect, offset);
-            if (!isOffice2016) base.DrawBackGround(dc, rect, this.fWndColor.Background);
+            if (offset >= 0) gradientDrawn = base.DrawHostGradient(dc, rect, offset);
+            if (!gradientDrawn) base.DrawBackGround(dc, rect, this.fWndColor.Background);
         }
     }
 

@@ -588,7 +588,7 @@ namespace ObroVik.OL
                         DoExplorerFormShow(Items[i], ExplorerArgs);
                 }
                 
-                Refresh10651066Layout(ExplorerArgs);
+                RefreshCalendarPreviewTaskOrEmailFormLayouts(ExplorerArgs);
                 ReceiverAddMoveReadingPaneWindowMessage(ExplorerArgs);
             }
             catch (Exception e)
@@ -749,7 +749,7 @@ namespace ObroVik.OL
             }
         }
 
-        private void Refresh10651066Layout(SelveRenExplorerArguments ExplorerArgs)
+        private void RefreshCalendarPreviewTaskOrEmailFormLayouts(SelveRenExplorerArguments ExplorerArgs)
         {
             ObdelixLockWindowUpdate(ExplorerArgs.ExplorerWindowHandle);
             try

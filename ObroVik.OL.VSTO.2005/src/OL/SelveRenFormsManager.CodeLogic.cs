@@ -39,7 +39,7 @@ namespace ObroVik.OL
                 this.DeleteContextedNotCachedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.ReadingPane);
                 this.HideContextedExplorerForms(ExplorerArgs, SelveRenExplorerLayoutGroups.ReadingPane);
                 this.HideReadingPaneServiceForm(ExplorerArgs);
-                this.Refresh10651066Layout(ExplorerArgs);
+                this.RefreshCalendarPreviewTaskOrEmailFormLayouts(ExplorerArgs);
 
                 if (this._readingPaneHide != null)
                 {
@@ -184,7 +184,7 @@ namespace ObroVik.OL
             try
             {
                 _readingPaneLayout = ExplorerArgs.ReadingPaneLayout;
-                this.Refresh10651066Layout(ExplorerArgs);
+                this.RefreshCalendarPreviewTaskOrEmailFormLayouts(ExplorerArgs);
                 if (this._readingPaneMove != null)
                 {
                     using (ReadingPaneMoveEventArgs e = new ReadingPaneMoveEventArgs(ExplorerArgs.ReadingPaneLayout))

@@ -824,14 +824,14 @@ namespace ObroVik.OL
 			try
 			{
 				{
-					int word13Hide;
+					int hideResult;
 					int counter = 0;
 					do
 					{
 						counter++;
-						word13Hide = (int)WindowsAPI.SendMessage(ReceiverWindowHandle, (int)WatchEngineMessages.msgWindowEngineHide, InspectorArgs.InspectorWindowHandle, (IntPtr)12);
+						hideResult = (int)WindowsAPI.SendMessage(ReceiverWindowHandle, (int)WatchEngineMessages.msgWindowEngineHide, InspectorArgs.InspectorWindowHandle, (IntPtr)12);
 
-						if (word13Hide == 0)
+						if (hideResult == 0)
 						{
 							DeleteInspectorWindowsForSearching(InspectorArgs);
 						}
@@ -839,9 +839,9 @@ namespace ObroVik.OL
 						if (counter > 10)
 						{
 							Log.AddMessage("DoOLInspectorClose Break cycle");
-							word13Hide = 0;
+							hideResult = 0;
 						}
-					} while (word13Hide != 0);
+					} while (hideResult != 0);
 
 					DeleteFormsForAbsentInspectors();
 
