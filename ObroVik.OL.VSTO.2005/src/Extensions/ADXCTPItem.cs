@@ -415,7 +415,7 @@ namespace ObroVik.Extensions
 		private IntPtr OnMessageHandler(IntPtr hwnd, int uMsg, IntPtr wParam, IntPtr lParam, ref bool handled)
 		{
 			IntPtr result = new IntPtr(0);
-			if (uMsg == 0x20) 
+			if (uMsg == WindowsAPI.WM_SETCURSOR) 
 			{ // ...WM_SETCURSOR
 				result = spltSubclass.DefaultWndProc(hwnd, uMsg, wParam, lParam);
 				handled = true;
@@ -568,8 +568,8 @@ namespace ObroVik.Extensions
 			
 			switch((int)wParam) 
 			{
-				case 0x201: // ...WM_LBUTTONDOWN
-				case 0x203: // ...WM_LBUTTONDBLCLK
+				case WindowsAPI.WM_LBUTTONDOWN:
+				case WindowsAPI.WM_LBUTTONDBLCLK:
 					mousePt = Control.MousePosition;
 					fItem = GetItem(mousePt, WindowsAPI.GetActiveWindow());
 					if (fItem != null) 
@@ -579,13 +579,13 @@ namespace ObroVik.Extensions
 					}
 					
 					break;
-				case 0x200: // ...WM_MOUSEMOVE
+				case WindowsAPI.WM_MOUSEMOVE:
 					mousePt = Control.MousePosition;
 					if (fItem != null)
 						fItem.DoSplitterMove((int)mHSTRUCT.wHitTestCode, mousePt);
 					
 					break;
-				case 0x202: // ...WM_LBUTTONUP
+				case WindowsAPI.WM_LBUTTONUP:
 					if (fItem != null)
 					{
 						fItem.DoSplitterUp(0, mousePt);
@@ -608,7 +608,7 @@ namespace ObroVik.Extensions
 
 			WindowsAPI.CWPSTRUCT cwpSTRUCT = (WindowsAPI.CWPSTRUCT)(Marshal.PtrToStructure(lParam, typeof(WindowsAPI.CWPSTRUCT)));
 			
-			if (cwpSTRUCT.message == 0x20) 
+			if (cwpSTRUCT.message == WindowsAPI.WM_SETCURSOR) 
 			{ // ...WM_SETCURSOR
 				lParamLo = (int)cwpSTRUCT.lParam & 0xFFFF;
 				if (lParamLo == 1) 

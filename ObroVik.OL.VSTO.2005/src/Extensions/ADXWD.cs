@@ -40,7 +40,7 @@ namespace ObroVik.Extensions
 						WindowsAPI.RECT rcForm;
 						WindowsAPI.GetWindowRect(msg.hWnd, out rcForm);
 						ptMouse.Offset(-rcForm.Left, -rcForm.Top);
-						WindowsAPI.PostMessage(msg.hWnd, (int) WindowsAPI.WM_LBUTTONDOWN, (IntPtr) MK_LBUTTON, (IntPtr) (ptMouse.X + (ptMouse.Y << 16)));
+						WindowsAPI.PostMessage(msg.hWnd, WindowsAPI.WM_LBUTTONDOWN, (IntPtr) MK_LBUTTON, (IntPtr) (ptMouse.X + (ptMouse.Y << 16)));
 					}
 					break;
 				default:
@@ -72,7 +72,7 @@ namespace ObroVik.Extensions
 			IntPtr FormHandle = IntPtr.Zero;
 			switch (msg.message) 
 			{
-				case (int) WindowsAPI.WM_SYSCOMMAND:
+				case WindowsAPI.WM_SYSCOMMAND:
 					if ((fParent.HostVersion == OBDELIXHostVersion.v2000) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2002) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2003)) 
@@ -81,7 +81,7 @@ namespace ObroVik.Extensions
 							fParent.MenuActive = true;
 					}
 					break;
-				case (int) WindowsAPI.WM_ENTERIDLE:
+				case WindowsAPI.WM_ENTERIDLE:
 					if ((fParent.HostVersion == OBDELIXHostVersion.v2000) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2002) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2003)) 
@@ -107,14 +107,14 @@ namespace ObroVik.Extensions
 								}
 					}
 					break;
-				case (int) WindowsAPI.WM_SETFOCUS:
+				case WindowsAPI.WM_SETFOCUS:
 					ActiveFocus = msg.hWnd;
 					if(!Utils.IsObdelixFormHandle(ActiveFocus, out FormHandle))
 						fParent.ActiveFormHandle = (IntPtr) 0;
 					else
 						fParent.ActiveFormHandle = FormHandle;
 					break;
-				case (int) WindowsAPI.WM_KILLFOCUS:
+				case WindowsAPI.WM_KILLFOCUS:
 					if ((fParent.HostVersion == OBDELIXHostVersion.v2007) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2010)) 
 					{

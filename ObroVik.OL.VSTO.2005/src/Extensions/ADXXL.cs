@@ -25,7 +25,7 @@ namespace ObroVik.Extensions
 			{
 				case WM_IME_CHAR:
 					if (Utils.IsObdelixFormControl(msg.hWnd, out f))
-						WindowsAPI.PreProcessMessages(msg.hWnd, (int) WindowsAPI.WM_CHAR, (int) WindowsAPI.WM_DEADCHAR);
+						WindowsAPI.PreProcessMessages(msg.hWnd, WindowsAPI.WM_CHAR, WindowsAPI.WM_DEADCHAR);
 					break;
 				default:
 					break;
@@ -79,25 +79,25 @@ namespace ObroVik.Extensions
 			IntPtr FormHandle = IntPtr.Zero;
 			switch (msg.message) 
 			{
-				case (int) WindowsAPI.WM_WINDOWPOSCHANGING: 
+				case WindowsAPI.WM_WINDOWPOSCHANGING: 
 					if (fParent.HostVersion >= OBDELIXHostVersion.v2007) 
 					{
 						WindowsAPI.WINDOWPOS pos = (WindowsAPI.WINDOWPOS) Marshal.PtrToStructure(msg.lParam, typeof(WindowsAPI.WINDOWPOS));
 						cn = WindowsAPI.GetClassName(msg.hWnd);
 						if (cn == "XLMAIN") 
 						{
-							bool bVisible = ((pos.flags & (int) WindowsAPI.SWP_SHOWWINDOW) > 0)
+							bool bVisible = ((pos.flags & WindowsAPI.SWP_SHOWWINDOW) > 0)
 								&& ((pos.flags & SWP_FRAMECHANGED) == 0);
 							if (bVisible)
 								Utils.SendMessageFindWindows(WindowsAPI.GetDesktopWindow(), IntPtr.Zero, Utils.OBDELIXXlReceiverWindowCaption, 
 									String.Empty, (int) SubclassMessages.msgHostVisibleChanging, (IntPtr) 1, msg.hWnd, true);
-							if ((pos.flags & (int) WindowsAPI.SWP_HIDEWINDOW) > 0)
+							if ((pos.flags & WindowsAPI.SWP_HIDEWINDOW) > 0)
 								Utils.SendMessageFindWindows(WindowsAPI.GetDesktopWindow(), IntPtr.Zero, Utils.OBDELIXXlReceiverWindowCaption, 
 									String.Empty, (int) SubclassMessages.msgHostVisibleChanging, IntPtr.Zero, msg.hWnd, false);
 						}
 						else if ((fParent.RefreshingWindow == IntPtr.Zero) && (cn == "MsoCommandBar")) 
 						{
-							if ((pos.flags & (int) WindowsAPI.SWP_NOSIZE) == 0) 
+							if ((pos.flags & WindowsAPI.SWP_NOSIZE) == 0) 
 							{
 								IntPtr parent = WindowsAPI.GetParent(msg.hWnd);
 								if (WindowsAPI.GetClassName(parent) == "EXCEL2") 
@@ -114,7 +114,7 @@ namespace ObroVik.Extensions
 						}
 					}
 					break;
-				case (int) WindowsAPI.WM_SYSCOMMAND:
+				case WindowsAPI.WM_SYSCOMMAND:
 					if ((fParent.HostVersion == OBDELIXHostVersion.v2000) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2002) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2003)) 
@@ -123,7 +123,7 @@ namespace ObroVik.Extensions
 							fParent.MenuActive = true;
 					}
 					break;
-				case (int) WindowsAPI.WM_ENTERIDLE:
+				case WindowsAPI.WM_ENTERIDLE:
 					if ((fParent.HostVersion == OBDELIXHostVersion.v2000) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2002) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2003)) 
@@ -150,7 +150,7 @@ namespace ObroVik.Extensions
 							}
 					}
 					break;
-				case (int) WindowsAPI.WM_SETFOCUS:
+				case WindowsAPI.WM_SETFOCUS:
 					ActiveFocus = msg.hWnd;
 					if(!Utils.IsObdelixFormHandle(ActiveFocus, out FormHandle))
 						fParent.ActiveFormHandle = (IntPtr) 0;
@@ -166,7 +166,7 @@ namespace ObroVik.Extensions
 						}
 					}
 					break;
-				case (int) WindowsAPI.WM_KILLFOCUS:
+				case WindowsAPI.WM_KILLFOCUS:
 					if ((fParent.HostVersion == OBDELIXHostVersion.v2007) ||
 						(fParent.HostVersion == OBDELIXHostVersion.v2010)) 
 					{
@@ -209,7 +209,7 @@ namespace ObroVik.Extensions
 						}
 					}
 					break;
-				case (int) WindowsAPI.WM_ACTIVATE:
+				case WindowsAPI.WM_ACTIVATE:
 					if (WindowsAPI.GetClassName(msg.hWnd) == "XLMAIN") 
 					{
 						if (msg.wParam != IntPtr.Zero)
@@ -240,11 +240,11 @@ namespace ObroVik.Extensions
 						}
 					}
 					break;
-				case (int) WindowsAPI.WM_PARENTNOTIFY:
+				case WindowsAPI.WM_PARENTNOTIFY:
 					int eventCode =  ((int) msg.wParam) & 0xFFFF;
 					switch (eventCode) 
 					{
-						case (int) WindowsAPI.WM_LBUTTONDOWN:
+						case WindowsAPI.WM_LBUTTONDOWN:
 						case WM_RBUTTONDOWN:
 						case WM_MBUTTONDOWN:	
 							if (fParent.ActiveFormHandle != IntPtr.Zero)

@@ -1518,7 +1518,7 @@ namespace ObroVik.Extensions {
 
             WindowsAPI.SetParent(this.ObdelixHandle, parentHandle);
             WindowsAPI.SetWindowPosAndRestoreStyle(this.ObdelixHandle, (IntPtr)0, wPos.x, wPos.y, wPos.cx, wPos.cy,
-                (int) WindowsAPI.SWP_NOACTIVATE);
+                WindowsAPI.SWP_NOACTIVATE);
             BorderChanged();
             AppWindow.SetClippingStyle();
 
@@ -1526,7 +1526,7 @@ namespace ObroVik.Extensions {
                 base.Visible = true;
                 if (this.Width != wPos.cx || this.Height != wPos.cy)
                     WindowsAPI.SetWindowPosAndRestoreStyle(this.ObdelixHandle, (IntPtr)0, wPos.x, wPos.y, wPos.cx, wPos.cy,
-                        (int) WindowsAPI.SWP_NOACTIVATE);
+                        WindowsAPI.SWP_NOACTIVATE);
 
                 WindowsAPI.RECT r;
                 WindowsAPI.GetWindowRect(this.Handle, out r);
@@ -2020,14 +2020,14 @@ namespace ObroVik.Extensions {
         protected override void WndProc(ref System.Windows.Forms.Message m) {
             if (!DesignMode) {
                 try {
-                    if (m.Msg == (int)WindowsAPI.WM_WINDOWPOSCHANGING) {
+                    if (m.Msg == WindowsAPI.WM_WINDOWPOSCHANGING) {
                         WindowsAPI.WINDOWPOS wPos = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-                        bool showingWindow = ((wPos.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0);
+                        bool showingWindow = ((wPos.flags & WindowsAPI.SWP_SHOWWINDOW) > 0);
                         if (showingWindow)
                             if (HostVersion == 14 && this.FormRegion != null && 
                                 this.FormRegion.State == ObdelixInternalRegionState.ssMinimized && !IsFloating) {
                                 Log.AddMessage("EXCLUDE SWP_SHOWWINDOW");
-                                wPos.flags = wPos.flags & ~(int)WindowsAPI.SWP_SHOWWINDOW;
+                                wPos.flags = wPos.flags & ~WindowsAPI.SWP_SHOWWINDOW;
                                 Marshal.StructureToPtr(wPos, m.LParam, false);
                             }
 
@@ -2057,7 +2057,7 @@ namespace ObroVik.Extensions {
                         if (fContainerPane != null) fContainerPane.ContainerRefresh(ObdelixRefreshKind.LighReset, !fInjected, ObdelixHandle);
                         return;
                     }
-                    else if (m.Msg == (int)WindowsAPI.WM_ENDSESSION) {
+                    else if (m.Msg == WindowsAPI.WM_ENDSESSION) {
                         Log.AddMessage("OBDELIXForm.WndProc.WM_ENDSESSION");
                         return;
                     }
@@ -2234,7 +2234,7 @@ namespace ObroVik.Extensions {
                         }
                         return;
                     }
-                    else if (m.Msg == (int)WindowsAPI.WM_NCPAINT) {
+                    else if (m.Msg == WindowsAPI.WM_NCPAINT) {
                         base.WndProc(ref m);
                         if (FormRegion != null && FormRegion.State == ObdelixInternalRegionState.ssMinimized)
                             DrawBorderFloating();
@@ -2242,7 +2242,7 @@ namespace ObroVik.Extensions {
                             DrawBorder();
                         return;
                     }
-                    else if (m.Msg == (int)WindowsAPI.WM_NCCALCSIZE) {
+                    else if (m.Msg == WindowsAPI.WM_NCCALCSIZE) {
                         if (m.WParam.ToInt32() > 0) {
                             base.WndProc(ref m);
                             WindowsAPI.NCCalcSizePARAM cp = new WindowsAPI.NCCalcSizePARAM();

@@ -117,7 +117,7 @@ namespace ObroVik.Extensions
 			int tmpResult2 = 0;
 			try
 			{
-				if ((int)uMsg == 0)
+				if (uMsg == WindowsAPI.WM_NULL)
 				{
 					Log.AddMessage("AppWindow.WndProc: Message = NULL");
 					return WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
@@ -128,13 +128,13 @@ namespace ObroVik.Extensions
 					return WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
 				}
 
-				if (uMsg == (int)WindowsAPI.WM_DESTROY)
+				if (uMsg == WindowsAPI.WM_DESTROY)
 				{
 					Log.AddMessage("AppWindow.WM_DESTROY: send msgObdelixDestroyEmbededWindow");
 					if (ObdelixAppWindowBehaviour.Singleton != null)
 						ObdelixAppWindowBehaviour.Singleton.WM_DESTROY(hwnd, uMsg, wParam, lParam, this);
 				}
-				else if (uMsg == (int)WindowsAPI.WM_SHOWWINDOW)
+				else if (uMsg == WindowsAPI.WM_SHOWWINDOW)
 				{
 					bool hide = ((int)wParam == 0);
 					if (ObdelixAppWindowBehaviour.Singleton != null && hide)
@@ -147,14 +147,14 @@ namespace ObroVik.Extensions
 					}
 					Log.AddMessage("AppWindow.WM_SHOWWINDOW " + wParam.ToString());
 				}
-				else if (uMsg == (int)WindowsAPI.WM_SETREDRAW)
+				else if (uMsg == WindowsAPI.WM_SETREDRAW)
 				{
 					if (wParam == System.IntPtr.Zero && fOwner.ItemType == 10 && fOwner.HostVersion < 14) return System.IntPtr.Zero;
 				}
-				else if ((int)uMsg == (int)WindowsAPI.WM_PARENTNOTIFY)
+				else if (uMsg == WindowsAPI.WM_PARENTNOTIFY)
 				{
 					int cmd = ((int)wParam << 16 >> 16);
-					if (cmd == (int)WindowsAPI.WM_DESTROY)
+					if (cmd == WindowsAPI.WM_DESTROY)
 					{
 						if (ObdelixAppWindowBehaviour.Singleton != null)
 						{
@@ -185,22 +185,22 @@ namespace ObroVik.Extensions
 					WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
 					return (IntPtr)77;
 				}
-				else if ((int)uMsg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
+				else if (uMsg == WindowsAPI.WM_WINDOWPOSCHANGING)
 				{
 					WindowsAPI.WINDOWPOS Pos = ObdelixMarshal.PtrToWINDOWPOS(lParam);
 						
 					bool world = fOwner != null && fOwner.IsSupportAdjacentWindow();
 
 					bool sized =  Pos.cx + Pos.cy > 0;
-					bool moved = (Pos.flags & (int)WindowsAPI.SWP_NOSIZE) <= 0
-						|| (Pos.flags & (int)WindowsAPI.SWP_NOMOVE) <= 0;
+					bool moved = (Pos.flags & WindowsAPI.SWP_NOSIZE) <= 0
+						|| (Pos.flags & WindowsAPI.SWP_NOMOVE) <= 0;
 					if (!sized && moved)
 					{
 						MainPos = Pos;
 					}
 
-					bool pos =  (Pos.flags & (int)WindowsAPI.SWP_NOREDRAW) <= 0
-						|| (Pos.flags & (int)WindowsAPI.SWP_FRAMECHANGED) <= 0;
+					bool pos =  (Pos.flags & WindowsAPI.SWP_NOREDRAW) <= 0
+						|| (Pos.flags & WindowsAPI.SWP_FRAMECHANGED) <= 0;
 
 					if (sized && pos || world)
 					{
@@ -233,8 +233,8 @@ namespace ObroVik.Extensions
 					}
 					else
 					{
-						bool show = (Pos.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0;
-						bool hide = (Pos.flags & (int)WindowsAPI.SWP_HIDEWINDOW) > 0;
+						bool show = (Pos.flags & WindowsAPI.SWP_SHOWWINDOW) > 0;
+						bool hide = (Pos.flags & WindowsAPI.SWP_HIDEWINDOW) > 0;
 
 						if (ObdelixAppWindowBehaviour.Singleton != null)
 						{
@@ -249,7 +249,7 @@ namespace ObroVik.Extensions
 						}
 					}
 				}
-				else if ((int)uMsg == (int)WindowsAPI.WM_WINDOWPOSCHANGED)
+				else if (uMsg == WindowsAPI.WM_WINDOWPOSCHANGED)
 				{
 					tmpResult = WindowsAPI.CallWindowProc(OldWindowProc, hwnd, uMsg, wParam, lParam);
 					if (Pane != null)
@@ -448,7 +448,7 @@ namespace ObroVik.Extensions
 					else
 					{
 						IntPtr lOldProc = IntPtr.Zero;
-						lOldProc = WindowsAPI.GetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC);
+						lOldProc = WindowsAPI.GetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC);
 						if (lOldProc == NewWindowProc)
 						{
 							ObdelixMarshal.SaveToExistsPtr(MainPos, lParam);
@@ -606,7 +606,7 @@ namespace ObroVik.Extensions
 						return (IntPtr)77;
 					}
 				}
-				else if (uMsg == (int)WindowsAPI.WM_UPDATEUISTATE && ((int)wParam & 0xFF) == 2)
+				else if (uMsg == WindowsAPI.WM_UPDATEUISTATE && ((int)wParam & 0xFF) == 2)
 				{
 					if (Pane != null)
 					{
@@ -674,12 +674,12 @@ namespace ObroVik.Extensions
 						{
 							if (Utils.GetRefreshPos(Handle, ref Pos))
 								WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 
-									Pos.x, Pos.y, Pos.cx, Pos.cy, (int)WindowsAPI.SWP_NOACTIVATE|(int)WindowsAPI.SWP_NOZORDER);
+									Pos.x, Pos.y, Pos.cx, Pos.cy, WindowsAPI.SWP_NOACTIVATE|WindowsAPI.SWP_NOZORDER);
 							else
 							{
 								WindowsAPI.SetWindowPosAndRestoreStyle(Handle, IntPtr.Zero, 
 									MainPos.x, MainPos.y,	MainPos.cx, MainPos.cy, 
-									(int)WindowsAPI.SWP_NOACTIVATE | (int)WindowsAPI.SWP_NOZORDER);
+									WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_NOZORDER);
 								if (fOwner.fEmulateWindow != IntPtr.Zero)
 								{
 									IntPtr intPtr = ObdelixMarshal.NewPtr(MainPos);
@@ -804,7 +804,7 @@ namespace ObroVik.Extensions
 			if (SubclassMessages.msgRemovingWndProc.SendMessage(Handle, newProc, oldProc) != (IntPtr)1)
 			{
 				result = false;
-				WindowsAPI.SetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC, newProc);
+				WindowsAPI.SetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC, newProc);
 			}
 			return result;
 		}
@@ -825,12 +825,12 @@ namespace ObroVik.Extensions
 		internal void RestoreWndProc()
 		{
 			//restore old win proc
-			bool SetOldProc = (WindowsAPI.GetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC) == NewWindowProc);
+			bool SetOldProc = (WindowsAPI.GetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC) == NewWindowProc);
 			if (!SetOldProc)
 			{
 				SetOldProc = SubclassMessages.msgRemovingWndProc.SendMessage(Handle, OldWindowProc, NewWindowProc) != (IntPtr)1;
 			}
-			if (SetOldProc) WindowsAPI.SetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC, OldWindowProc);
+			if (SetOldProc) WindowsAPI.SetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC, OldWindowProc);
 		}
 
 		internal IntPtr DoNegotiateWindowMessage(int uMsg, IntPtr wParam, IntPtr lParam)
@@ -843,7 +843,7 @@ namespace ObroVik.Extensions
 		#region emulate window
 		public bool CurrentProcEqualMyNewProc()
 		{
-			if ((System.IntPtr)WindowsAPI.GetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC) == NewWindowProc)
+			if ((System.IntPtr)WindowsAPI.GetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC) == NewWindowProc)
 			{
 				return true;
 			}
@@ -856,20 +856,20 @@ namespace ObroVik.Extensions
 		public void RestoreOldWindowProc()
 		{
 			Log.AddMessage("RestoreOldWindowProc");
-			WindowsAPI.SetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC, OldWindowProc);
+			WindowsAPI.SetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC, OldWindowProc);
 		}
 
 		public void SetNewWindowProc()
 		{
 			Log.AddMessage("SetNewWindowProc");
-			WindowsAPI.SetWindowProcCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC, NewWindowProcDelegate);
-			NewWindowProc = WindowsAPI.GetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC);
+			WindowsAPI.SetWindowProcCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC, NewWindowProcDelegate);
+			NewWindowProc = WindowsAPI.GetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC);
 		}
 
 		public void SetCurrentProcToOldWindowProc()
 		{
             Log.AddMessage("SetCurrentProcToOldWindowProc");
-			OldWindowProc = WindowsAPI.GetWindowLongCheckUnicode(Handle, (int)WindowsAPI.GWL_WNDPROC);
+			OldWindowProc = WindowsAPI.GetWindowLongCheckUnicode(Handle, WindowsAPI.GWL_WNDPROC);
 		}
 		#endregion
     }

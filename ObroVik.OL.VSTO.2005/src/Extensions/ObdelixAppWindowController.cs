@@ -69,7 +69,7 @@ namespace ObroVik.Extensions
 						return this.DoGetFullClientArea(lParam);
 				}
 			}
-			else if (uMsg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
+			else if (uMsg == WindowsAPI.WM_WINDOWPOSCHANGING)
 			{
 				return this.DoWindowPosChanging(lParam);
 			}
@@ -296,10 +296,10 @@ namespace ObroVik.Extensions
 
 			if (this.fPrevHandle == IntPtr.Zero)
 			{
-				if ((appPos.flags & (int)WindowsAPI.SWP_NOSIZE) == 0)
+				if ((appPos.flags & WindowsAPI.SWP_NOSIZE) == 0)
 				{
 					WindowsAPI.RECT tempRect = new WindowsAPI.RECT();
-					if ((appPos.flags & (int)WindowsAPI.SWP_NOMOVE) > 0)
+					if ((appPos.flags & WindowsAPI.SWP_NOMOVE) > 0)
 					{
 						WindowsAPI.GetWindowRect(appPos.hwnd, out tempRect);
 						WindowsAPI.WINDOWINFO wi;

@@ -468,7 +468,7 @@ namespace ObroVik.Extensions
                 {
                     fTaskCaption = value;
                     CanvasChanged();
-                    WindowsAPI.PostMessage(Handle, (int)WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
+                    WindowsAPI.PostMessage(Handle, WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
                 }
             }
         }
@@ -872,7 +872,7 @@ namespace ObroVik.Extensions
         {
             try
             {
-                if (m.Msg == (int)WindowsAPI.WM_SETCURSOR)
+                if (m.Msg == WindowsAPI.WM_SETCURSOR)
                 {
                     WmSetCursor(ref m);
                 }
@@ -895,33 +895,33 @@ namespace ObroVik.Extensions
                         }
                 }
 
-                if (m.Msg == (int)WindowsAPI.WM_LBUTTONDOWN)
+                if (m.Msg == WindowsAPI.WM_LBUTTONDOWN)
                 {
                     WmLButtonDown(ref m);
                 }
                 
-                if (m.Msg == (int)WindowsAPI.WM_LBUTTONDBLCLK)
+                if (m.Msg == WindowsAPI.WM_LBUTTONDBLCLK)
                 {
                     WmLButtonDblClick(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WM_ERASEBKGND)
+                if (m.Msg == WindowsAPI.WM_ERASEBKGND)
                 {
                     WmEraseBkgnd(ref m);
                     return;
                 }
-                if (m.Msg == (int)WindowsAPI.WM_LBUTTONUP)
+                if (m.Msg == WindowsAPI.WM_LBUTTONUP)
                 {
                     WmLButtonUp(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WM_MOUSELEAVE)
+                if (m.Msg == WindowsAPI.WM_MOUSELEAVE)
                 {
                     WmMouseLeave(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WM_MOUSEMOVE)
+                if (m.Msg == WindowsAPI.WM_MOUSEMOVE)
                 {
                     WmMouseMove(ref m);
                 }
-                if (m.Msg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
+                if (m.Msg == WindowsAPI.WM_WINDOWPOSCHANGING)
                 {
                     WmWindowPosChanging(ref m);
                 }
@@ -2103,7 +2103,7 @@ namespace ObroVik.Extensions
             {
                 fUpdating = false;
             }
-            WindowsAPI.PostMessage(ObdelixHandle, (int)WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
+            WindowsAPI.PostMessage(ObdelixHandle, WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
         }
         
         private void WmWindowPosChanging(ref System.Windows.Forms.Message m)
@@ -4073,7 +4073,7 @@ namespace ObroVik.Extensions
             {
                 fUpdateCount = 0;
                 if (fCanvasChanged)
-                    WindowsAPI.PostMessage(this.Handle, (int)WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
+                    WindowsAPI.PostMessage(this.Handle, WindowsAPI.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
             }
         }
 

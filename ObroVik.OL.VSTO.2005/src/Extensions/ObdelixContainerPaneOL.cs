@@ -341,7 +341,7 @@ namespace ObroVik.Extensions
                 else if (layout == OBDELIXWindowLayout.Top || layout == OBDELIXWindowLayout.Bottom ||
                     layout == OBDELIXWindowLayout.Client)
                 {
-                    IntPtr wndProc = WindowsAPI.GetWindowLongCheckUnicode(AppWindow.Handle, (int)WindowsAPI.GWL_WNDPROC);
+                    IntPtr wndProc = WindowsAPI.GetWindowLongCheckUnicode(AppWindow.Handle, WindowsAPI.GWL_WNDPROC);
                     if (WindowsAPI.CallWindowProc(wndProc, AppWindow.Handle, (int)SubclassMessages.msgExistsLayout, new IntPtr(1), IntPtr.Zero) == (IntPtr)77)
                         newRes |= 0x00000001;
                     if (WindowsAPI.CallWindowProc(wndProc, AppWindow.Handle, (int)SubclassMessages.msgExistsLayout, new IntPtr(2), IntPtr.Zero) == (IntPtr)77)
@@ -548,10 +548,10 @@ namespace ObroVik.Extensions
             if (m.Msg == WindowsAPI.WM_WINDOWPOSCHANGING)
             {
                 WindowsAPI.WINDOWPOS wpos = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-                bool changeMinMaximized = ((wpos.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0);
+                bool changeMinMaximized = ((wpos.flags & WindowsAPI.SWP_SHOWWINDOW) > 0);
                 if (changeMinMaximized && ObdelixControl.HostVersion == (int)OBDELIXHostVersion.v2010 && !ObdelixControl.Visible)
                 {
-                    wpos.flags &= ~(int)WindowsAPI.SWP_SHOWWINDOW;
+                    wpos.flags &= ~WindowsAPI.SWP_SHOWWINDOW;
                     Marshal.StructureToPtr(wpos, m.LParam, false);
                 }
             }

@@ -39,8 +39,8 @@ namespace ObroVik.Extensions
             if (((m.Msg == (int)SubclassMessages.msgMSOBroadcastChange &&
                 (((int)m.WParam == 72) ||
                 ((int)m.WParam == 118)))) ||
-                (m.Msg == (int)WindowsAPI.WM_SYSCOLORCHANGE) ||
-                (m.Msg == (int)WindowsAPI.WM_THEMECHANGED))
+                (m.Msg == WindowsAPI.WM_SYSCOLORCHANGE) ||
+                (m.Msg == WindowsAPI.WM_THEMECHANGED))
             {
                 if (fObdelixTheme != null)
                 {

@@ -174,7 +174,7 @@ namespace ObroVik.Extensions
 		{
 			int i;
 			IProcessHookEvent watchObject;
-			if (message == (int) WindowsAPI.WM_SETREDRAW) 
+			if (message == WindowsAPI.WM_SETREDRAW) 
 			{
 				for (i = 0; i < watchObjects.Count; i++) 
 				{
@@ -193,7 +193,7 @@ namespace ObroVik.Extensions
 				case WM_SETREDRAW:
 				case WM_CLOSE:
 				case WM_SHOWWINDOW:
-				case (int) WindowsAPI.WM_WINDOWPOSCHANGED:
+				case WindowsAPI.WM_WINDOWPOSCHANGED:
 				case WM_NCDESTROY:
 				case WM_EXITSIZEMOVE:
 					break;
@@ -224,13 +224,13 @@ namespace ObroVik.Extensions
 			ProcessWatchObjects(msg.hWnd, msg.message, msg.wParam, msg.lParam);
 			switch(msg.message) 
 			{
-				case (int) WindowsAPI.WM_SETFOCUS:
+				case WindowsAPI.WM_SETFOCUS:
 					if(!Utils.IsObdelixFormHandle(msg.hWnd, out FormHandle))
 						fParent.ActiveFormHandle = (IntPtr) 0;
 					else
 						fParent.ActiveFormHandle = FormHandle;
 					break;
-				case (int) WindowsAPI.WM_KILLFOCUS:
+				case WindowsAPI.WM_KILLFOCUS:
 					if(!Utils.IsObdelixFormHandle(msg.wParam, out FormHandle))
 						fParent.ActiveFormHandle = (IntPtr) 0;
 					else
@@ -252,15 +252,15 @@ namespace ObroVik.Extensions
 						}
 					}
 					break;
-				case (int) WindowsAPI.WM_WINDOWPOSCHANGING:
+				case WindowsAPI.WM_WINDOWPOSCHANGING:
 					if (fParent.HostVersion >= OBDELIXHostVersion.v2010) 
 					{
 						if (msg.lParam != IntPtr.Zero) 
 						{
 							IntPtr hWndMain = IntPtr.Zero;
 							WindowsAPI.WINDOWPOS pos = (WindowsAPI.WINDOWPOS) Marshal.PtrToStructure(msg.lParam, typeof(WindowsAPI.WINDOWPOS));
-							bool bShow = ((pos.flags & (int) WindowsAPI.SWP_SHOWWINDOW) > 0);
-							bool bHide = ((pos.flags & (int) WindowsAPI.SWP_HIDEWINDOW) > 0);
+							bool bShow = ((pos.flags & WindowsAPI.SWP_SHOWWINDOW) > 0);
+							bool bHide = ((pos.flags & WindowsAPI.SWP_HIDEWINDOW) > 0);
 							if (bShow || bHide) 
 							{
 								string className = WindowsAPI.GetClassName(msg.hWnd);

@@ -167,14 +167,14 @@ namespace ObroVik.Extensions
         {
             try
             {
-                if (m.Msg == (int)WindowsAPI.WM_WINDOWPOSCHANGING)
+                if (m.Msg == WindowsAPI.WM_WINDOWPOSCHANGING)
                 {
                     WindowsAPI.WINDOWPOS wp = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
-                    bool isShowWindow = (wp.flags & (int)WindowsAPI.SWP_SHOWWINDOW) > 0;
+                    bool isShowWindow = (wp.flags & WindowsAPI.SWP_SHOWWINDOW) > 0;
                     if ((isShowWindow) && (ObdelixControl.HostVersion == 14) && (!ObdelixControl.Visible))
                     {
                         Log.AddMessage("EXCLUDE SWP_SHOWWINDOW");
-                        wp.flags = wp.flags & ~ (int)WindowsAPI.SWP_SHOWWINDOW;
+                        wp.flags = wp.flags & ~ WindowsAPI.SWP_SHOWWINDOW;
                         Marshal.StructureToPtr(wp, m.LParam, false);
                     }
                 }

@@ -885,7 +885,7 @@ internal class Utils
                 TmpName = WindowsAPI.GetWindowText(hwndWindow);
             TmpClassWindow = WindowsAPI.GetClassName(hwndWindow);
             Int32 TmpId = (Int32)WindowsAPI.GetWindowLongCheckUnicode(hwndWindow,
-                                       (int)WindowsAPI.GWL_ID);
+                                       WindowsAPI.GWL_ID);
             bool CheckClassWindow = (TmpClassWindow.IndexOf(WindowClass) >= 0 || WindowClass == String.Empty);
             bool CheckWindowName = (TmpName.IndexOf(WindowName) >= 0 || WindowName == String.Empty);
             bool CheckControlID = (TmpId == ControlID || ControlID == 0);

@@ -204,7 +204,7 @@ namespace ObroVik.OL
 
         public void ProcessHookEvent(IntPtr hWnd, int Message, IntPtr wParam, IntPtr lParam)
         {
-            if (Message == 0x0047)
+            if (Message == WindowsAPI.WM_WINDOWPOSCHANGED)
             {
                 string ClassName = WindowsAPI.GetClassName(hWnd);
                 if (ClassName == "AfxWndW") DoExecute((Message));

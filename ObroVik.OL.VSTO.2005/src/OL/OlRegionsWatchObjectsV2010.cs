@@ -279,8 +279,8 @@ namespace ObroVik.OL {
 
         public void ProcessHookEvent(IntPtr hWnd, int Message, IntPtr wParam, IntPtr lParam) {
             switch (Message) {
-                case 0x0018: // WM_SHOWWINDOW
-                case 0x0047: // WM_WINDOWPOSCHANGED
+                case WindowsAPI.WM_SHOWWINDOW:
+                case WindowsAPI.WM_WINDOWPOSCHANGED:
                     DoExecute(Message);
                     break;
             }
@@ -362,8 +362,8 @@ namespace ObroVik.OL {
         #region IProcessHookEvent Members
         public void ProcessHookEvent(IntPtr hWnd, int Message, IntPtr wParam, IntPtr lParam) {
             switch (Message) {
-                case 0x0018: // WM_SHOWWINDOW
-                case 0x0047: // WM_WINDOWPOSCHANGED
+                case WindowsAPI.WM_SHOWWINDOW:
+                case WindowsAPI.WM_WINDOWPOSCHANGED:
                     DoExecute(Message);
                     break;
             }
@@ -563,8 +563,8 @@ namespace ObroVik.OL {
 
         public void ProcessHookEvent(IntPtr hWnd, int Message, IntPtr wParam, IntPtr lParam) {
             switch (Message) {
-                case 0x0018: // WM_SHOWWINDOW
-                case 0x0047: // WM_WINDOWPOSCHANGED
+                case WindowsAPI.WM_SHOWWINDOW:
+                case WindowsAPI.WM_WINDOWPOSCHANGED:
                     DoExecute(Message);
                     break;
             }
