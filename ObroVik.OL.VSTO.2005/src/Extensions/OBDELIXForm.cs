@@ -360,9 +360,6 @@ namespace ObroVik.Extensions {
             }
         }
 
-        [DllImport("user32.dll")]
-        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
-
         internal void DrawBorderFloating() {
             if ((fContainerPane != null) && (fContainerPane.fNewDesign)) {
                 fContainerPane.DrawWindowFrame(this.ObdelixHandle);
@@ -419,7 +416,7 @@ namespace ObroVik.Extensions {
                     reg.Dispose();
                 if (graph != null)
                     graph.Dispose();
-                ReleaseDC(this.ObdelixHandle, hdc);
+                WindowsAPI.ReleaseDC(this.ObdelixHandle, hdc);
             }
             }
         }
@@ -1410,7 +1407,7 @@ namespace ObroVik.Extensions {
             WindowsAPI.DeleteObject(r2);
             IntPtr hostDC = WindowsAPI.GetWindowDC(fHostHandle);
             WindowsAPI.SelectClipRgn(hostDC, r1);
-            ReleaseDC(fHostHandle, hostDC);
+            WindowsAPI.ReleaseDC(fHostHandle, hostDC);
             WindowsAPI.DeleteObject(r1);
         }
 

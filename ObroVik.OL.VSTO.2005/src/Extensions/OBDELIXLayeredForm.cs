@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace ObroVik.Extensions
@@ -9,12 +8,6 @@ namespace ObroVik.Extensions
 	{
 		private IntPtr obdelixHandle = IntPtr.Zero;
 		private byte alpha = 255;
-
-		[DllImport("user32.dll")]
-		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
-
-		[DllImport("gdi32.dll")]
-		private static extern bool DeleteDC(IntPtr hdc);
 
 		internal OBDELIXLayeredForm(): base()
 		{
@@ -78,8 +71,8 @@ namespace ObroVik.Extensions
 			WindowsAPI.UpdateLayeredWindow(this.ObdelixHandle, dc, 
                 ref pos, ref size, newDc, ref zero, 0, ref blend, WindowsAPI.ULW_ALPHA);
 			WindowsAPI.SelectObject(newDc, oldBitmap);
-			DeleteDC(newDc);
-			ReleaseDC(WindowsAPI.GetDesktopWindow(), dc);
+			WindowsAPI.DeleteDC(newDc);
+			WindowsAPI.ReleaseDC(WindowsAPI.GetDesktopWindow(), dc);
 		}
 	}
 }

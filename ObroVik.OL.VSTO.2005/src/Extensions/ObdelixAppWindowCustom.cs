@@ -10,26 +10,6 @@ namespace ObroVik.Extensions
 
         #region Thread safe call wrappers
 
-	private class ProcessWMISetPosClass
-	{
-		private WindowsAPI.WINDOWPOS WP;
-		private int OffsetX;
-		private int OffsetY;
-		private IntPtr fControlHandle = IntPtr.Zero;
-		public ProcessWMISetPosClass(IntPtr fControlHandle, WindowsAPI.WINDOWPOS WP, int OffsetX, int OffsetY)
-		{
-			this.fControlHandle = fControlHandle;
-			this.WP = WP;
-			this.OffsetX = OffsetX;
-			this.OffsetY = OffsetY;
-		}
-
-
-		public void Work()
-		{
-			WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOREDRAW | WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED);
-		}
-	}
 	private static object lockObject = new object();
         #endregion
 
