@@ -503,8 +503,8 @@ namespace ObroVik.OL
             CompanyKey = Registry.CurrentUser.OpenSubKey("Software", true);
             if (CompanyKey != null)
             {
-                // CompanyKey is reassigned from the Software key to its vendor child. The Close
-                // below applies only to whichever key CompanyKey holds at the end.
+                // CompanyKey is reassigned from the Software key to its vendor child, and the
+                // Software key is closed once the child is open.
                 RegistryKey SoftwareKey = CompanyKey;
                 CompanyKey = CompanyKey.OpenSubKey(@"ObroVik", true);
                 SoftwareKey.Close();
