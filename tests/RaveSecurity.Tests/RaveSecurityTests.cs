@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Xml.Linq;
 using telsaTia.Rave.Commandline;
 using telsaTia.Rave.Contract.Configuration;
@@ -105,6 +104,12 @@ namespace RaveSecurity.Tests
             Assert.Equal(0, Create("<Directory removeAllOtherSecurityEntries=\"true\" skipProcessingIfDirectoryExists=\"false\"><Name>Shared</Name><SecurityEntries>"
                 + Entry("alice", "Read") + Entry("alice", "Write") + "</SecurityEntries></Directory>").rc);
             Assert.Equal($"D:(A;OICI;0x2019f;;;{Sid}1105)", Acl("Shared"));
+
+            // updating one of alice's entries keeps her other entry with other inheritance flags
+            Assert.Equal(0, Create("<Directory><Name>Own</Name><SecurityEntries>" + Entry("alice", "FullControl")
+                + Entry("alice", "Write").Replace("<UserSecurityEntry>", "<UserSecurityEntry inheritanceFlags=\"None\">") + "</SecurityEntries></Directory>").rc);
+            Assert.Equal(0, Create("<Directory skipProcessingIfDirectoryExists=\"false\"><Name>Own</Name><SecurityEntries>" + Entry("alice", "Read") + "</SecurityEntries></Directory>").rc);
+            Assert.Equal($"D:(A;OICI;0x20089;;;{Sid}1105)(A;;0x116;;;{Sid}1105)", Acl("Own"));
         }
 
         [Fact]
@@ -220,7 +225,8 @@ namespace RaveSecurity.Tests
             Assert.Null(adapter.Value(ActiveDirectoryAttributeValueType.Integer, "4x"));
             Assert.Equal(5000000000L, adapter.Value(ActiveDirectoryAttributeValueType.LongInt, "5000000000"));
             Assert.Null(adapter.Value(ActiveDirectoryAttributeValueType.LongInt, "5e9"));
-            Assert.Equal(Encoding.UTF8.GetBytes("hé"), adapter.Value(ActiveDirectoryAttributeValueType.Binary, Convert.ToBase64String(Encoding.UTF8.GetBytes("hé"))));
+            var guid = Guid.Parse("0a1b2c3d-ffee-4d5e-80ff-c0c1c2c3c4c5").ToByteArray();
+            Assert.Equal(guid, adapter.Value(ActiveDirectoryAttributeValueType.Binary, Convert.ToBase64String(guid)));
             Assert.Throws<FormatException>(() => adapter.Value(ActiveDirectoryAttributeValueType.Binary, "not base64"));
             var date = (DateTime)adapter.Value(ActiveDirectoryAttributeValueType.DateTimeUTC, "2020-01-01T02:00:00+02:00");
             Assert.Equal((new DateTime(2020, 1, 1, 0, 0, 0), DateTimeKind.Utc), (date, date.Kind));

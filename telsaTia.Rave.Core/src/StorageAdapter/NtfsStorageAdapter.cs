@@ -587,9 +587,8 @@ namespace telsaTia.Rave.Core.StorageAdapter
                         AddRights(securityEntryContext, unsavedAcls);
                         break;
                     // An update is a removal of the old ACE followed by an addition of the merged
-                    // rights. The order matters: adding first and then calling
-                    // RemoveAccessRuleAll with the old rule could also remove the new rule for the
-                    // same identity.
+                    // rights. The order matters: the new rule is merged into an ACE of the same
+                    // identity and flags, which removing the old rule afterwards would no longer match.
                     case SecurityEntryAction.Update:
                         RemoveRights(securityEntryContext, unsavedAcls);
                         AddRights(securityEntryContext, unsavedAcls);
@@ -617,9 +616,8 @@ namespace telsaTia.Rave.Core.StorageAdapter
         protected virtual void RemoveRights(SecurityEntryContext securityEntryContext, DirectorySecurity acl)
         {
             FileSystemAccessRule fsAcl = (FileSystemAccessRule) securityEntryContext.AclEntry;
-            // RemoveAccessRuleAll removes every ACE of the same access type for the rule's
-            // identity, not just the one matching ACE.
-            acl.RemoveAccessRuleAll(fsAcl);
+            // Only the ACE that matches the rule exactly is removed; the identity's other ACEs stay.
+            acl.RemoveAccessRuleSpecific(fsAcl);
         }
 
         protected virtual void AddRights(SecurityEntryContext securityEntryContext, DirectorySecurity acl)
@@ -1190,10 +1188,9 @@ namespace telsaTia.Rave.Core.StorageAdapter
                     }
                     return longValue;
                 case ActiveDirectoryAttributeValueType.Binary:
-                    // The Base64 value is decoded to bytes, read as UTF-8 text and encoded back to
-                    // UTF-8, so the bytes stored are the UTF-8 form of that text, not the raw
-                    // decoded bytes. Invalid Base64 throws FormatException.
-                    return Encoding.UTF8.GetBytes(DecodeBase64String(attribute.Value));
+                    // The Base64 value is stored as the raw decoded bytes. Invalid Base64 throws
+                    // FormatException.
+                    return Convert.FromBase64String(attribute.Value);
                 case ActiveDirectoryAttributeValueType.DateTimeUTC:
                     DateTime result;
                     IFormatProvider provider = DateTimeFormatInfo.InvariantInfo;
